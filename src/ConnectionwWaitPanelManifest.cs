@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty manifest type with no fields.
+/// </summary>
+public class ConnectionwWaitPanelManifest
+{
+}

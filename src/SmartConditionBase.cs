@@ -1,0 +1,6 @@
+/// <summary>
+/// 智能条件
+/// </summary>
+public class SmartConditionBase : SmartBase
+{
+}
