@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.UI.AspectRatioFitter (Unity UI): keeps the aspect mode and ratio set on it.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class AspectRatioFitter : UIBehaviour
+    {
+        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
+
+        public AspectMode aspectMode { get; set; }
+        public float aspectRatio { get; set; } = 1f;
+    }
+}
