@@ -1,0 +1,7 @@
+/// <summary>
+/// One word that chat hides.
+/// </summary>
+public class SensitiveCfg
+{
+    public string Word;
+}
