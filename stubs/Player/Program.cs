@@ -1,0 +1,152 @@
+// Stand-in for the Unity player: runs the first scene frame by frame; the screen and the touches are replaced by
+// commands on stdin, one a line (frames N, wait S, click PATH, type PATH TEXT, key NAME, dump [PATH], quit).
+using System;
+using System.Globalization;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main()
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        FirstScene.Build();
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+                continue;
+            Console.WriteLine("> " + line);
+            try
+            {
+                if (!Run(line))
+                    break;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("command failed: " + e.Message);
+            }
+        }
+        return 0;
+    }
+
+    /// <summary>One frame, paced so that the network and file reads of other threads come in between.</summary>
+    public static void Frame()
+    {
+        EngineHost.Step();
+        Thread.Sleep(3);
+    }
+
+    public static void Frames(int n)
+    {
+        for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
+            Frame();
+    }
+
+    static bool Run(string line)
+    {
+        string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        string arg = parts.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : "";
+        switch (parts[0])
+        {
+            case "frames":
+                Frames(int.Parse(arg));
+                break;
+            case "wait":
+                Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) / EngineHost.FrameTime));
+                break;
+            case "click":
+                Click(Find(arg));
+                Frame();
+                break;
+            case "type":
+                Type(Find(parts[1]), parts.Length > 2 ? parts[2] : "");
+                Frame();
+                break;
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                Frame();
+                break;
+            case "dump":
+                Console.Write(Dump(arg));
+                break;
+            case "quit":
+                return false;
+            default:
+                Console.WriteLine("unknown command " + parts[0]);
+                break;
+        }
+        return true;
+    }
+
+    public static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+            throw new ArgumentException("no active object at " + path);
+        return go;
+    }
+
+    /// <summary>Pointer down, up and click on the object, each to the first handler on it or above it.</summary>
+    public static void Click(GameObject go)
+    {
+        var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
+        GameObject down = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+        data.pointerPress = down ?? go;
+        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+    }
+
+    public static void Type(GameObject go, string text)
+    {
+        InputField field = go.GetComponent<InputField>();
+        field.text = text;
+        field.onEndEdit.Invoke(field.text);
+    }
+
+    /// <summary>The active hierarchy with the state of each Text, InputField, Slider, Toggle and Image.</summary>
+    public static string Dump(string path = "")
+    {
+        var sb = new StringBuilder();
+        if (string.IsNullOrEmpty(path))
+        {
+            foreach (GameObject root in EngineHost.Roots())
+                Dump(root.transform, 0, sb);
+        }
+        else
+        {
+            Dump(Find(path).transform, 0, sb);
+        }
+        return sb.ToString();
+    }
+
+    static void Dump(Transform t, int depth, StringBuilder sb)
+    {
+        sb.Append(' ', depth * 2).Append(t.name);
+        if (!t.gameObject.activeSelf)
+        {
+            sb.AppendLine(" (inactive)");
+            return;
+        }
+        foreach (Component c in t.GetComponents<Component>())
+        {
+            if (c is Text text && text.enabled)
+                sb.Append(" [Text \"").Append(text.text).Append("\"]");
+            else if (c is InputField input)
+                sb.Append(" [InputField \"").Append(input.text).Append("\"]");
+            else if (c is Slider slider)
+                sb.Append(" [Slider ").Append(slider.value.ToString(CultureInfo.InvariantCulture)).Append(']');
+            else if (c is Toggle toggle)
+                sb.Append(" [Toggle ").Append(toggle.isOn ? "on" : "off").Append(']');
+            else if (c is Image image && image.sprite != null)
+                sb.Append(" [Image ").Append(image.sprite.name).Append(']');
+        }
+        sb.AppendLine();
+        foreach (Transform child in t)
+            Dump(child, depth + 1, sb);
+    }
+}
