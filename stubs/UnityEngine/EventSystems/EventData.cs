@@ -16,6 +16,7 @@ namespace UnityEngine.EventSystems
         public Vector2 delta { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerDrag { get; set; }
+        public GameObject pointerPress { get; set; }
         /// <summary>The stand-in's canvases take screen points as they are, so no camera.</summary>
         public Camera enterEventCamera { get { return null; } }
     }

@@ -32,5 +32,14 @@ namespace UnityEngine.EventSystems
             }
             return handlers.Count > 0;
         }
+
+        /// <summary>Executes on the root, else on the nearest parent with a handler; returns the object that handled it.</summary>
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
+                if (Execute(t.gameObject, eventData, callbackFunction))
+                    return t.gameObject;
+            return null;
+        }
     }
 }

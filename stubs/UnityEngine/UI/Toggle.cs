@@ -14,19 +14,16 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
 
+        /// <summary>An enabled toggle is one of its group's; joining while on turns the others off.</summary>
         public ToggleGroup group
         {
             get { return m_Group; }
             set
             {
-                if (m_Group != null)
-                    m_Group.m_Toggles.Remove(this);
+                OnDisable();
                 m_Group = value;
-                if (value == null)
-                    return;
-                value.m_Toggles.Add(this);
-                if (m_IsOn)
-                    value.NotifyToggleOn(this);
+                if (IsActive())
+                    OnEnable();
             }
         }
 
@@ -55,6 +52,21 @@ namespace UnityEngine.UI
         {
             if (IsActive() && interactable)
                 isOn = !isOn;
+        }
+
+        protected override void OnEnable()
+        {
+            if (m_Group == null || m_Group.m_Toggles.Contains(this))
+                return;
+            m_Group.m_Toggles.Add(this);
+            if (m_IsOn)
+                m_Group.NotifyToggleOn(this);
+        }
+
+        protected override void OnDisable()
+        {
+            if (m_Group != null)
+                m_Group.m_Toggles.Remove(this);
         }
     }
 
