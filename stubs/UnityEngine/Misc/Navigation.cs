@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.AI.NavMesh, NavMeshHit and NavMeshAgent (Unity engine): there is no baked navigation mesh here, so
+// sampling finds no point; an agent moves its transform directly.
+namespace UnityEngine.AI
+{
+    public struct NavMeshHit
+    {
+        public Vector3 position;
+    }
+
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = default(NavMeshHit);
+            return false;
+        }
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        public void Move(Vector3 offset) { transform.position += offset; }
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
+    }
+}
