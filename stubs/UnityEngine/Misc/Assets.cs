@@ -26,7 +26,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture texture;
         public Rect rect;
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Renderer, MeshRenderer, MeshFilter, Mesh, Material, Shader, Light and RenderSettings (Unity engine):
-// plain state; a material keeps the colors, vectors, floats and keywords set on it; nothing is drawn.
+// plain state, nothing is drawn; a material keeps the colors, vectors, floats and keywords set on it.
 using System;
 using System.Collections.Generic;
 
@@ -40,7 +40,17 @@ namespace UnityEngine
 
     public class Mesh : Object { }
 
-    public class Shader : Object { }
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+        /// <summary>A named placeholder shader, one per name.</summary>
+        public static Shader Find(string name)
+        {
+            Shader s;
+            if (!found.TryGetValue(name, out s)) found[name] = s = new Shader { name = name };
+            return s;
+        }
+    }
 
     public class Material : Object
     {
@@ -49,11 +59,15 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly HashSet<string> keywords = new HashSet<string>();
 
+        public Shader shader;
+
         public Material() { }
         internal Material(string name) { this.name = name; }
+        public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
             name = source.name;
+            shader = source.shader;
             colors = new Dictionary<string, Color>(source.colors);
             vectors = new Dictionary<string, Vector4>(source.vectors);
             floats = new Dictionary<string, float>(source.floats);
