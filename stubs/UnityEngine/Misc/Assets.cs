@@ -4,6 +4,7 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
+        protected Texture() { }
         public int width, height, anisoLevel = 1;
     }
 
@@ -26,6 +27,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
+        internal Sprite() { }
         public Rect rect;
     }
 

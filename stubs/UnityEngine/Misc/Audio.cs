@@ -6,6 +6,7 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
+        internal AudioClip() { }
         public float length;
     }
 

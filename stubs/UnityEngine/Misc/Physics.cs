@@ -41,7 +41,7 @@ namespace UnityEngine
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 float d;
-                if (c.enabled && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0
                     && Enter(ray, c.bounds, out d) && d <= best)
                 {
                     best = d;
@@ -77,7 +77,7 @@ namespace UnityEngine
         {
             Bounds b = new Bounds(t.TransformPoint(center), Vector3.zero);
             for (int i = 0; i < 8; i++)
-                b.Encapsulate(t.TransformPoint(center + new Vector3(size.x * ((i & 1) - 0.5f), size.y * ((i & 2) / 2 - 0.5f), size.z * ((i & 4) / 4 - 0.5f))));
+                b.Encapsulate(new Bounds(t.TransformPoint(center + new Vector3(size.x * ((i & 1) - 0.5f), size.y * ((i & 2) / 2 - 0.5f), size.z * ((i & 4) / 4 - 0.5f))), Vector3.zero));
             return b;
         }
     }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Renderer, MeshRenderer, MeshFilter, Mesh, Material, Shader, Light and RenderSettings (Unity engine):
-// plain state, nothing is drawn; a material keeps the colors, vectors, floats and keywords set on it.
+// Stand-in for UnityEngine.Renderer, MeshRenderer, MeshFilter, Mesh, Material, Shader, Light, RenderSettings and
+// PrimitiveType (Unity engine): plain state, nothing is drawn; a material keeps the colors, vectors, floats and keywords set on it.
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,8 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material[] shared, own;
+        Material[] shared;
+        [NonSerialized] Material[] own;
         public bool enabled = true;
         /// <summary>Bounds of the drawn mesh in its own space (there is no mesh data here; a view may set it).</summary>
         public Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
@@ -33,6 +34,8 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
+    public enum PrimitiveType { Sphere = 0, Cube = 3 }
+
     public class MeshFilter : Component
     {
         public Mesh mesh;
@@ -42,6 +45,7 @@ namespace UnityEngine
 
     public class Shader : Object
     {
+        internal Shader() { }
         static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
         /// <summary>A named placeholder shader, one per name.</summary>
         public static Shader Find(string name)
@@ -61,7 +65,7 @@ namespace UnityEngine
 
         public Shader shader;
 
-        public Material() { }
+        internal Material() { }
         internal Material(string name) { this.name = name; }
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
