@@ -21,7 +21,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return playing && !paused && (loop || clip.length <= 0 || Time.time - started < clip.length); }
+            get { return playing && !paused && clip != null && (loop || clip.length <= 0 || Time.time - started < clip.length); }
         }
 
         public void Play() { playing = clip != null; paused = false; started = Time.time; }
