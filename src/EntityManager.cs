@@ -1,7 +1,6 @@
 using Engine.Utility;
 using System;
 using System.Collections.Generic;
-using Grain;
 using UnityEngine;
 
 public class EntityManager : ManagerTemplate<EntityManager>
@@ -614,7 +613,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
         NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_ROTATE, HandleRotate);
     }
 
-    private void HandleMove(SERVER_CUSTOM_MESSAGE_ENUM msgType, Grain.QuickVarList varList)
+    private void HandleMove(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
         // The first Int32 is skipped; the next Int64 is the object ID, and the rest of the list is
         // read by the entity. Messages for unknown IDs are dropped.
@@ -626,7 +625,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
         }
     }
     //重定位
-    private void HandleRelocate(SERVER_CUSTOM_MESSAGE_ENUM msgType, Grain.QuickVarList varList)
+    private void HandleRelocate(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
         varList.ReadNextInt32();
         var entiy = GetEntity(varList.ReadNextInt64());
@@ -636,7 +635,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
         }
     }
     //旋转
-    private void HandleRotate(SERVER_CUSTOM_MESSAGE_ENUM msgType , Grain.QuickVarList varList)
+    private void HandleRotate(SERVER_CUSTOM_MESSAGE_ENUM msgType , QuickVarList varList)
     {
         print("调用管理旋转的方法");
         varList.ReadNextInt32();
@@ -646,7 +645,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
             entity.DeserializeRotate(ref varList);
         }
     }
-    private void HandlePlaySkillAction(SERVER_CUSTOM_MESSAGE_ENUM msgType, Grain.QuickVarList varList)
+    private void HandlePlaySkillAction(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
         print("调用管理玩家技能cd的方法");
         // Fields are read by position: 1 the object ID, 2 the action, 3 the cooldown.
@@ -662,7 +661,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
         }
     }
 
-    private void HandleStopSkillAction(SERVER_CUSTOM_MESSAGE_ENUM msgType, Grain.QuickVarList varList)
+    private void HandleStopSkillAction(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
         Int64 objID1 = varList.ReadInt64(1);
 

@@ -1,0 +1,7 @@
+/// <summary>连接状态</summary>
+public enum GameSocketStates
+{
+    Disconnected,
+    Connecting,
+    Connected,
+}
