@@ -197,7 +197,6 @@ public class GameSocket
 
         GameEventManager.RaiseEventSocket(GameEventTypes.ConnectServerFailed, (NetReceiver)null);
         Debug.LogError("Failed to connect to server");
-        NewLoginPanel.IsConnectFailed = true;
     }
     /*
      * 断开连接
