@@ -49,6 +49,23 @@ public static class NetObjectManager
         return obj != null && obj.ID == MainPlayerID;
     }
 
+    /// <summary>
+    /// The current scene's kind from scene_list_cfg; NORMAL without a scene or a config row.
+    /// </summary>
+    public static SceneType GetCurSceneType()
+    {
+        SceneListCfg cfg = Scene == null ? null : ConfigManager.Get<SceneListCfgLoader>().GetConfig(Scene.ConfigID);
+        return cfg == null ? SceneType.SCENE_LOGIC_TYPE_NORMAL : (SceneType)cfg.SceneType;
+    }
+
+    /// <summary>
+    /// Every scene but the lobby is an instance (a match).
+    /// </summary>
+    public static bool IsFuBen(int sceneType) { return sceneType != (int)SceneType.SCENE_LOGIC_TYPE_NORMAL; }
+    public static bool IsJumpScene(int sceneType) { return sceneType == (int)SceneType.SCENE_LOGIC_TYPE_JUMP; }
+    public static bool IsSawScene(int sceneType) { return sceneType == (int)SceneType.SCENE_LOGIC_TYPE_SAW; }
+    public static bool IsBridgeScene(int sceneType) { return sceneType == (int)SceneType.SCENE_LOGIC_TYPE_BRIDGE; }
+
     public static NetView GetView(E_VIEW_ID_DEF id)
     {
         return GetView((int)id);

@@ -6,7 +6,7 @@ using System.Net.Sockets;
 
 class Session
 {
-    const int LobbySceneID = 1;
+    const int LobbySceneID = 1001;
     const int SignDays = 7;
 
     /// <summary>A role with the player's property values and record rows.</summary>
