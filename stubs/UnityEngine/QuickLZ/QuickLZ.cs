@@ -1,10 +1,11 @@
+// Stand-in for the QuickLZ compression library: block headers and stored (uncompressed) blocks.
 using System;
 using System.IO;
 
 /// <summary>
-/// Stand-in for the QuickLZ compression library: reads block headers (a flags byte, then the
-/// compressed and unpacked sizes as bytes, or as int32s when flag 2 is set) and unpacks stored
-/// blocks (flag 1 clear); a compressed block is refused.
+/// Reads block headers (a flags byte, then the compressed and unpacked sizes as bytes, or as
+/// int32s when flag 2 is set) and unpacks stored blocks (flag 1 clear); a compressed block is
+/// refused.
 /// </summary>
 public static class QuickLZ
 {
