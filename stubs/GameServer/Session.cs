@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 
-class Session
+partial class Session
 {
     const int LobbySceneID = 1001;
     const int SignDays = 7;
@@ -293,7 +293,44 @@ class Session
             case CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_QUERY_SERVER_TIME:
                 SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SEND_SERVER_TIME, GameConvert.LongConvert(args[1]), DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
                 break;
+            default:
+                Custom handler;
+                if (s_custom.TryGetValue((CLIENT_CUSTOM_MESSAGE_ENUM)GameConvert.IntConvert(args[0]), out handler))
+                {
+                    handler(this, args);
+                }
+                else
+                {
+                    Console.WriteLine("custom message {0} not answered", args[0]);
+                }
+                break;
         }
+    }
+
+    delegate void Custom(Session session, List<object> args);
+
+    /// <summary>Marks a method `void X(List&lt;object&gt; args)` of another part of Session as the answer to a client message.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    class AnswersAttribute : Attribute
+    {
+        public readonly CLIENT_CUSTOM_MESSAGE_ENUM Message;
+        public AnswersAttribute(CLIENT_CUSTOM_MESSAGE_ENUM message) { Message = message; }
+    }
+
+    static readonly Dictionary<CLIENT_CUSTOM_MESSAGE_ENUM, Custom> s_custom = FindAnswers();
+
+    static Dictionary<CLIENT_CUSTOM_MESSAGE_ENUM, Custom> FindAnswers()
+    {
+        Dictionary<CLIENT_CUSTOM_MESSAGE_ENUM, Custom> answers = new Dictionary<CLIENT_CUSTOM_MESSAGE_ENUM, Custom>();
+        foreach (System.Reflection.MethodInfo m in typeof(Session).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+        {
+            foreach (AnswersAttribute a in m.GetCustomAttributes(typeof(AnswersAttribute), false))
+            {
+                System.Reflection.MethodInfo method = m;
+                answers[a.Message] = (session, args) => method.Invoke(session, new object[] { args });
+            }
+        }
+        return answers;
     }
 
     void SendCustom(SERVER_CUSTOM_MESSAGE_ENUM type, params object[] values)
