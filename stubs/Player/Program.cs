@@ -108,7 +108,7 @@ public static class Program
         field.onEndEdit.Invoke(field.text);
     }
 
-    /// <summary>The active hierarchy with the state of each Text, InputField, Slider, Toggle and Image.</summary>
+    /// <summary>The scene's hierarchy, inactive objects marked, with the state of each Text, InputField, Slider, Toggle and Image.</summary>
     public static string Dump(string path = "")
     {
         var sb = new StringBuilder();
@@ -128,10 +128,7 @@ public static class Program
     {
         sb.Append(' ', depth * 2).Append(t.name);
         if (!t.gameObject.activeSelf)
-        {
-            sb.AppendLine(" (inactive)");
-            return;
-        }
+            sb.Append(" (inactive)");
         foreach (Component c in t.GetComponents<Component>())
         {
             if (c is Text text && text.enabled)
