@@ -16,6 +16,7 @@ public static class FirstScene
         GameUpdater updater = updaterObject.AddComponent<GameUpdater>();
         updater.gameLauncher = launcher;
         updater.updaterPanels = panels.GetComponent<UpdaterPanels>();
+        updater.IsTest = false;
         updaterObject.SetActive(true);
         return updater;
     }
