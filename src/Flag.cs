@@ -1,17 +1,6 @@
 using UnityEngine;
 
 
-public enum GridType
-{
-    road=0,
-    grap=1,
-    trap=2,
-    cliff=3,
-    trigger=4,
-    area=5,
-}
-
-
 public class Flag : MonoBehaviour {
     public GridType type = GridType.cliff;
 

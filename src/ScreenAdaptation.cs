@@ -84,17 +84,3 @@ public class ScreenAdaptation : MonoBehaviour
         rect.offsetMax = new Vector2(-44, 0);
     }
 }
-
-/// <summary>
-/// iphone手机类型
-/// </summary>
-public enum IphoneType
-{
-    /// <summary>
-    /// The numbers are the widths that the size checks above match.
-    /// </summary>
-    iphone_x,         //2436
-    iphone_xr,        //1792
-    iphone_xs,        //2436
-    iphone_xs_max,    //2688
-}
