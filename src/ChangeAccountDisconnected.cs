@@ -1,5 +1,3 @@
-using LoginCmd;
-
 public class ChangeAccountDisconnected : LoginDisconnected
 {
     public override void Init()

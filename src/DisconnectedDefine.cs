@@ -1,5 +1,4 @@
 using UnityEngine;
-using ResData;
 
 /// <summary>
 /// Check always returns false, so this rule never matches through its own check.

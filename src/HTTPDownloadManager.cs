@@ -19,7 +19,7 @@ public class HTTPDownloadManager : ManagerTemplate<HTTPDownloadManager>
     #region Start  Update检查相应文件版本更新
     protected override void InitManager()
     {
-        GetFile("https://img-bss.csdn.net/1563258093393.jpg", "q.jpg");
+        GetFile(GameInfoManager.GetAttibute("image_url"), "q.jpg");
 
         Debug.Log("开始获取本地的版本和远程服务器版本");
 
@@ -28,7 +28,7 @@ public class HTTPDownloadManager : ManagerTemplate<HTTPDownloadManager>
         // comparison is skipped in that case.
         if (currentVersions != 0)
         {
-            GetFile("https://img-bss.csdn.net/1563258093393.jpg", "q.jpg");
+            GetFile(GameInfoManager.GetAttibute("image_url"), "q.jpg");
             GetClinetNewVersionsCode();
             // Versions compare as floats, so "1.2" < "1.3" offers an update, but "1.10" parses as
             // 1.1 and counts as older than "1.9".

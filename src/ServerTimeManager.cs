@@ -1,7 +1,5 @@
-using Framework.Manager;
 using System;
 using System.Text;
-using System_Ex;
 
 /// <summary>
 /// Estimates server time as the last server timestamp plus the client time elapsed since it

@@ -1,7 +1,5 @@
-using Framework.Manager;
 using System.Collections.Generic;
 using UnityEngine;
-using System_Ex;
 
 /// <summary>
 /// Holds one instance per startup state, with a single active state that starts at VERSION.

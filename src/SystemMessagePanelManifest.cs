@@ -38,5 +38,6 @@ public class SystemMessagePanelManifest
     [UIManifestComment("终点")]
     public Transform endPos;
 
+    [UIManifestComment("system")]
     public Transform system;
 }
