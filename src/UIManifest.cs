@@ -19,10 +19,10 @@ public class UIComponentManifestAttribute : PropertyAttribute
 /// Plain attribute carrying a note text for a field.
 /// </summary>
 [AttributeUsage(AttributeTargets.Field)]
-public class UIManifestComment : Attribute
+public class UIManifestCommentAttribute : Attribute
 {
     public string comment;    
-    public UIManifestComment(string comment)
+    public UIManifestCommentAttribute(string comment)
     {
         this.comment = comment;
     }
