@@ -152,14 +152,17 @@ public abstract class UIBase : MonoBehaviour
         SetButton(root.Find(path), type, handler);
     }
 
-    protected void SetPhoto(SImage image, string sprite)
+    /// <summary>
+    /// Shows sprite on the SImage of target (its SetSpriteName).
+    /// </summary>
+    protected void SetPhoto(Component target, string sprite)
     {
-        image.SetSpriteName(sprite);
+        target.SendMessage("SetSpriteName", sprite);
     }
 
     protected void SetPhoto(Transform root, string path, string sprite)
     {
-        SetPhoto(root.Find(path).GetComponent<SImage>(), sprite);
+        SetPhoto(root.Find(path), sprite);
     }
 
     /// <summary>
