@@ -80,9 +80,28 @@ namespace UnityEngine
                 return type == typeof(RectTransform) ? MakeRect() : m_Transform;
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
+            SerializedDefaults(c);
             if (!m_IsAsset && activeInHierarchy)
                 EngineHost.Activate(c);
             return c;
+        }
+
+        /// <summary>Unity's serializer leaves no serialized string, array, list or plain class field null.</summary>
+        static void SerializedDefaults(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.GetValue(c) != null || !f.IsPublic && !Array.Exists(f.GetCustomAttributes(false), a => a.GetType().Name == "SerializeField"))
+                        continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string))
+                        f.SetValue(c, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1)
+                        f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                }
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
