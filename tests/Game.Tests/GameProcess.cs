@@ -29,7 +29,7 @@ static class GameProcess
         return dir;
     }
 
-    static Process Start(string dll, string persistent)
+    internal static Process Start(string dll, string persistent)
     {
         var info = new ProcessStartInfo("dotnet", "\"" + dll + "\"")
         {
