@@ -1,0 +1,42 @@
+/// <summary>
+/// Follows the scene the server puts the main player in: the lobby shows HobbyPanel, a match
+/// scene FightGamePanel and ModelTopPanel. Panels of the scene left are destroyed, as they hold
+/// the main player object of that scene.
+/// </summary>
+public class WorldState : IState
+{
+    static readonly string[] s_lobbyPanels = { "HobbyPanel" };
+    static readonly string[] s_matchPanels = { "FightGamePanel", "ModelTopPanel" };
+
+    public void Enter()
+    {
+        GameEventManager.RegisterEvent(GameEventTypes.EnterScene, OnEnterScene);
+        OnEnterScene(GameEventTypes.EnterScene, null);
+    }
+
+    public void Exit()
+    {
+        GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, OnEnterScene);
+        Close(s_lobbyPanels);
+        Close(s_matchPanels);
+    }
+
+    void OnEnterScene(GameEventTypes eventType, QuickVarList args)
+    {
+        bool match = NetObjectManager.IsFuBen((int)NetObjectManager.GetCurSceneType());
+        Close(s_lobbyPanels);
+        Close(s_matchPanels);
+        foreach (string name in match ? s_matchPanels : s_lobbyPanels)
+        {
+            PanelManager.OpenPanel(name);
+        }
+    }
+
+    static void Close(string[] names)
+    {
+        foreach (string name in names)
+        {
+            PanelManager.DestroyPanel(name);
+        }
+    }
+}
