@@ -10,6 +10,7 @@ public class GameLauncher : MonoBehaviour
     {
         GameEventManager.CreateInstance();
         NetworkManager.CreateInstance();
+        IconManager.CreateInstance();
         HTTPDownloadManager.CreateInstance();
     }
 }
