@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 
 /// <summary>
 /// 跳落运动

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using LuaInterface;
 
 /// <summary>
 /// 跳跃运动

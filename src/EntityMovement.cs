@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using LuaInterface;
 
 /// <summary>
 /// Keeps one instance per MovementMode, indexed by the enum value, with at most one active. Index

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.AI;
-using GameNetwork;
 
 /// <summary>
 /// 普通的奔跑移动，用于Player或者Entity

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameNetwork;
 
 /// <summary>
 /// 用于实体冲刺

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameNetwork;
-using com.ralvimex.resource;
 
 /// <summary>
 /// 服务器下发的类似击飞等等的动作

@@ -1,5 +1,4 @@
 using UnityEngine;
-using KKSG;
 
 public class MoveFootStep : MonoBehaviour
 {

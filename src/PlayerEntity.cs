@@ -1,0 +1,157 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// A player (and a clone-player NPC). The main player gets the third-person controller that
+/// moves it from input, and sends its movement to the server when it changes.
+/// </summary>
+public class PlayerEntity : BaseEntity
+{
+    const float SEND_INTERVAL = 0.1f;
+    /// <summary>
+    /// Reach of a jump without jump_data_cfg: the jump's 4 units/s over its 1.5 s.
+    /// </summary>
+    const float JUMP_DISTANCE = 6f;
+
+    float sendTimer;
+
+    /// <summary>
+    /// Robot players (worship statues, tower robots) carry a nonzero RobotFlag.
+    /// </summary>
+    public bool isRobotFlag
+    {
+        get { return netObject != null && netObject.GetPropInt("RobotFlag", 0) > 0; }
+    }
+
+    /// <summary>
+    /// Snow scenes slide the player on.
+    /// </summary>
+    public bool IsAutoSlide
+    {
+        get { return NetObjectManager.GetCurSceneType() == SceneType.SCENE_LOGIC_TYPE_SNOW; }
+    }
+
+    protected override void OnSetupLayer()
+    {
+        SetLayer(LayerMask.NameToLayer("Player"));
+    }
+
+    /// <summary>
+    /// The model is models/mdl_role_&lt;RoleKey&gt; (a blank object when the art is missing).
+    /// </summary>
+    protected override IEnumerator OnSetupAvatar()
+    {
+        // Added here, while InitEntity still runs, so the controller is there once the entity exists.
+        if (EntityManager.IsMainPlayer(this) && GetComponent<FixedCamThirdPersonController>() == null)
+        {
+            gameObject.AddComponent<FixedCamThirdPersonController>().SetControlTarget(this, SceneManager.mainCamera);
+        }
+        string modelName = "role_" + netObject.GetPropInt("RoleKey", 0);
+        GameObject prefab = Resources.Load<GameObject>("models/mdl_" + modelName);
+        SetAvatar(prefab != null ? Instantiate(prefab) : new GameObject(modelName));
+        yield break;
+    }
+
+    protected override IEnumerator OnSetupController()
+    {
+        yield break;
+    }
+
+    protected override void OnSetupMovementMode()
+    {
+        EnableMovementMode(MovementMode.Run);
+        SetMovementMode(MovementMode.Run);
+    }
+
+    protected override void OnUpdate()
+    {
+        if (!EntityManager.IsMainPlayer(this))
+        {
+            return;
+        }
+        sendTimer -= Time.deltaTime;
+        if (sendTimer > 0)
+        {
+            return;
+        }
+        sendTimer = SEND_INTERVAL;
+        // [mode index, the mode's fields]; the server passes it on to the others as SERVER_CUSTOMMSG_MOVE.
+        QuickVarList data = QuickVarList.Get();
+        if (SerializeMovement(ref data))
+        {
+            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_REQUEST_MOVE, data);
+        }
+        data.Dispose();
+    }
+
+    /// <summary>
+    /// Jumps forward: the jump mode arcs toward the point a jump reaches.
+    /// </summary>
+    public void ChangeJumpMoveMode()
+    {
+        SetMovementMode(MovementMode.Jump);
+        JumpDataCfg cfg = ConfigManager.Get<JumpDataCfgLoader>().GetCfg();
+        MoveTo(Position + Forward * (cfg != null ? cfg.NormalDistance : JUMP_DISTANCE));
+    }
+
+    /// <summary>
+    /// Falls from here; the drop mode ends the fall past the scene's drop height.
+    /// </summary>
+    public void ChangeDropMoveMode()
+    {
+        SetMovementMode(MovementMode.Drop);
+        MoveTo(Position);
+    }
+
+    /// <summary>
+    /// Stops auto-play: the move it made, and listeners of StopSmart.
+    /// </summary>
+    public void StopSmart()
+    {
+        StopMove();
+        using (QuickVarList args = QuickVarList.Get())
+        {
+            args.AddObject(this);
+            GameEventManager.RaiseEvent(GameEventTypes.StopSmart, args);
+        }
+    }
+
+    /// <summary>
+    /// Pets name their player in their Master property.
+    /// </summary>
+    public PetEntity GetPetEntity()
+    {
+        string name = netObject.GetPropString("Name", "");
+        return EntityManager.FindEntity<PetEntity>(e => e.NetObject.GetPropString("Master", "") == name);
+    }
+
+    /// <summary>
+    /// The mount whose Master is this player; it becomes the mount's Owner.
+    /// </summary>
+    public MountEntity GetMountEntity()
+    {
+        string name = netObject.GetPropString("Name", "");
+        MountEntity mount = EntityManager.FindEntity<MountEntity>(e => e.NetObject.GetPropString("Master", "") == name);
+        if (mount != null)
+        {
+            mount.Owner = this;
+        }
+        return mount;
+    }
+
+    /// <summary>
+    /// Takes a buff's tint off the weapon (the renderers under bind_weapon).
+    /// </summary>
+    public void UnsetWeaponColor(Color color)
+    {
+        Transform weapon = FindBindPointTransform("bind_weapon");
+        if (weapon == null)
+        {
+            return;
+        }
+        foreach (Renderer renderer in weapon.GetComponentsInChildren<Renderer>(true))
+        {
+            renderer.material.SetColor("_Color", Color.white);
+        }
+    }
+}
