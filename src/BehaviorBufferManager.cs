@@ -15,6 +15,8 @@ public class BehaviorBufferManager : ManagerTemplate<BehaviorBufferManager>
     }
     protected override void InitManager()
     {
+        BehaviorBufferList.Add(BehaviorBufferType.Horse, new BehaviorBufferHorse());
+        GameEventManager.RegisterEvent(GameEventTypes.EntityCreated, OnEntityCraete);
     }
 
     // 初始化，毕竟需要owner。
