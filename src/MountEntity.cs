@@ -55,7 +55,7 @@ public class MountEntity : BaseEntity
             yield break;
         }
         string bundleName = string.Format("models/mdl_{0}.bundle", modelName);
-        AssetBundleLoadAssetOperation request = null;
+        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(bundleName, "mdl_" + modelName, typeof(GameObject));
         AutoUnloadAsset(request);//资源自动管理
 
         yield return request;

@@ -12,14 +12,16 @@ public class NpcEntity : BaseEntity
     }
 
     /// <summary>
-    /// The model is models/mdl_npc_&lt;ConfigID&gt; (a blank object when the art is missing).
+    /// The model is bundle models/mdl_npc_&lt;ConfigID&gt; (a blank object when the art is missing).
     /// </summary>
     protected override IEnumerator OnSetupAvatar()
     {
         string modelName = "npc_" + ConfigID;
-        GameObject prefab = Resources.Load<GameObject>("models/mdl_" + modelName);
-        SetAvatar(prefab != null ? Instantiate(prefab) : new GameObject(modelName));
-        yield break;
+        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(string.Format("models/mdl_{0}.bundle", modelName), "mdl_" + modelName, typeof(GameObject));
+        AutoUnloadAsset(request);
+        yield return request;
+        GameObject model = request.GetAsset<GameObject>();
+        SetAvatar(model != null ? Instantiate(model) : new GameObject(modelName));
     }
 
     protected override IEnumerator OnSetupController()

@@ -12,15 +12,17 @@ public class PetEntity : BaseEntity
     }
 
     /// <summary>
-    /// The model is models/mdl_&lt;ModelName&gt; of the pet's config.
+    /// The model is bundle models/mdl_&lt;ModelName&gt; of the pet's config (a blank object when the art is missing).
     /// </summary>
     protected override IEnumerator OnSetupAvatar()
     {
         DragonMainCfg cfg = ConfigManager.Get<DragonMainCfgLoader>().GetConfig(ConfigID);
         string modelName = cfg != null ? cfg.ModelName : "pet_" + ConfigID;
-        GameObject prefab = Resources.Load<GameObject>("models/mdl_" + modelName);
-        SetAvatar(prefab != null ? Instantiate(prefab) : new GameObject(modelName));
-        yield break;
+        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(string.Format("models/mdl_{0}.bundle", modelName), "mdl_" + modelName, typeof(GameObject));
+        AutoUnloadAsset(request);
+        yield return request;
+        GameObject model = request.GetAsset<GameObject>();
+        SetAvatar(model != null ? Instantiate(model) : new GameObject(modelName));
     }
 
     protected override IEnumerator OnSetupController()

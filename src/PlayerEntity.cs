@@ -37,7 +37,7 @@ public class PlayerEntity : BaseEntity
     }
 
     /// <summary>
-    /// The model is models/mdl_role_&lt;RoleKey&gt; (a blank object when the art is missing).
+    /// The model is bundle models/mdl_role_&lt;RoleKey&gt; (a blank object when the art is missing).
     /// </summary>
     protected override IEnumerator OnSetupAvatar()
     {
@@ -47,9 +47,11 @@ public class PlayerEntity : BaseEntity
             gameObject.AddComponent<FixedCamThirdPersonController>().SetControlTarget(this, SceneManager.mainCamera);
         }
         string modelName = "role_" + netObject.GetPropInt("RoleKey", 0);
-        GameObject prefab = Resources.Load<GameObject>("models/mdl_" + modelName);
-        SetAvatar(prefab != null ? Instantiate(prefab) : new GameObject(modelName));
-        yield break;
+        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(string.Format("models/mdl_{0}.bundle", modelName), "mdl_" + modelName, typeof(GameObject));
+        AutoUnloadAsset(request);
+        yield return request;
+        GameObject model = request.GetAsset<GameObject>();
+        SetAvatar(model != null ? Instantiate(model) : new GameObject(modelName));
     }
 
     protected override IEnumerator OnSetupController()
