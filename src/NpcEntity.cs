@@ -17,7 +17,8 @@ public class NpcEntity : BaseEntity
     protected override IEnumerator OnSetupAvatar()
     {
         string modelName = "npc_" + ConfigID;
-        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(string.Format("models/mdl_{0}.bundle", modelName), "mdl_" + modelName, typeof(GameObject));
+        string bundleName = string.Format("models/mdl_{0}.bundle", modelName);
+        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(bundleName, "mdl_" + modelName, typeof(GameObject));
         AutoUnloadAsset(request);
         yield return request;
         GameObject model = request.GetAsset<GameObject>();

@@ -18,7 +18,8 @@ public class PetEntity : BaseEntity
     {
         DragonMainCfg cfg = ConfigManager.Get<DragonMainCfgLoader>().GetConfig(ConfigID);
         string modelName = cfg != null ? cfg.ModelName : "pet_" + ConfigID;
-        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(string.Format("models/mdl_{0}.bundle", modelName), "mdl_" + modelName, typeof(GameObject));
+        string bundleName = string.Format("models/mdl_{0}.bundle", modelName);
+        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(bundleName, "mdl_" + modelName, typeof(GameObject));
         AutoUnloadAsset(request);
         yield return request;
         GameObject model = request.GetAsset<GameObject>();

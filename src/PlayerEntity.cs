@@ -47,7 +47,8 @@ public class PlayerEntity : BaseEntity
             gameObject.AddComponent<FixedCamThirdPersonController>().SetControlTarget(this, SceneManager.mainCamera);
         }
         string modelName = "role_" + netObject.GetPropInt("RoleKey", 0);
-        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(string.Format("models/mdl_{0}.bundle", modelName), "mdl_" + modelName, typeof(GameObject));
+        string bundleName = string.Format("models/mdl_{0}.bundle", modelName);
+        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(bundleName, "mdl_" + modelName, typeof(GameObject));
         AutoUnloadAsset(request);
         yield return request;
         GameObject model = request.GetAsset<GameObject>();
