@@ -9,7 +9,7 @@ public class PlayerEntity : BaseEntity
 {
     const float SEND_INTERVAL = 0.1f;
     /// <summary>
-    /// Reach of a jump without jump_data_cfg: the jump's 4 units/s over its 1.5 s.
+    /// Reach of a jump: the jump mode's 4 units/s over its 1.5 s.
     /// </summary>
     const float JUMP_DISTANCE = 6f;
 
@@ -93,8 +93,7 @@ public class PlayerEntity : BaseEntity
     public void ChangeJumpMoveMode()
     {
         SetMovementMode(MovementMode.Jump);
-        JumpDataCfg cfg = ConfigManager.Get<JumpDataCfgLoader>().GetCfg();
-        MoveTo(Position + Forward * (cfg != null ? cfg.NormalDistance : JUMP_DISTANCE));
+        MoveTo(Position + Forward * JUMP_DISTANCE);
     }
 
     /// <summary>
