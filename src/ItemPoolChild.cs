@@ -8,7 +8,6 @@ using UnityEngine.Rendering;
 using UnityEngine.UI;
 using DG;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 public class ItemPoolChild : MonoBehaviour {
     /// <summary>
     /// Public, so Unity serializes it and other scripts can set it; defaults to zero.

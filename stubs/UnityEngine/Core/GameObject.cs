@@ -43,6 +43,15 @@ namespace UnityEngine
 
         public bool CompareTag(string t) { return tag == t; }
 
+        /// <summary>A primitive shape: its mesh and renderer, and a box collider for a cube.</summary>
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer));
+            if (type == PrimitiveType.Cube)
+                go.AddComponent<BoxCollider>();
+            return go;
+        }
+
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value)
