@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a UIModel's texture is shown.
+/// </summary>
+public delegate void UIModelComplete();
