@@ -28,6 +28,13 @@ public class AssetBundleLoadAssetOperation : IEnumerator
         return m_asset as T;
     }
 
+    /// <summary>
+    /// A folder bundle holds nothing open, so there is nothing to release.
+    /// </summary>
+    public void Unload()
+    {
+    }
+
     public bool MoveNext()
     {
         return !IsDone();

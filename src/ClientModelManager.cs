@@ -167,7 +167,15 @@ public class ClientModel
 
 	private void LoadedAsset()
 	{
-
+        // Once every part is in, the preview that asked for this model takes them.
+        if (isDone)
+        {
+            UIModel uiModel = targetTransform.GetComponent<UIModel>();
+            if (uiModel != null)
+            {
+                uiModel.LoadedAsset();
+            }
+        }
 	}
 
     private void SetObserverObject()
@@ -306,8 +314,26 @@ public class ClientModelManager : ManagerTemplate<ClientModelManager>
 
     static StringBuilder cacheStringBuilder = new StringBuilder();
 
+    /// <summary>
+    /// One model per target: asking again for the same target loads the changed parts into it.
+    /// </summary>
     public static ClientModel GetClientModel(Transform target, ClientModelAssetBundleInfo observer_Info, NetObject dis_netobj = null, ClientModelAssetBundleInfo normal_Info = null, bool reload = false)
     {
-        return null;
+        CreateInstance();
+        foreach (var clientModel in clientModelList)
+        {
+            if (clientModel.targetTransform == target)
+            {
+                clientModel.LoadNormalAsset(normal_Info);
+                clientModel.LoadEntity(dis_netobj, reload);
+                return clientModel;
+            }
+        }
+        ClientModel model = new ClientModel(observer_Info, dis_netobj, normal_Info);
+        model.targetTransform = target;
+        cacheStringBuilder.Length = 0;
+        model.clientModelName = cacheStringBuilder.Append("ClientModel ").Append(target.name).ToString();
+        clientModelList.Add(model);
+        return model;
     }
 }
