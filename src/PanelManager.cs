@@ -37,9 +37,14 @@ public static class PanelManager
             GameObject root = new GameObject("UIRoot");
             Object.DontDestroyOnLoad(root);
             m_root = root.transform;
+            // The UI canvas, scaled to the screen's aspect.
+            root.AddComponent<Canvas>();
+            root.AddComponent<UnityEngine.UI.CanvasScaler>();
+            root.AddComponent<CanvasMatchByHW>();
             GameObject cam = new GameObject("_UICamera");
             cam.transform.SetParent(m_root, false);
             m_camera = cam.AddComponent<Camera>();
+            cam.AddComponent<UICameraScale>();
             foreach (string layer in System.Enum.GetNames(typeof(UILAYER)))
                 new GameObject(layer).transform.SetParent(m_root, false);
         }

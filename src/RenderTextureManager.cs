@@ -29,7 +29,7 @@ public class RenderTextureManager : ManagerTemplate<RenderTextureManager>
         NetObject.CopyProperties(copy, player);
         NetObject.CopyRecords(copy, player);
         // The model follows its target's activity; each render has its own target.
-        GameObject target = new GameObject("Render " + player.ID);
+        GameObject target = new GameObject("render_" + player.ID);
         target.transform.SetParent(Instance.transform, false);
         ClientModelAssetBundleInfo backdrop = new ClientModelAssetBundleInfo();
         backdrop.bundlePath = "ui/prefab/" + Backdrop + ".bundle";

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: runs the first scene frame by frame; the screen and the touches are replaced by
-// commands on stdin, one a line (frames N, wait S, click PATH, type PATH TEXT, key NAME, dump [PATH], quit).
+// commands on stdin, one a line (frames N, wait S, screen W H, click PATH, type PATH TEXT, key NAME, dump [PATH], quit).
 using System;
 using System.Globalization;
 using System.Text;
@@ -71,6 +71,9 @@ public static class Program
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                 Frame();
                 break;
+            case "screen":
+                Screen.SetResolution(int.Parse(parts[1]), int.Parse(parts[2]), true);
+                break;
             case "dump":
                 Console.Write(Dump(arg));
                 break;
@@ -124,6 +127,8 @@ public static class Program
         return sb.ToString();
     }
 
+    static string F(float v) { return v.ToString("0.###", CultureInfo.InvariantCulture); }
+
     static void Dump(Transform t, int depth, StringBuilder sb)
     {
         sb.Append(' ', depth * 2).Append(t.name);
@@ -141,6 +146,12 @@ public static class Program
                 sb.Append(" [Toggle ").Append(toggle.isOn ? "on" : "off").Append(']');
             else if (c is Image image && image.sprite != null)
                 sb.Append(" [Image ").Append(image.sprite.name).Append(']');
+            else if (c is RawImage raw && raw.texture != null)
+                sb.Append(" [RawImage ").Append(raw.texture.name).Append(']');
+            else if (c is CanvasScaler scaler)
+                sb.Append(" [CanvasScaler ").Append(scaler.screenMatchMode).Append(' ').Append(F(scaler.matchWidthOrHeight)).Append(']');
+            else if (c is Camera cam)
+                sb.Append(" [Camera fov ").Append(F(cam.fieldOfView)).Append(" size ").Append(F(cam.orthographicSize)).Append(']');
         }
         sb.AppendLine();
         foreach (Transform child in t)
