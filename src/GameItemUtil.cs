@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
-using MarkTime;
 
 
 /// <summary>
