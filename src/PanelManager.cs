@@ -44,7 +44,9 @@ public static class PanelManager
             GameObject cam = new GameObject("_UICamera");
             cam.transform.SetParent(m_root, false);
             m_camera = cam.AddComponent<Camera>();
+            // The UI camera is fitted to the screen's aspect, orthographic size and field of view.
             cam.AddComponent<UICameraScale>();
+            cam.AddComponent<CamerafieldOfView>();
             foreach (string layer in System.Enum.GetNames(typeof(UILAYER)))
                 new GameObject(layer).transform.SetParent(m_root, false);
         }
