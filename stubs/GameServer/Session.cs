@@ -163,6 +163,7 @@ partial class Session
         role.Records["RecvLetterRec"] = new List<object[]>
         {
             new object[] { 1L, "System", 0, 0, 0, "Welcome", "Welcome to the game.", 0, "", DateTime.Now.ToOADate(), 0 },
+            new object[] { 2L, "System", 0, 0, 0, "Gift", "A gift for you.", 0, "<mail><obj cfg=\"21901001\" amount=\"5\"/></mail>", DateTime.Now.ToOADate(), 0 },
         };
         return role;
     }
