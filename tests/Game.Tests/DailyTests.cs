@@ -1,0 +1,58 @@
+using System.IO;
+using Xunit;
+
+/// <summary>Sign-in and mail (J17, J18) from the start, each test with its own new role in the lobby.</summary>
+public class DailyTests : IClassFixture<ServerFixture>
+{
+    const string Sign = "UIRoot/NORMAL/SingInPanel/";
+    const string Mail = "UIRoot/NORMAL/MessagePanel/";
+    const string Letter = Mail + "letters/content/MessageItemCell(Clone)/";
+
+    /// <summary>Plays the commands in the lobby of a new role of a new account.</summary>
+    static string PlayInLobby(string account, string commands)
+    {
+        string dir = GameProcess.NewPersistentFolder();
+        File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"account\": \"" + account + "\"}");
+        const string create = "UIRoot/NORMAL/CreateRolePanel/";
+        return GameProcess.Play("wait 2; type " + create + "inputRoleName Ann; click " + create + "girl; click " + create + "enterGame; wait 1; " + commands, dir).Replace("\r", "");
+    }
+
+    [Fact]
+    public void SignInShowsSevenDaysAndAClaimTurnsTheDayClaimed()
+    {
+        string output = PlayInLobby("daily17", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; dump " + Sign + "days/content; click " + Sign + "get; wait 0.5; dump " + Sign);
+        Assert.Contains("day [Text \"Day 1\"]\n    icon [Image icon_gold]\n    num [Text \"100\"]\n    sign (inactive)\n    get\n", output);
+        Assert.Contains("day [Text \"Day 7\"]\n    icon [Image icon_diamond]\n    num [Text \"50\"]", output);
+        Assert.Contains("day [Text \"Day 1\"]\n        icon [Image icon_gold]\n        num [Text \"100\"]\n        sign\n        get (inactive)\n", output);
+        Assert.Contains("  get (inactive)\n  geted\n  double (inactive)\n", output);
+    }
+
+    [Fact]
+    public void DoubleSignInPlaysTheVideoThenSendsTheDoubledSignIn()
+    {
+        string output = PlayInLobby("daily17d", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; click " + Sign + "double; wait 1; dump " + Sign);
+        Assert.Matches("showAd[\\s\\S]*广告播放结束[\\s\\S]*请求双倍奖励[\\s\\S]*签到状态改变", output);
+        Assert.Contains("  get (inactive)\n  geted\n  double (inactive)\n", output);
+    }
+
+    [Fact]
+    public void MailListsNewestFirstShowsALetterTakesItsAttachmentAndDeletesIt()
+    {
+        string output = PlayInLobby("daily18", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; dump " + Mail + "letters/content; click " + Letter + "look; wait 0.5; dump "
+            + Mail + "show; click " + Mail + "show/take; wait 0.5; click " + Letter + "delete; wait 0.5; dump " + Mail + "letters/content");
+        Assert.Contains("content\n  MessageItemCell(Clone)\n    name [Text \"System\"]\n    title [Text \"Gift\"]\n    look\n    get (inactive)\n    delete (inactive)\n  MessageItemCell(Clone)\n    name [Text \"System\"]\n    title [Text \"Welcome\"]", output);
+        Assert.Contains("title\n      Text [Text \"Gift\"]\n    content\n      Text [Text \"A gift for you.\"]", output);
+        Assert.Contains("icon [Image icon_diamond]\n        num [Text \"5\"]", output);
+        string after = output.Substring(output.LastIndexOf("> dump"));
+        Assert.Contains("title [Text \"Welcome\"]", after);
+        Assert.DoesNotContain("Gift", after);
+    }
+
+    [Fact]
+    public void AnEmptyMailboxShowsItsHint()
+    {
+        string output = PlayInLobby("daily18e", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "look; wait 0.5; click " + Mail + "show/take; wait 0.5; click "
+            + Letter + "delete; wait 0.5; click " + Letter + "look; wait 0.5; click " + Mail + "close; frames 2; click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "delete; wait 0.5; dump " + Mail + "hint");
+        Assert.Contains("> dump " + Mail + "hint\nhint\n", output);
+    }
+}
