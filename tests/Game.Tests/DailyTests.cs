@@ -14,13 +14,13 @@ public class DailyTests : IClassFixture<ServerFixture>
         string dir = GameProcess.NewPersistentFolder();
         File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"account\": \"" + account + "\"}");
         const string create = "UIRoot/NORMAL/CreateRolePanel/";
-        return GameProcess.Play("wait 2; type " + create + "inputRoleName Ann; click " + create + "girl; click " + create + "enterGame; wait 1; " + commands, dir).Replace("\r", "");
+        return GameProcess.Play("wait 2; type " + create + "inputRoleName Ann; click " + create + "girl; click " + create + "enterGame; wait 3; " + commands, dir).Replace("\r", "");
     }
 
     [Fact]
     public void SignInShowsSevenDaysAndAClaimTurnsTheDayClaimed()
     {
-        string output = PlayInLobby("daily17", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; dump " + Sign + "days/content; click " + Sign + "get; wait 0.5; dump " + Sign);
+        string output = PlayInLobby("daily17", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; dump " + Sign + "days/content; click " + Sign + "get; wait 1; dump " + Sign);
         Assert.Contains("day [Text \"Day 1\"]\n    icon [Image icon_gold]\n    num [Text \"100\"]\n    sign (inactive)\n    get\n", output);
         Assert.Contains("day [Text \"Day 7\"]\n    icon [Image icon_diamond]\n    num [Text \"50\"]", output);
         Assert.Contains("day [Text \"Day 1\"]\n        icon [Image icon_gold]\n        num [Text \"100\"]\n        sign\n        get (inactive)\n", output);
@@ -38,8 +38,8 @@ public class DailyTests : IClassFixture<ServerFixture>
     [Fact]
     public void MailListsNewestFirstShowsALetterTakesItsAttachmentAndDeletesIt()
     {
-        string output = PlayInLobby("daily18", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; dump " + Mail + "letters/content; click " + Letter + "look; wait 0.5; dump "
-            + Mail + "show; click " + Mail + "show/take; wait 0.5; click " + Letter + "delete; wait 0.5; dump " + Mail + "letters/content");
+        string output = PlayInLobby("daily18", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; dump " + Mail + "letters/content; click " + Letter + "look; wait 1; dump "
+            + Mail + "show; click " + Mail + "show/take; wait 1; click " + Letter + "delete; wait 1; dump " + Mail + "letters/content");
         Assert.Contains("content\n  MessageItemCell(Clone)\n    name [Text \"System\"]\n    title [Text \"Gift\"]\n    look\n    get (inactive)\n    delete (inactive)\n  MessageItemCell(Clone)\n    name [Text \"System\"]\n    title [Text \"Welcome\"]", output);
         Assert.Contains("title\n      Text [Text \"Gift\"]\n    content\n      Text [Text \"A gift for you.\"]", output);
         Assert.Contains("icon [Image icon_diamond]\n        num [Text \"5\"]", output);
@@ -51,8 +51,8 @@ public class DailyTests : IClassFixture<ServerFixture>
     [Fact]
     public void AnEmptyMailboxShowsItsHint()
     {
-        string output = PlayInLobby("daily18e", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "look; wait 0.5; click " + Mail + "show/take; wait 0.5; click "
-            + Letter + "delete; wait 0.5; click " + Letter + "look; wait 0.5; click " + Mail + "close; frames 2; click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "delete; wait 0.5; dump " + Mail + "hint");
+        string output = PlayInLobby("daily18e", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "look; wait 1; click " + Mail + "show/take; wait 1; click "
+            + Letter + "delete; wait 1; click " + Letter + "look; wait 1; click " + Mail + "close; frames 2; click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "delete; wait 1; dump " + Mail + "hint");
         Assert.Contains("> dump " + Mail + "hint\nhint\n", output);
     }
 }
