@@ -18,13 +18,13 @@ partial class Session
         public Dictionary<string, List<object[]>> Records = new Dictionary<string, List<object[]>>();
     }
 
-    static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey" };
+    static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey", "EndCloneTime", "Dead", "HP", "MaxHP" };
     static readonly SC_DATA_TYPE_ENUM[] PropTypes =
     {
         SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
-        SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
+        SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_BYTE, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
     };
-    static readonly string[] RecordNames = { "SignInRec", "RecvLetterRec" };
+    static readonly string[] RecordNames = { "SignInRec", "RecvLetterRec", "RoleStateRec" };
     static readonly SC_DATA_TYPE_ENUM[][] RecordColumns =
     {
         // day, state (0 claimable, 1 claimed, 2 not yet)
@@ -33,6 +33,7 @@ partial class Session
         new[] { SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
             SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
             SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_DOUBLE, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD },
+        new[] { SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD }, // match scene: rguid, name, state, hp
     };
     static readonly Dictionary<string, List<Role>> s_accounts = new Dictionary<string, List<Role>>();
     static long s_lastGuid = 10000;
@@ -87,6 +88,7 @@ partial class Session
         {
             Console.WriteLine(e.Message);
         }
+        lock (s_accounts) { LeaveRoomAndMatch(); }
         Console.WriteLine("client {0} left", m_account);
         m_socket.Close();
     }
@@ -150,7 +152,7 @@ partial class Session
             role.Slot++;
         }
         object[] values = { name, 1, ++s_lastGuid, 1000, 100, 0, 0L, sex };
-        for (int i = 0; i < PropNames.Length; i++)
+        for (int i = 0; i < values.Length; i++)
         {
             role.Props[PropNames[i]] = values[i];
         }
@@ -259,7 +261,7 @@ partial class Session
         player.WriteInt32(0);
         WriteProps(player, m_role.Props);
         Send(player);
-        for (int i = 0; i < RecordNames.Length; i++)
+        for (int i = 0; i < m_role.Records.Count; i++)
         {
             List<object[]> rows = m_role.Records[RecordNames[i]];
             NetSender add = Begin(ProtocolCode.L2C_RECORD_ADD_ROW);
