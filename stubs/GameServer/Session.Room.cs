@@ -8,7 +8,7 @@ partial class Session
     const int MatchSceneID = 1002;
     const int RoomSize = 4;
     const int WorldMatchSize = 4;
-    const int WorldMatchSeconds = 8;
+    const int WorldMatchSeconds = 6;
     const int MatchSeconds = 90;
     const int FinishSeconds = 6;
     const int ReviveSeconds = 3;

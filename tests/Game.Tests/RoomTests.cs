@@ -1,0 +1,149 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// A Player run command by command, for the jobs where several clients and the server's clock
+/// take turns: each new role of its own account starts in the lobby.
+/// </summary>
+sealed class LivePlayer : IDisposable
+{
+    public const string Normal = "UIRoot/NORMAL/";
+    readonly Process m_process;
+
+    public LivePlayer(string account)
+    {
+        string dir = GameProcess.NewPersistentFolder();
+        File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"account\": \"" + account + "\"}");
+        var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+            WorkingDirectory = AppContext.BaseDirectory,
+            StandardOutputEncoding = Encoding.UTF8,
+        };
+        info.Environment["GAME_PERSISTENT_PATH"] = dir;
+        m_process = Process.Start(info);
+        m_process.StandardError.ReadToEndAsync();
+        const string create = Normal + "CreateRolePanel/";
+        Run("wait 2; type " + create + "inputRoleName " + account + "; click " + create + "girl; click " + create + "enterGame; wait 1");
+    }
+
+    /// <summary>Runs the commands and returns what they printed, without their echo.</summary>
+    public string Run(string commands)
+    {
+        m_process.StandardInput.Write(commands.Replace("; ", "\n") + "\nframes 0\n");
+        m_process.StandardInput.Flush();
+        var output = new StringBuilder();
+        string line;
+        while ((line = m_process.StandardOutput.ReadLine()) != null && line != "> frames 0")
+            if (!line.StartsWith("> "))
+                output.Append(line).Append('\n');
+        return output.ToString();
+    }
+
+    /// <summary>Runs frames until the dump of path holds text (the server's clock runs apart from the game's).</summary>
+    public string WaitFor(string path, string text, bool present = true, int seconds = 30)
+    {
+        var clock = Stopwatch.StartNew();
+        string dump;
+        while ((dump = Run("wait 0.2; dump " + path)).Contains(text) != present)
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "no \"" + text + "\" in:\n" + dump);
+        return dump;
+    }
+
+    public void Dispose()
+    {
+        m_process.StandardInput.Write("quit\n");
+        m_process.StandardInput.Close();
+        m_process.WaitForExit(10000);
+        m_process.Dispose();
+    }
+}
+
+/// <summary>Rooms (J21): create, join by code, kick, quit.</summary>
+public class RoomTests : IClassFixture<ServerFixture>
+{
+    const string Team = LivePlayer.Normal + "TeamPanel/";
+    const string Keys = LivePlayer.Normal + "JoinRoomPanel/keys/key";
+
+    static string Type(string code)
+    {
+        string commands = "";
+        foreach (char digit in code)
+            commands += "click " + Keys + digit + "; ";
+        return commands + "click " + LivePlayer.Normal + "JoinRoomPanel/sure; wait 0.5";
+    }
+
+    [Fact]
+    public void CreatedRoomIsJoinedByItsCodeAndTheLeaderKicksThenQuits()
+    {
+        using (var leader = new LivePlayer("room21a"))
+        using (var member = new LivePlayer("room21b"))
+        {
+            string room = leader.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; dump " + Team).Replace("\r", "");
+            string code = Regex.Match(room, "roomid \\[Text \"(\\d+)\"\\]").Groups[1].Value;
+            Assert.Contains("slot1\n      icon [Image role_1]\n      level [Text \"Lv.1\"]\n      name [Text \"room21a\"]\n      kickout (inactive)\n      leader\n", room);
+            Assert.Contains("startbtn\n", room);
+
+            // An unknown code opens nothing; the keypad takes four digits and steps back one.
+            string wrong = member.Run("click " + LivePlayer.Normal + "HobbyPanel/joinbtn; frames 2; " + Type("99991") + "; dump " + LivePlayer.Normal + "JoinRoomPanel/roomname; click "
+                + LivePlayer.Normal + "JoinRoomPanel/back; dump " + LivePlayer.Normal + "JoinRoomPanel/roomname; dump " + LivePlayer.Normal);
+            Assert.Contains("roomname [Text \"9999\"]", wrong);
+            Assert.Contains("roomname [Text \"999\"]", wrong);
+            Assert.DoesNotContain("TeamPanel", wrong);
+
+            string joined = member.Run("click " + LivePlayer.Normal + "JoinRoomPanel/back; click " + LivePlayer.Normal + "JoinRoomPanel/back; click " + LivePlayer.Normal + "JoinRoomPanel/back; "
+                + Type(code) + "; dump " + LivePlayer.Normal).Replace("\r", "");
+            Assert.DoesNotContain("JoinRoomPanel", joined);
+            Assert.Contains("roomid [Text \"" + code + "\"]", joined);
+            Assert.Contains("name [Text \"room21a\"]\n        kickout (inactive)\n        leader\n", joined);
+            Assert.Contains("name [Text \"room21b\"]\n        kickout (inactive)\n        leader (inactive)\n", joined);
+            Assert.Contains("startbtn (inactive)", joined);
+
+            string seen = leader.WaitFor(Team + "roomlist/slot2", "room21b").Replace("\r", "");
+            Assert.Contains("name [Text \"room21b\"]\n  kickout\n  leader (inactive)", seen);
+
+            leader.Run("click " + Team + "roomlist/slot2/kickout");
+            leader.WaitFor(Team + "roomlist/slot2", "name [Text \"\"]");
+            Assert.Contains("TeamPanel (inactive)", member.WaitFor(LivePlayer.Normal, "TeamPanel (inactive)"));
+
+            string quit = leader.Run("click " + Team + "exit; wait 0.5; dump " + LivePlayer.Normal);
+            Assert.Contains("TeamPanel (inactive)", quit);
+            Assert.Contains("HobbyPanel\n", quit.Replace("\r", ""));
+        }
+    }
+}
+
+/// <summary>The world match (J22): the count and countdown from the server, cancel, the match.</summary>
+public class MatchTests : IClassFixture<ServerFixture>
+{
+    const string Match = LivePlayer.Normal + "MatchPanel/";
+
+    [Fact]
+    public void WorldMatchShowsCountAndCountdownCancelsAndStartsAlone()
+    {
+        using (var first = new LivePlayer("match22a"))
+        using (var second = new LivePlayer("match22b"))
+        {
+            string begin = first.Run("click " + LivePlayer.Normal + "HobbyPanel/startbtn; wait 0.5; dump " + Match);
+            Assert.Contains("count [Text \"1/4\"]", begin);
+            Assert.Matches("time \\[Text \"Matching\\.\\.\\. [1-5]s\"\\]", begin);
+
+            Assert.Contains("count [Text \"2/4\"]", second.Run("click " + LivePlayer.Normal + "HobbyPanel/startbtn; wait 0.5; dump " + Match));
+            first.WaitFor(Match + "count", "2/4");
+            Assert.DoesNotContain("MatchPanel", second.Run("click " + Match + "close; wait 0.5; dump " + LivePlayer.Normal));
+            first.WaitFor(Match + "count", "1/4");
+
+            // Alone, the first is matched when the countdown ends: the match scene leaves the lobby.
+            string matched = first.WaitFor(LivePlayer.Normal, "HobbyPanel", false);
+            Assert.DoesNotContain("MatchPanel", matched);
+            Assert.Contains("HobbyPanel", second.Run("wait 0.5; dump " + LivePlayer.Normal));
+        }
+    }
+}
