@@ -275,16 +275,23 @@ partial class Session
         SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CLONE_SCENE_TIPS, (int)SceneTips.SceneTips_Prepare);
     }
 
-    /// <summary>Everyone still in reaches the goal: state 3 (finished), the goal tip with the time, the rewards and the result (a failure for the dead).</summary>
+    /// <summary>Everyone still in reaches the goal: the goal tip with the time (first, the client's spectating list comes from it), state 3 (finished, 2 out for the dead), the rewards and the result (a failure for the dead).</summary>
     static void FinishMatch(Match match)
     {
         match.Finish.Dispose();
         int used = (int)(DateTime.UtcNow - match.Start).TotalSeconds;
-        foreach (Session player in match.Players.ToArray())
+        Session[] players = match.Players.ToArray();
+        foreach (Session player in players)
+        {
+            player.SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CLONE_SCENE_TIPS, (int)SceneTips.SceneTips_In, used);
+        }
+        foreach (Session player in players)
+        {
+            SetMatchState(match, player, 2, (byte)player.m_role.Props["Dead"] != 0 ? 2 : 3);
+        }
+        foreach (Session player in players)
         {
             bool dead = (byte)player.m_role.Props["Dead"] != 0;
-            SetMatchState(match, player, 2, dead ? 2 : 3);
-            player.SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CLONE_SCENE_TIPS, (int)SceneTips.SceneTips_In, used);
             if (!dead)
             {
                 player.SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_GET_ITEM, MatchReward);

@@ -147,3 +147,37 @@ public class MatchTests : IClassFixture<ServerFixture>
         }
     }
 }
+
+/// <summary>The match HUD (J23): a room's start, the HUD and name labels, the stage tips, the result and back to the lobby.</summary>
+public class HudTests : IClassFixture<ServerFixture>
+{
+    const string Fight = LivePlayer.Normal + "FightGamePanel/";
+
+    [Fact]
+    public void StartedRoomShowsTheHudThenTheResultAndLeavesAfterTwentySeconds()
+    {
+        using (var player = new LivePlayer("hud23"))
+        {
+            player.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; click " + LivePlayer.Normal + "TeamPanel/startbtn");
+            string hud = player.WaitFor(LivePlayer.Normal, "FightGamePanel").Replace("\r", "");
+            Assert.Contains("TeamPanel (inactive)", hud);
+            Assert.DoesNotContain("HobbyPanel", hud);
+            Assert.Matches("time \\[Text \"(89|90)\"\\]", hud);
+            Assert.Matches("diamond\\s+count \\[Text \"100\"\\]", hud);
+            Assert.Matches("skill1\\s+bg \\[Image skill_1\\]\\s+des \\[Text \"Speed up\"\\]\\s+Image \\[Image icon_diamond\\]\\s+Text \\[Text \"10\"\\]", hud);
+            Assert.Matches("role\\(Clone\\)\\s+name \\[Text \"hud23\"\\]\\s+state \\[Text \"state_0\"\\]\\s+hp \\[Text \"3\"\\]", hud);
+            Assert.Matches("name \\[Text \"<color=#ffffff>LV.1 hud23</color>\"\\]\\s+heart(\\s+heartclone\\(Clone\\)\\s+lost \\(inactive\\)){3}\\s+heartclone \\(inactive\\)", hud);
+            Assert.Contains("timer [Text \"Next stage in", hud);
+
+            string result = player.WaitFor(LivePlayer.Normal + "SettlePanel", "Leaving in").Replace("\r", "");
+            Assert.Matches("win\\s+Exp\\s+text \\[Text \"3\"\\]", result);
+            Assert.Contains("fail (inactive)", result);
+            Assert.Matches("totaltime \\[Text \"Total time \\d+s\"\\]", player.Run("dump " + LivePlayer.Normal + "CarnetTipPanel"));
+            Assert.Contains("state [Text \"state_3\"]", player.Run("dump " + Fight + "horizontal/list"));
+
+            string lobby = player.WaitFor(LivePlayer.Normal, "HobbyPanel");
+            Assert.Contains("Leaving in 0s", lobby);
+            Assert.DoesNotContain("FightGamePanel", lobby);
+        }
+    }
+}
