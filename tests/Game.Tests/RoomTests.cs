@@ -139,6 +139,8 @@ public class MatchTests : IClassFixture<ServerFixture>
             first.WaitFor(Match + "count", "2/4");
             Assert.DoesNotContain("MatchPanel", second.Run("click " + Match + "close; wait 0.5; dump " + LivePlayer.Normal));
             first.WaitFor(Match + "count", "1/4");
+            // In the last three seconds the exit goes.
+            first.WaitFor(Match, "close (inactive)");
 
             // Alone, the first is matched when the countdown ends: the match scene leaves the lobby.
             string matched = first.WaitFor(LivePlayer.Normal, "HobbyPanel", false);
