@@ -261,9 +261,11 @@ partial class Session
         player.WriteInt32(0);
         WriteProps(player, m_role.Props);
         Send(player);
-        for (int i = 0; i < m_role.Records.Count; i++)
+        for (int i = 0; i < RecordNames.Length; i++)
         {
-            List<object[]> rows = m_role.Records[RecordNames[i]];
+            List<object[]> rows;
+            if (!m_role.Records.TryGetValue(RecordNames[i], out rows))
+                continue;
             NetSender add = Begin(ProtocolCode.L2C_RECORD_ADD_ROW);
             add.WriteInt64(id);
             add.WriteInt16((short)i);
