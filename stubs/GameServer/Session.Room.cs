@@ -39,10 +39,11 @@ partial class Session
 
     Room m_room;
     Match m_match;
+    Timer m_revive;
 
     long RGuid { get { return (long)m_role.Props["RGuid"]; } }
 
-    /// <summary>Runs a timer's work under the same lock as the clients' messages.</summary>
+    /// <summary>Runs a timer's work under the same lock as the clients' messages; the caller keeps the timer.</summary>
     static Timer After(int seconds, Action action)
     {
         return new Timer(state => { lock (s_accounts) { action(); } }, null, seconds * 1000, Timeout.Infinite);
@@ -345,7 +346,7 @@ partial class Session
         SetMatchState(match, this, 3, hp);
         SetMatchProp(match, this, "Dead", (byte)1);
         SetMatchState(match, this, 2, 1);
-        After(ReviveSeconds, () =>
+        m_revive = After(ReviveSeconds, () =>
         {
             if (m_match == match && match.Players.Contains(this))
             {
