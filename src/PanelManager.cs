@@ -37,9 +37,16 @@ public static class PanelManager
             GameObject root = new GameObject("UIRoot");
             Object.DontDestroyOnLoad(root);
             m_root = root.transform;
+            // The UI canvas, scaled to the screen's aspect.
+            root.AddComponent<Canvas>();
+            root.AddComponent<UnityEngine.UI.CanvasScaler>();
+            root.AddComponent<CanvasMatchByHW>();
             GameObject cam = new GameObject("_UICamera");
             cam.transform.SetParent(m_root, false);
             m_camera = cam.AddComponent<Camera>();
+            // The UI camera is fitted to the screen's aspect, orthographic size and field of view.
+            cam.AddComponent<UICameraScale>();
+            cam.AddComponent<CamerafieldOfView>();
             foreach (string layer in System.Enum.GetNames(typeof(UILAYER)))
                 new GameObject(layer).transform.SetParent(m_root, false);
         }
