@@ -21,13 +21,18 @@ partial class Session
         return s_prices.Find(match);
     }
 
-    /// <summary>Adds delta to the player's int property and sends its new value.</summary>
     void AddShopProp(string name, int delta)
     {
-        m_role.Props[name] = (int)m_role.Props[name] + delta;
+        SetShopProp(name, (int)m_role.Props[name] + delta);
+    }
+
+    /// <summary>Sets the player's int property and sends the change.</summary>
+    void SetShopProp(string name, int value)
+    {
+        m_role.Props[name] = value;
         NetSender sender = Begin(ProtocolCode.L2C_SET_OBJECT_PROPERTY);
         sender.WriteInt64((long)m_role.Props["RGuid"]);
-        WriteProps(sender, new Dictionary<string, object> { { name, m_role.Props[name] } });
+        WriteProps(sender, new Dictionary<string, object> { { name, value } });
         Send(sender);
     }
 
@@ -46,7 +51,7 @@ partial class Session
     [Answers(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_REMOVE_IAD)]
     void OnRemoveIAD(List<object> args)
     {
-        AddShopProp("HasBuyIAD", 1 - (int)m_role.Props["HasBuyIAD"]);
+        SetShopProp("HasBuyIAD", 1);
     }
 
     /// <summary>[id]: the bill (order number) only; no payment ever arrives, so nothing is credited.</summary>
