@@ -449,4 +449,57 @@ public class AudioManager : MonoBehaviour
         #endregion
 
     }
+    /// <summary>
+    /// The instance, made on first use with the volumes SettingPanel saved.
+    /// </summary>
+    static AudioManager Get()
+    {
+        if (mInstance == null)
+        {
+            GameObject go = new GameObject("AudioManager");
+            DontDestroyOnLoad(go);
+            go.AddComponent<AudioManager>();
+            SetMusicVolume(PlayerPrefs.GetFloat("MusicVolume", 1));
+            SetAudioVolume(PlayerPrefs.GetFloat("VoiceVolume", 1));
+        }
+        return mInstance;
+    }
+
+    /// <summary>
+    /// Plays the audio_cfg sound id on the effect source at position, scaled by the row's volume.
+    /// </summary>
+    public static void PlayAudio(int id, Vector3 position)
+    {
+        AudioCfg cfg = ConfigManager.Get<AudioCfgLoader>().GetConfig(id);
+        AudioManager manager = Get();
+        if (cfg == null)
+            return;
+        manager._FightAudioSource.transform.position = position;
+        manager._FightAudioSource.volume = manager.FightPlayVolume * cfg.Volume;
+        manager.InitFightList();
+        manager.AddFightToAudioGroup(cfg.AssetName);
+        manager._FightGroup.PlayAudio();
+    }
+
+    public static void PlayAudio(int id, Transform target)
+    {
+        PlayAudio(id, target.position);
+    }
+
+    public static void SetMusicVolume(float volume)
+    {
+        AudioManager manager = Get();
+        manager.MusicPlayVolume = volume;
+        manager._MusicAudioSource.volume = manager.MusicPlayVolume;
+    }
+
+    /// <summary>
+    /// The effect volume, for the effect and environment sources.
+    /// </summary>
+    public static void SetAudioVolume(float volume)
+    {
+        AudioManager manager = Get();
+        manager.FightPlayVolume = manager.EnvirPlayVolume = volume;
+        manager._FightAudioSource.volume = manager._EnvirAudioSource.volume = manager.FightPlayVolume;
+    }
 }

@@ -1,8 +1,13 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// Marks the image that shows a rendered player model (BagPanel, HobbyPanel).
+/// The image that shows a rendered player model (BagPanel, HobbyPanel).
 /// </summary>
 public class RenderRotation : MonoBehaviour
 {
+    public void SetRenderObject(RenderObject render)
+    {
+        GetComponent<RawImage>().texture = render.texture;
+    }
 }

@@ -18,11 +18,11 @@ partial class Session
         public Dictionary<string, List<object[]>> Records = new Dictionary<string, List<object[]>>();
     }
 
-    static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey" };
+    static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey", "EquipType", "Photo" };
     static readonly SC_DATA_TYPE_ENUM[] PropTypes =
     {
         SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
-        SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
+        SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_STRING,
     };
     static readonly string[] RecordNames = { "SignInRec", "RecvLetterRec" };
     static readonly SC_DATA_TYPE_ENUM[][] RecordColumns =
@@ -150,7 +150,7 @@ partial class Session
             role.Slot++;
         }
         object[] values = { name, 1, ++s_lastGuid, 1000, 100, 0, 0L, sex };
-        for (int i = 0; i < PropNames.Length; i++)
+        for (int i = 0; i < values.Length; i++)
         {
             role.Props[PropNames[i]] = values[i];
         }
@@ -248,6 +248,7 @@ partial class Session
             create.WriteInt16(0);
             Send(create);
         }
+        SendViewItems();
         long id = (long)m_role.Props["RGuid"];
         NetSender scene = Begin(ProtocolCode.L2C_ENTER_SCENE);
         scene.WriteInt64(id);
