@@ -101,8 +101,15 @@ public static class Program
         ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
     }
 
+    /// <summary>Sets an InputField's text (its events fire), or a Slider's value.</summary>
     public static void Type(GameObject go, string text)
     {
+        Slider slider = go.GetComponent<Slider>();
+        if (slider != null)
+        {
+            slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+            return;
+        }
         InputField field = go.GetComponent<InputField>();
         field.text = text;
         field.onEndEdit.Invoke(field.text);
