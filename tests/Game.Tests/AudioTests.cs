@@ -1,0 +1,23 @@
+using UnityEngine;
+using Xunit;
+
+public class AudioTests
+{
+    /// <summary>J9: the manager is made on the first sound with the saved volumes; a sound plays its audio_cfg row on the effect source.</summary>
+    [Fact]
+    public void ASoundPlaysItsRowOnTheEffectSourceAtTheSavedVolume()
+    {
+        EngineHost.Reset();
+        PlayerPrefs.SetFloat("VoiceVolume", 0.5f);
+        PlayerPrefs.SetFloat("MusicVolume", 0.25f);
+        AudioManager.PlayAudio(2, Vector3.one);
+        AudioSource effect = GameObject.Find("AudioManager/FightSource").GetComponent<AudioSource>();
+        Assert.Equal("equip", effect.clip.name);
+        Assert.True(effect.isPlaying);
+        Assert.Equal(0.5f, effect.volume);
+        Assert.Equal(Vector3.one, effect.transform.position);
+        Assert.Equal(0.25f, GameObject.Find("AudioManager/MusicSource").GetComponent<AudioSource>().volume);
+        AudioManager.SetAudioVolume(0.75f);
+        Assert.Equal(0.75f, GameObject.Find("AudioManager/EnvirSource").GetComponent<AudioSource>().volume);
+    }
+}
