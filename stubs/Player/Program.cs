@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: runs the first scene frame by frame; the screen and the touches are replaced by
-// commands on stdin, one a line (frames N, wait S, click PATH, type PATH TEXT, key NAME, dump [PATH], quit).
+// commands on stdin, one a line (frames N, wait S, click PATH, type PATH TEXT, key NAME, dump [PATH], quit); a path part
+// "name[n]" is the n-th active child of that name.
 using System;
 using System.Globalization;
 using System.Text;
@@ -83,12 +84,36 @@ public static class Program
         return true;
     }
 
+    /// <summary>The active object at path; a part "name[n]" is the n-th active child of that name (from 0).</summary>
     public static GameObject Find(string path)
     {
-        GameObject go = GameObject.Find(path);
+        GameObject go = path.Contains("[") ? FindNth(path) : GameObject.Find(path);
         if (go == null)
             throw new ArgumentException("no active object at " + path);
         return go;
+    }
+
+    static GameObject FindNth(string path)
+    {
+        Transform t = null;
+        foreach (string part in path.Split('/'))
+        {
+            int open = part.IndexOf('[');
+            string name = open < 0 ? part : part.Substring(0, open);
+            int n = open < 0 ? 0 : int.Parse(part.Substring(open + 1, part.Length - open - 2));
+            Transform found = null;
+            foreach (GameObject go in t == null ? EngineHost.Roots() : Children(t))
+                if (go.activeInHierarchy && go.name == name && n-- == 0) { found = go.transform; break; }
+            if ((t = found) == null)
+                return null;
+        }
+        return t.gameObject;
+    }
+
+    static System.Collections.Generic.IEnumerable<GameObject> Children(Transform t)
+    {
+        foreach (Transform child in t)
+            yield return child.gameObject;
     }
 
     /// <summary>Pointer down, up and click on the object, each to the first handler on it or above it.</summary>
