@@ -18,11 +18,11 @@ partial class Session
         public Dictionary<string, List<object[]>> Records = new Dictionary<string, List<object[]>>();
     }
 
-    static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey", "EndCloneTime", "Dead", "HP", "MaxHP" };
+    static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey", "EndCloneTime", "Dead", "HP", "MaxHP", "EquipType", "Photo" };
     static readonly SC_DATA_TYPE_ENUM[] PropTypes =
     {
         SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
-        SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_BYTE, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
+        SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_BYTE, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_STRING,
     };
     static readonly string[] RecordNames = { "SignInRec", "RecvLetterRec", "RoleStateRec" };
     static readonly SC_DATA_TYPE_ENUM[][] RecordColumns =
@@ -251,6 +251,7 @@ partial class Session
             create.WriteInt16(0);
             Send(create);
         }
+        SendViewItems();
         long id = (long)m_role.Props["RGuid"];
         NetSender scene = Begin(ProtocolCode.L2C_ENTER_SCENE);
         scene.WriteInt64(id);
