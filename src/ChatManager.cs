@@ -180,7 +180,7 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
                 GameEventManager.RaiseEvent(GameEventTypes.SystemMessage, varlist);
             }
         }
-        if (data.channel == CHAT_CHANNEL.Scene)
+        else if (data.channel == CHAT_CHANNEL.Scene)
         {
             data.speakerName = varList.ReadString(2);
             string msg = varList.ReadString(3);

@@ -6,9 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using TNetSdk;
 
-using CHAT_CHANNEL_DATA;
 
 public class ChatUIPanleManifest
 {

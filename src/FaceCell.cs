@@ -8,7 +8,7 @@ public class FaceCellManifest
 /// <summary>
 /// Emoticon picker cell; Info holds the config whose flag text is inserted into the input.
 /// </summary>
-public class FaceCell : LoopViewPoolCell
+public partial class FaceCell : LoopViewPoolCell
 {
     [UIComponentManifest(typeof(FaceCellManifest))]
     public string paneldata;
@@ -35,8 +35,12 @@ public class FaceCell : LoopViewPoolCell
         info = faceInfo;
     }
 
+	/// <summary>
+	/// Drop Info before the base reset so a recycled cell holds no earlier FaceCfg.
+	/// </summary>
 	public override void Reset()
 	{
+		info = null;
 		base.Reset();
 	}
 }

@@ -35,8 +35,8 @@ public enum BUTTON_CONTENT
 public enum CHAT_CHANNEL
 {
     /// <summary>
-    /// None is -1, so default(CHAT_CHANNEL) is Integrated, not None. 10 is skipped, so casting 10
-    /// gives an unnamed value.
+    /// None is -1, so default(CHAT_CHANNEL) is Integrated, not None. Total is Integrated's 0: the
+    /// list of every channel's lines.
     /// </summary>
     None = -1,
     Integrated = 0,
@@ -49,7 +49,9 @@ public enum CHAT_CHANNEL
     World = 7,
     TeamInfo = 8,
     System = 9,
+    MakeTeam = 10,
     Paid = 11,
+    Total = 0,
 }
 
 /// <summary>客户端自定义消息</summary>
