@@ -44,6 +44,7 @@ partial class Session
     public Session(Socket socket)
     {
         m_socket = socket;
+        lock (s_accounts) s_sessions.Add(this);
     }
 
     /// <summary>
