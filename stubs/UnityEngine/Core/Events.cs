@@ -52,7 +52,7 @@ namespace UnityEngine.Events
                     if (m.Name != method)
                         continue;
                     ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length != 0 && ps.Length != args.Length)
+                    if (ps.Length != 0 && (ps.Length != args.Length || Array.Exists(ps, p => args[p.Position] != null && !p.ParameterType.IsInstanceOfType(args[p.Position]))))
                         continue;
                     try
                     {
