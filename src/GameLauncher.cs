@@ -12,5 +12,9 @@ public class GameLauncher : MonoBehaviour
         NetworkManager.CreateInstance();
         IconManager.CreateInstance();
         HTTPDownloadManager.CreateInstance();
+        EntityDefaultPropManager.CreateInstance();
+        EntityManager.CreateInstance();
+        InputManager.CreateInstance();
+        BehaviorBufferManager.CreateInstance();
     }
 }

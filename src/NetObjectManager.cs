@@ -189,6 +189,11 @@ public static class NetObjectManager
                 NetObject obj = new NetObject(msg.ReadObject(), msg.ReadInt32());
                 ReadProperties(msg, obj);
                 s_objects[obj.ID] = obj;
+                // The object's entity, typed by its config ID, exists before EnterScene is raised.
+                EntityManager.RemoveEntity(obj.ID);
+                BaseEntity entity = EntityManager.CreateEntityFromNetObject(obj);
+                if (entity != null)
+                    EntityManager.AddEntity(entity);
                 if (obj.ID == MainPlayerID)
                 {
                     GameEventManager.RaiseEvent(GameEventTypes.EnterScene, null);
@@ -196,8 +201,12 @@ public static class NetObjectManager
                 break;
             }
             case GameEventTypes.EngineRemoveSceneObject:
-                s_objects.Remove(msg.ReadObject());
+            {
+                long id = msg.ReadObject();
+                s_objects.Remove(id);
+                EntityManager.RemoveEntity(id);
                 break;
+            }
             case GameEventTypes.EngineSetSceneProperty:
                 if (Scene != null)
                     ReadProperties(msg, Scene);
