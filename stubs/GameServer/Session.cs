@@ -18,11 +18,11 @@ partial class Session
         public Dictionary<string, List<object[]>> Records = new Dictionary<string, List<object[]>>();
     }
 
-    static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey", "EndCloneTime", "Dead", "HP", "MaxHP", "EquipType", "Photo" };
+    static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey", "EndCloneTime", "Dead", "HP", "MaxHP", "EquipType", "Photo", "MoveSpeed" };
     static readonly SC_DATA_TYPE_ENUM[] PropTypes =
     {
         SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
-        SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_BYTE, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_STRING,
+        SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_BYTE, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_FLOAT,
     };
     static readonly string[] RecordNames = { "SignInRec", "RecvLetterRec", "RoleStateRec" };
     static readonly SC_DATA_TYPE_ENUM[][] RecordColumns =
@@ -157,6 +157,7 @@ partial class Session
         {
             role.Props[PropNames[i]] = values[i];
         }
+        role.Props["MoveSpeed"] = 5f;
         List<object[]> sign = new List<object[]>();
         for (int day = 1; day <= SignDays; day++)
         {

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.AI.NavMesh, NavMeshHit and NavMeshAgent (Unity engine): there is no baked navigation mesh here, so
-// sampling finds no point; an agent moves its transform directly.
+// Stand-in for UnityEngine.AI.NavMesh, NavMeshHit and NavMeshAgent (Unity engine): there is no baked navigation mesh here; the
+// plain stand-in world's walkable ground is the y=0 plane, so sampling answers the point of that plane under or over the source
+// (within maxDistance); an agent moves its transform directly.
 namespace UnityEngine.AI
 {
     public struct NavMeshHit
@@ -13,8 +14,8 @@ namespace UnityEngine.AI
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = default(NavMeshHit);
-            return false;
+            hit = new NavMeshHit { position = new Vector3(sourcePosition.x, 0, sourcePosition.z) };
+            return Mathf.Abs(sourcePosition.y) <= maxDistance;
         }
     }
 
