@@ -39,6 +39,7 @@ public static class PanelManager
             m_root = root.transform;
             // The UI canvas, scaled to the screen's aspect.
             root.AddComponent<Canvas>();
+            root.AddComponent<UnityEngine.UI.GraphicRaycaster>();
             root.AddComponent<UnityEngine.UI.CanvasScaler>();
             root.AddComponent<CanvasMatchByHW>();
             GameObject cam = new GameObject("_UICamera");

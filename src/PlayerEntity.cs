@@ -1,9 +1,12 @@
 using System.Collections;
+using System.Xml;
 using UnityEngine;
 
 /// <summary>
 /// A player (and a clone-player NPC). The main player gets the third-person controller that
-/// moves it from input, and sends its movement to the server when it changes.
+/// moves it from input, and sends its movement to the server when it changes. It also runs
+/// auto-play: StartSmart loads a Smart tree (XML under Resources/Smart) that it ticks each frame
+/// until StopSmart.
 /// </summary>
 public class PlayerEntity : BaseEntity
 {
@@ -13,7 +16,12 @@ public class PlayerEntity : BaseEntity
     /// </summary>
     const float JUMP_DISTANCE = 6f;
 
+    const string SMART_PATH = "Smart/";
+    const string DEFAULT_SMART = "AutoPlay";
+
     float sendTimer;
+    SmartBase smartRoot;
+    SmartArgs smartArgs;
 
     /// <summary>
     /// Robot players (worship statues, tower robots) carry a nonzero RobotFlag.
@@ -66,11 +74,77 @@ public class PlayerEntity : BaseEntity
         SetMovementMode(MovementMode.Run);
     }
 
+    protected override void OnReady()
+    {
+        base.OnReady();
+        if (EntityManager.IsMainPlayer(this))
+        {
+            GameEventManager.RegisterEvent(GameEventTypes.StartSmart, OnStartSmart);
+            GameEventManager.RegisterEvent(GameEventTypes.StopSmart, OnStopSmart);
+        }
+    }
+
+    protected override void OnRemove()
+    {
+        GameEventManager.UnregisterEvent(GameEventTypes.StartSmart, OnStartSmart);
+        GameEventManager.UnregisterEvent(GameEventTypes.StopSmart, OnStopSmart);
+        EndSmart();
+        base.OnRemove();
+    }
+
+    /// <summary>
+    /// [tree name] (AutoPlay without one): a running tree is left for the one loaded from
+    /// Resources/Smart/&lt;name&gt;.xml, whose root element names its node class.
+    /// </summary>
+    void OnStartSmart(GameEventTypes eventType, QuickVarList args)
+    {
+        EndSmart();
+        string name = args != null && args.Length > 0 ? args.GetValueToString(0) : DEFAULT_SMART;
+        TextAsset text = Resources.Load<TextAsset>(SMART_PATH + name);
+        if (text == null)
+        {
+            Debug.LogErrorFormat("smart [{0}] not find.", name);
+            return;
+        }
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(text.text);
+        SmartBase root = SmartUtils.GetSmartBase(doc.DocumentElement.Name);
+        if (root == null || !root.OnLoad(null, doc.DocumentElement))
+        {
+            return;
+        }
+        smartArgs = new SmartArgs();
+        smartArgs.Owner = this;
+        smartRoot = root;
+        root.OnEntry(smartArgs);
+    }
+
+    void OnStopSmart(GameEventTypes eventType, QuickVarList args)
+    {
+        EndSmart();
+    }
+
+    void EndSmart()
+    {
+        if (smartRoot == null)
+        {
+            return;
+        }
+        SmartBase root = smartRoot;
+        smartRoot = null;
+        root.OnLevel(smartArgs);
+        smartArgs.ClearArgs();
+    }
+
     protected override void OnUpdate()
     {
         if (!EntityManager.IsMainPlayer(this))
         {
             return;
+        }
+        if (smartRoot != null)
+        {
+            smartRoot.OnExecute(smartArgs);
         }
         sendTimer -= Time.deltaTime;
         if (sendTimer > 0)
@@ -106,7 +180,7 @@ public class PlayerEntity : BaseEntity
     }
 
     /// <summary>
-    /// Stops auto-play: the move it made, and listeners of StopSmart.
+    /// Stops auto-play: the move it made, and the tree (through the StopSmart event).
     /// </summary>
     public void StopSmart()
     {

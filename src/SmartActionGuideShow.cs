@@ -92,6 +92,7 @@ public class SmartActionGuideShow : SmartActionBase
 		{
 			return false;
 		}
+		GuidePanel.Show(guideShowList.Find(g => g.guidePanelName == panelName));
 
 		return true;
 	}

@@ -1,5 +1,3 @@
-using Kubility;
-using Net;
 using System.Xml;
 using UnityEngine;
 

@@ -82,7 +82,7 @@ public class SmartActionUseItem : SmartActionBase
                         // ItemMainCfgLoader.
                         if (net != null && loader.GetValue(net.ConfigID) != null)
                         {
-                            UseItem(i, j);
+                            UseItem(viewIDList[i], j);
                             return true;
                         }
                     }
@@ -101,7 +101,7 @@ public class SmartActionUseItem : SmartActionBase
                         NetObject net = view.GetViewObject(j);
                         if (net != null && net.ConfigID == itemID)
                         {
-                            UseItem(i, j);
+                            UseItem(viewIDList[i], j);
                             return true;
                         }
                     }

@@ -1,4 +1,3 @@
-using Net;
 using System.Xml;
 using UnityEngine;
 

@@ -245,7 +245,7 @@ partial class Session
     void EnterLobby()
     {
         Console.WriteLine("{0} enters the lobby as {1}", m_account, m_role.Name);
-        foreach (E_VIEW_ID_DEF view in new[] { E_VIEW_ID_DEF.VIEW_ID_TOOL, E_VIEW_ID_DEF.VIEW_ID_EQUIP })
+        foreach (E_VIEW_ID_DEF view in new[] { E_VIEW_ID_DEF.VIEW_ID_TOOL, E_VIEW_ID_DEF.VIEW_ID_EQUIP, E_VIEW_ID_DEF.VIEW_ID_EQUIP_BAG })
         {
             NetSender create = Begin(ProtocolCode.L2C_CREATE_VIEW);
             create.WriteInt16((short)view);

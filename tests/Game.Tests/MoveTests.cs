@@ -1,0 +1,39 @@
+using UnityEngine;
+using Xunit;
+
+public class MoveTests : IClassFixture<LoggedServer>
+{
+    /// <summary>J24: in a match, another player's move goes through the server and runs its entity there.</summary>
+    [Fact]
+    public void AnotherPlayersMoveIsRelayedAndRunsItsEntity()
+    {
+        InGame.Enter("mover_a");
+        using (var other = new BareClient("mover_b"))
+        {
+            other.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_JOIN_WORLD);
+            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_JOIN_WORLD);
+            PlayerEntity b = null;
+            InGame.StepUntil(() => (b = EntityManager.FindEntity<PlayerEntity>(e => e.NetObject.GetPropString("Name", "") == "mover_b")) != null && b.Ready, 3000);
+            other.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_REQUEST_MOVE, (int)MovementMode.Run, 3f, 0f, 4f, 0f);
+            InGame.StepUntil(() => Vector3.Distance(b.Position, new Vector3(3, 0, 4)) < 0.2f, 120);
+        }
+    }
+
+    /// <summary>J25: the joystick's axes move the main player along the camera while they are held.</summary>
+    [Fact]
+    public void TheJoystickAxisMovesTheMainPlayer()
+    {
+        PlayerEntity me = InGame.Enter("stick");
+        Vector3 start = me.Position;
+        InputManager.UpdateAxis(InputManager.horizontalAxisName, 1);
+        InGame.Step(15);
+        InputManager.UpdateAxis(InputManager.horizontalAxisName, 0);
+        InGame.Step(5);
+        Vector3 moved = me.Position - start;
+        Vector3 right = SceneManager.mainCamera.transform.right;
+        Assert.True(Vector3.Dot(moved, right) > 1f, "moved " + moved);
+        Vector3 stopped = me.Position;
+        InGame.Step(10);
+        Assert.Equal(stopped, me.Position);
+    }
+}
