@@ -10,11 +10,17 @@ public class GameLauncher : MonoBehaviour
     {
         GameEventManager.CreateInstance();
         NetworkManager.CreateInstance();
+        ServerTimeManager.CreateInstance();
+        DisconnectedManager.CreateInstance();
         IconManager.CreateInstance();
         HTTPDownloadManager.CreateInstance();
         EntityDefaultPropManager.CreateInstance();
         EntityManager.CreateInstance();
         InputManager.CreateInstance();
         BehaviorBufferManager.CreateInstance();
+        ChatModuleManager.CreateInstance();
+        ADManager.CreateInstance();
+        CutsceneManager.CreateInstance();
+        StateControllerManager.CreateInstance();
     }
 }
