@@ -1,0 +1,91 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+/// <summary>Login, role screens and the lobby (J3-J5) against the server stand-in; each test logs in with its own account.</summary>
+public class LoginTests : IClassFixture<ServerFixture>
+{
+    const string Choose = "UIRoot/NORMAL/ChooseRolePanel/";
+    const string Create = "UIRoot/NORMAL/CreateRolePanel/";
+
+    /// <summary>A persistent folder whose saved client config logs in as account.</summary>
+    static string Account(string account)
+    {
+        string dir = GameProcess.NewPersistentFolder();
+        File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"account\": \"" + account + "\"}");
+        return dir;
+    }
+
+    [Fact]
+    public void NewAccountGetsAnEmptyRoleListAndCreatesWithARandomName()
+    {
+        string output = GameProcess.Play("wait 2; dump UIRoot/NORMAL", Account("j3"));
+        Assert.Matches("CreateRolePanel\\s+inputRoleName \\[InputField \"\\w+\"\\]", output);
+    }
+
+    [Fact]
+    public void CreatedRoleEntersTheLobbyWithTheServersGoldAndDiamonds()
+    {
+        string output = GameProcess.Play("wait 2; type " + Create + "inputRoleName Alice; click " + Create + "girl; click " + Create + "enterGame; wait 1; dump UIRoot/NORMAL", Account("j5"));
+        Assert.Contains("HobbyPanel", output);
+        Assert.Contains("gold [Text \"1000\"]", output);
+        Assert.Contains("diamond [Text \"100\"]", output);
+    }
+
+    [Fact]
+    public void EmptyNameWithASexChosenIsRefused()
+    {
+        string output = GameProcess.Play("wait 2; type " + Create + "inputRoleName ; click " + Create + "boy; click " + Create + "enterGame; wait 1; dump UIRoot/NORMAL", Account("j5empty"));
+        Assert.Contains("CreateRolePanel", output);
+        Assert.DoesNotContain("HobbyPanel", output);
+    }
+
+    [Fact]
+    public void ChooseRoleShowsTheRolesDeletesOneAndEnters()
+    {
+        string dir = Account("j4");
+        GameProcess.Play("wait 2; type " + Create + "inputRoleName Alice; click " + Create + "girl; click " + Create + "enterGame; wait 1", dir);
+        GameProcess.Play("wait 2; click " + Choose + "role_1; type " + Create + "inputRoleName Bob; click " + Create + "boy; click " + Create + "enterGame; wait 1", dir);
+        string output = GameProcess.Play("wait 2; dump " + Choose + "role_1/have; click " + Choose + "delectRole; wait 1; dump " + Choose + "role_1; click " + Choose + "enterGame; wait 1; dump UIRoot/NORMAL", dir);
+        Assert.Contains("rolename [Text \"Bob\"]\n  rolelevel [Text \"Lv.1\"]", output.Replace("\r", ""));
+        Assert.Contains("role_1\n  have (inactive)", output.Replace("\r", ""));
+        Assert.Contains("gold [Text \"1000\"]", output);
+    }
+}
+
+/// <summary>The login and disconnect rules without a server (J3, J6).</summary>
+public class NoServerTests
+{
+    [Fact]
+    public void LoginWithoutAServerShowsError52015()
+    {
+        string output = GameProcess.Play("wait 1; dump UIRoot/HIGH");
+        Assert.Contains("[Text \"Cannot connect to the server\"]", output);
+    }
+
+    [Fact]
+    public void LostConnectionInTheLobbyGoesBackToLogin()
+    {
+        Process server = GameProcess.StartServer();
+        using (Process player = GameProcess.Start(Path.Combine(AppContext.BaseDirectory, "Player.dll"), GameProcess.NewPersistentFolder()))
+        {
+            player.StandardError.ReadToEndAsync();
+            player.StandardInput.Write("wait 2\nclick UIRoot/NORMAL/CreateRolePanel/enterGame\nwait 1\ndump UIRoot/NORMAL\n");
+            player.StandardInput.Flush();
+            string line;
+            while ((line = player.StandardOutput.ReadLine()) != null && !line.Contains("gold [Text \"1000\"]"))
+            {
+            }
+            Assert.NotNull(line);
+            server.Kill();
+            server.WaitForExit();
+            System.Threading.Thread.Sleep(500);
+            player.StandardInput.Write("wait 1\ndump UIRoot\nquit\n");
+            player.StandardInput.Close();
+            string output = player.StandardOutput.ReadToEnd();
+            Assert.DoesNotContain("HobbyPanel", output);
+            Assert.Contains("[Text \"Cannot connect to the server\"]", output);
+        }
+    }
+}
