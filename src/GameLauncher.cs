@@ -10,6 +10,7 @@ public class GameLauncher : MonoBehaviour
     {
         GameEventManager.CreateInstance();
         NetworkManager.CreateInstance();
+        ChatModuleManager.CreateInstance();
         IconManager.CreateInstance();
         HTTPDownloadManager.CreateInstance();
         EntityDefaultPropManager.CreateInstance();

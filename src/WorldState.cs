@@ -1,12 +1,12 @@
 /// <summary>
-/// Follows the scene the server puts the main player in: the lobby shows HobbyPanel, a match
-/// scene FightGamePanel and ModelTopPanel. Panels of the scene left are destroyed, as they hold
-/// the main player object of that scene.
+/// Follows the scene the server puts the main player in: the lobby shows HobbyPanel and the city
+/// chat strip, a match scene FightGamePanel, ModelTopPanel and the scene chat strip. Panels of
+/// the scene left are destroyed, as they hold the main player object of that scene.
 /// </summary>
 public class WorldState : IState
 {
-    static readonly string[] s_lobbyPanels = { "HobbyPanel" };
-    static readonly string[] s_matchPanels = { "FightGamePanel", "ModelTopPanel" };
+    static readonly string[] s_lobbyPanels = { "HobbyPanel", "CityChatUIPanel" };
+    static readonly string[] s_matchPanels = { "FightGamePanel", "ModelTopPanel", "WorldChatUIPanel" };
 
     public void Enter()
     {
