@@ -12,6 +12,7 @@ public class GameLauncher : MonoBehaviour
         NetworkManager.CreateInstance();
         ServerTimeManager.CreateInstance();
         DisconnectedManager.CreateInstance();
+        ChatModuleManager.CreateInstance();
         IconManager.CreateInstance();
         HTTPDownloadManager.CreateInstance();
         EntityDefaultPropManager.CreateInstance();
