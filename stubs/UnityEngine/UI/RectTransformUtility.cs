@@ -17,5 +17,15 @@ namespace UnityEngine
             worldPoint = ray.origin + ray.direction * (Vector3.Dot(rect.position - ray.origin, n) / d);
             return true;
         }
+
+        /// <summary>The screen point in the rect's own (local) plane coordinates.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 world;
+            bool hit = ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out world);
+            Vector3 local = rect.InverseTransformPoint(world);
+            localPoint = hit ? new Vector2(local.x, local.y) : Vector2.zero;
+            return hit;
+        }
     }
 }
