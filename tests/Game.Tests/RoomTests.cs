@@ -150,7 +150,7 @@ public class MatchTests : IClassFixture<ServerFixture>
     }
 }
 
-/// <summary>The match HUD (J23): a room's start, the HUD and name labels, the stage tips, the result and back to the lobby.</summary>
+/// <summary>The match HUD (J23): a room's start, the HUD and name labels, the stage tips, the rewards, the result and back to the lobby.</summary>
 public class HudTests : IClassFixture<ServerFixture>
 {
     const string Fight = LivePlayer.Normal + "FightGamePanel/";
@@ -176,6 +176,7 @@ public class HudTests : IClassFixture<ServerFixture>
             Assert.Contains("fail (inactive)", result);
             Assert.Matches("totaltime \\[Text \"Total time \\d+s\"\\]", player.Run("dump " + LivePlayer.Normal + "CarnetTipPanel"));
             Assert.Contains("state [Text \"state_3\"]", player.Run("dump " + Fight + "horizontal/list"));
+            Assert.Matches("icon \\[Image icon_diamond\\]\\s+num \\[Text \"2\"\\][\\s\\S]+icon \\[Image icon_item\\]\\s+num \\[Text \"1\"\\]", player.Run("dump " + LivePlayer.Normal + "GetItemPanel"));
 
             string lobby = player.WaitFor(LivePlayer.Normal, "HobbyPanel");
             Assert.Contains("Leaving in 0s", lobby);
