@@ -18,17 +18,7 @@ sealed class LivePlayer : IDisposable
     {
         string dir = GameProcess.NewPersistentFolder();
         File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"account\": \"" + account + "\"}");
-        var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-            UseShellExecute = false,
-            WorkingDirectory = AppContext.BaseDirectory,
-            StandardOutputEncoding = Encoding.UTF8,
-        };
-        info.Environment["GAME_PERSISTENT_PATH"] = dir;
-        m_process = Process.Start(info);
+        m_process = GameProcess.Start(Path.Combine(AppContext.BaseDirectory, "Player.dll"), dir);
         m_process.StandardError.ReadToEndAsync();
         const string create = Normal + "CreateRolePanel/";
         Run("wait 2; type " + create + "inputRoleName " + account + "; click " + create + "girl; click " + create + "enterGame; wait 1");
@@ -86,7 +76,7 @@ public class RoomTests : IClassFixture<ServerFixture>
         using (var leader = new LivePlayer("room21a"))
         using (var member = new LivePlayer("room21b"))
         {
-            string room = leader.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; dump " + Team).Replace("\r", "");
+            string room = leader.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; dump " + Team);
             string code = Regex.Match(room, "roomid \\[Text \"(\\d+)\"\\]").Groups[1].Value;
             Assert.Contains("slot1\n      icon [Image role_1]\n      level [Text \"Lv.1\"]\n      name [Text \"room21a\"]\n      kickout (inactive)\n      leader\n", room);
             Assert.Contains("startbtn\n", room);
@@ -99,14 +89,14 @@ public class RoomTests : IClassFixture<ServerFixture>
             Assert.DoesNotContain("TeamPanel", wrong);
 
             string joined = member.Run("click " + LivePlayer.Normal + "JoinRoomPanel/back; click " + LivePlayer.Normal + "JoinRoomPanel/back; click " + LivePlayer.Normal + "JoinRoomPanel/back; "
-                + Type(code) + "; dump " + LivePlayer.Normal).Replace("\r", "");
+                + Type(code) + "; dump " + LivePlayer.Normal);
             Assert.DoesNotContain("JoinRoomPanel", joined);
             Assert.Contains("roomid [Text \"" + code + "\"]", joined);
             Assert.Contains("name [Text \"room21a\"]\n        kickout (inactive)\n        leader\n", joined);
             Assert.Contains("name [Text \"room21b\"]\n        kickout (inactive)\n        leader (inactive)\n", joined);
             Assert.Contains("startbtn (inactive)", joined);
 
-            string seen = leader.WaitFor(Team + "roomlist/slot2", "room21b").Replace("\r", "");
+            string seen = leader.WaitFor(Team + "roomlist/slot2", "room21b");
             Assert.Contains("name [Text \"room21b\"]\n  kickout\n  leader (inactive)", seen);
 
             leader.Run("click " + Team + "roomlist/slot2/kickout");
@@ -115,7 +105,7 @@ public class RoomTests : IClassFixture<ServerFixture>
 
             string quit = leader.Run("click " + Team + "exit; wait 0.5; dump " + LivePlayer.Normal);
             Assert.Contains("TeamPanel (inactive)", quit);
-            Assert.Contains("HobbyPanel\n", quit.Replace("\r", ""));
+            Assert.Contains("HobbyPanel\n", quit);
         }
     }
 }
@@ -161,7 +151,7 @@ public class HudTests : IClassFixture<ServerFixture>
         using (var player = new LivePlayer("hud23"))
         {
             player.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; click " + LivePlayer.Normal + "TeamPanel/startbtn");
-            string hud = player.WaitFor(LivePlayer.Normal, "FightGamePanel").Replace("\r", "");
+            string hud = player.WaitFor(LivePlayer.Normal, "FightGamePanel");
             Assert.Contains("TeamPanel (inactive)", hud);
             Assert.DoesNotContain("HobbyPanel", hud);
             Assert.Matches("time \\[Text \"(89|90)\"\\]", hud);
@@ -171,7 +161,7 @@ public class HudTests : IClassFixture<ServerFixture>
             Assert.Matches("name \\[Text \"<color=#ffffff>LV.1 hud23</color>\"\\]\\s+heart(\\s+heartclone\\(Clone\\)\\s+lost \\(inactive\\)){3}\\s+heartclone \\(inactive\\)", hud);
             Assert.Contains("timer [Text \"Next stage in", hud);
 
-            string result = player.WaitFor(LivePlayer.Normal + "SettlePanel", "Leaving in").Replace("\r", "");
+            string result = player.WaitFor(LivePlayer.Normal + "SettlePanel", "Leaving in");
             Assert.Matches("win\\s+Exp\\s+text \\[Text \"3\"\\]", result);
             Assert.Contains("fail (inactive)", result);
             Assert.Matches("totaltime \\[Text \"Total time \\d+s\"\\]", player.Run("dump " + LivePlayer.Normal + "CarnetTipPanel"));
