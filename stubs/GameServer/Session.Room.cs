@@ -43,10 +43,17 @@ partial class Session
 
     long RGuid { get { return (long)m_role.Props["RGuid"]; } }
 
-    /// <summary>Runs a timer's work under the same lock as the clients' messages; the caller keeps the timer.</summary>
+    /// <summary>Runs a timer's work under the same lock as the clients' messages (a client gone meanwhile is only logged); the caller keeps the timer.</summary>
     static Timer After(int seconds, Action action)
     {
-        return new Timer(state => { lock (s_accounts) { action(); } }, null, seconds * 1000, Timeout.Infinite);
+        return new Timer(state =>
+        {
+            lock (s_accounts)
+            {
+                try { action(); }
+                catch (Exception e) { Console.WriteLine(e.Message); }
+            }
+        }, null, seconds * 1000, Timeout.Infinite);
     }
 
     /// <summary>Room id, then guid, name, role key, level and post (1 leader) per member.</summary>
