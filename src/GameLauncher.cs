@@ -19,7 +19,6 @@ public class GameLauncher : MonoBehaviour
         EntityManager.CreateInstance();
         InputManager.CreateInstance();
         BehaviorBufferManager.CreateInstance();
-        ChatModuleManager.CreateInstance();
         ADManager.CreateInstance();
         CutsceneManager.CreateInstance();
         StateControllerManager.CreateInstance();
