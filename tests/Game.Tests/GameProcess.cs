@@ -22,16 +22,32 @@ static class GameProcess
         return dir;
     }
 
+    /// <summary>This run's server list: the server stand-in on a port of its own, so that no other server answers.</summary>
+    static readonly string ServerList = WriteServerList();
+
+    static string WriteServerList()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string file = Path.Combine(Path.GetTempPath(), "game-test-server-list-" + port + ".json");
+        File.WriteAllText(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "server_list.json")).Replace("\"9001\"", "\"" + port + "\""));
+        return file;
+    }
+
+    /// <summary>A new persistent folder holding this run's server list, as the updater leaves it after a first start.</summary>
     public static string NewPersistentFolder()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
+        File.Copy(ServerList, Path.Combine(dir, "server_list.json"));
         return dir;
     }
 
-    internal static Process Start(string dll, string persistent)
+    internal static Process Start(string dll, string persistent, string args = "")
     {
-        var info = new ProcessStartInfo("dotnet", "\"" + dll + "\"")
+        var info = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + args)
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
@@ -63,7 +79,7 @@ static class GameProcess
     public static Process StartServer()
     {
         string dll = Path.Combine(Root, "stubs", "GameServer", "bin", "Debug", "net10.0", "GameServer.dll");
-        Process p = Start(dll, null);
+        Process p = Start(dll, null, "\"" + ServerList + "\"");
         string line = p.StandardOutput.ReadLine();
         Assert.StartsWith("GameServer listening", line);
         p.StandardOutput.ReadToEndAsync();
