@@ -9,27 +9,21 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game in this process, for jobs that need the game's own classes while it runs: the launcher's
-/// managers, a connection to the server stand-in (Resources/server_list) and a new role in the lobby.
+/// The game in this process, for jobs that need the game's own classes while it runs (no Player
+/// command raises StartSmart or holds the joystick): started once from the first scene (the game
+/// starts once a process), logged in with a new role against the LoggedServer; its tests share it.
 /// </summary>
 static class InGame
 {
-    static JsonElement Server()
-    {
-        return JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "server_list.json"))).RootElement[0];
-    }
-
-    public static string Host { get { return Server().GetProperty("s_ip").GetString(); } }
-    public static int Port { get { return int.Parse(Server().GetProperty("s_port").GetString()); } }
+    const string Account = "ingame";
+    const string Create = "UIRoot/NORMAL/CreateRolePanel/";
+    static bool s_started;
 
     /// <summary>Frames until the condition holds (the socket thread gets time between them).</summary>
     public static void StepUntil(Func<bool> done, int frames = 600)
     {
         for (int i = 0; i < frames && !done(); i++)
-        {
-            EngineHost.Step();
-            Thread.Sleep(3);
-        }
+            Step(1);
         Assert.True(done(), "the game did not get there");
     }
 
@@ -42,28 +36,37 @@ static class InGame
         }
     }
 
-    /// <summary>The main player's entity in the lobby, with a new role of its own account.</summary>
-    public static PlayerEntity Enter(string account)
+    /// <summary>The main player's entity in the lobby.</summary>
+    public static PlayerEntity Lobby()
     {
-        NetworkManager.Disconnect();
-        EngineHost.Reset();
-        var launcher = new GameObject("GameLauncher");
-        launcher.AddComponent<GameLauncher>();
-        NetworkManager.Connect(Host, Port);
-        StepUntil(() => NetworkManager.Connected);
-        NetworkManager.SendDefaultLoginRequest(account, "");
-        Step(10);
-        NetworkManager.userType = NetworkUserType.CreateRole;
-        NetworkManager.CreateRole(0, account, 1);
-        StepUntil(() => EntityManager.MainPlayer != null && EntityManager.MainPlayer.Ready);
+        if (!s_started)
+        {
+            s_started = true;
+            EngineHost.Reset();
+            string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.Copy(LoggedServer.ServerList, Path.Combine(dir, "server_list.json"));
+            File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"account\": \"" + Account + "\"}");
+            Application.persistentDataPath = dir;
+            FirstScene.Build();
+            StepUntil(() => GameObject.Find(Create + "enterGame") != null);
+            Program.Type(Program.Find(Create + "inputRoleName"), Account);
+            Program.Click(Program.Find(Create + "girl"));
+            Program.Click(Program.Find(Create + "enterGame"));
+        }
+        StepUntil(() => EntityManager.MainPlayer != null && EntityManager.MainPlayer.Ready && NetObjectManager.GetCurSceneType() == SceneType.SCENE_LOGIC_TYPE_NORMAL);
         return (PlayerEntity)EntityManager.MainPlayer;
     }
 }
 
+/// <summary>The tests of the game in this process, one after another with their server.</summary>
+[CollectionDefinition("InGame")]
+public class InGameCollection : ICollectionFixture<LoggedServer> { }
+
 /// <summary>A second player as a bare connection that speaks the game's protocol (no client of its own).</summary>
 sealed class BareClient : IDisposable
 {
-    readonly TcpClient m_tcp = new TcpClient(InGame.Host, InGame.Port);
+    readonly TcpClient m_tcp = new TcpClient(LoggedServer.Host, LoggedServer.Port);
 
     public BareClient(string account)
     {
@@ -98,23 +101,27 @@ sealed class BareClient : IDisposable
 /// <summary>The server stand-in for one test class, with what it prints kept.</summary>
 public sealed class LoggedServer : IDisposable
 {
-    Process m_server;
+    readonly Process m_server;
     readonly StringBuilder m_log = new StringBuilder();
+
+    /// <summary>A server list on a free port of this machine, for the server and the game.</summary>
+    public static string ServerList;
+    public static string Host;
+    public static int Port;
 
     public LoggedServer()
     {
+        var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        ServerList = Path.Combine(Path.GetTempPath(), "game-test-server-list-" + Port + ".json");
+        string list = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "server_list.json"));
+        Host = JsonDocument.Parse(list).RootElement[0].GetProperty("s_ip").GetString();
+        File.WriteAllText(ServerList, list.Replace("\"9001\"", "\"" + Port + "\""));
         string dll = Path.Combine(GameProcess.Root, "stubs", "GameServer", "bin", "Debug", "net10.0", "GameServer.dll");
-        // The port may be another run's for a while (tests of other checkouts on this machine).
-        for (int i = 0; ; i++)
-        {
-            m_server = GameProcess.Start(dll, null);
-            string first = m_server.StandardOutput.ReadLine();
-            if (first != null && first.StartsWith("GameServer listening"))
-                break;
-            m_server.Dispose();
-            Assert.True(i < 60, "the server stand-in did not start");
-            Thread.Sleep(1000);
-        }
+        m_server = GameProcess.Start(dll, null, "\"" + ServerList + "\"");
+        Assert.StartsWith("GameServer listening", m_server.StandardOutput.ReadLine());
         new Thread(() =>
         {
             string line;

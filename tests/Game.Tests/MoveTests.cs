@@ -1,21 +1,24 @@
 using UnityEngine;
 using Xunit;
 
-public class MoveTests : IClassFixture<LoggedServer>
+[Collection("InGame")]
+public class MoveTests
 {
     /// <summary>J24: in a match, another player's move goes through the server and runs its entity there.</summary>
     [Fact]
     public void AnotherPlayersMoveIsRelayedAndRunsItsEntity()
     {
-        InGame.Enter("mover_a");
-        using (var other = new BareClient("mover_b"))
+        InGame.Lobby();
+        using (var other = new BareClient("mover"))
         {
             other.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_JOIN_WORLD);
             NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_JOIN_WORLD);
             PlayerEntity b = null;
-            InGame.StepUntil(() => (b = EntityManager.FindEntity<PlayerEntity>(e => e.NetObject.GetPropString("Name", "") == "mover_b")) != null && b.Ready, 3000);
+            InGame.StepUntil(() => (b = EntityManager.FindEntity<PlayerEntity>(e => e.NetObject.GetPropString("Name", "") == "mover")) != null && b.Ready, 3000);
             other.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_REQUEST_MOVE, (int)MovementMode.Run, 3f, 0f, 4f, 0f);
             InGame.StepUntil(() => Vector3.Distance(b.Position, new Vector3(3, 0, 4)) < 0.2f, 120);
+            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LEAVE_CLONE_SCENE);
+            InGame.Lobby();
         }
     }
 
@@ -23,7 +26,7 @@ public class MoveTests : IClassFixture<LoggedServer>
     [Fact]
     public void TheJoystickAxisMovesTheMainPlayer()
     {
-        PlayerEntity me = InGame.Enter("stick");
+        PlayerEntity me = InGame.Lobby();
         Vector3 start = me.Position;
         InputManager.UpdateAxis(InputManager.horizontalAxisName, 1);
         InGame.Step(15);

@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-public class SmartTests : IClassFixture<LoggedServer>
+[Collection("InGame")]
+public class SmartTests
 {
     readonly LoggedServer m_server;
 
@@ -17,26 +18,31 @@ public class SmartTests : IClassFixture<LoggedServer>
     [Fact]
     public void TheShippedTreeRunsItsStatesUntilTheJoystickStopsIt()
     {
-        InGame.Enter("smart");
+        InGame.Lobby();
+        System.Threading.Thread.Sleep(500); // what earlier tests sent is logged by then
+        int from = m_server.Log.Length;
         GameEventManager.RaiseEvent(GameEventTypes.StartSmart, null);
-        InGame.StepUntil(() => m_server.Log.Contains("smart: CLIENT_CUSTOMMSG_AUTO_SELL"), 300);
-        Assert.Equal(2, Regex.Matches(m_server.Log, "smart: CLIENT_CUSTOMMSG_STORE_BUY 0 1").Count);
-        Assert.Contains("smart: CLIENT_CUSTOMMSG_USEITEM 1 1", m_server.Log);
+        InGame.StepUntil(() => Sent().Contains("CLIENT_CUSTOMMSG_AUTO_SELL"), 300);
+        Assert.Equal(2, Regex.Matches(Sent(), "ingame: CLIENT_CUSTOMMSG_STORE_BUY 0 1").Count);
+        Assert.Contains("ingame: CLIENT_CUSTOMMSG_USEITEM 1 1", Sent());
         InGame.Step(10);
-        Assert.Single(Regex.Matches(m_server.Log, "smart: CLIENT_CUSTOMMSG_AUTO_SELL"));
+        Assert.Single(Regex.Matches(Sent(), "CLIENT_CUSTOMMSG_AUTO_SELL"));
         InputManager.UpdateAxis(InputManager.horizontalAxisName, 1);
         InGame.Step(2);
         InputManager.UpdateAxis(InputManager.horizontalAxisName, 0);
         PanelManager.OpenPanel("HelpPanel");
         InGame.Step(2);
         Assert.False(PanelManager.IsOpen("GuidePanel"));
+        PanelManager.ClosePanel("HelpPanel");
+
+        string Sent() { return m_server.Log.Substring(from); }
     }
 
     /// <summary>J26: with the help panel open the tree's guide spotlights its close button; a click there closes the panel, one elsewhere does nothing.</summary>
     [Fact]
     public void TheGuidePassesAClickToItsWidgetOnly()
     {
-        InGame.Enter("guide");
+        InGame.Lobby();
         GameEventManager.RaiseEvent(GameEventTypes.StartSmart, null);
         PanelManager.OpenPanel("HelpPanel");
         InGame.Step(2);
@@ -49,6 +55,7 @@ public class SmartTests : IClassFixture<LoggedServer>
         Assert.False(PanelManager.IsOpen("HelpPanel"));
         InGame.Step(2);
         Assert.False(PanelManager.IsOpen("GuidePanel"));
+        GameEventManager.RaiseEvent(GameEventTypes.StopSmart, null);
     }
 
     static void Click(GameObject go, Vector3 at)
