@@ -93,8 +93,8 @@ public class PlayerEntity : BaseEntity
     }
 
     /// <summary>
-    /// [tree name] (AutoPlay without one): a running tree is left for the one loaded from
-    /// Resources/Smart/&lt;name&gt;.xml, whose root element names its node class.
+    /// [tree name] (AutoPlay without one): a running tree ends, and the tree of
+    /// Resources/Smart/&lt;name&gt;.xml (its root element names its node class) starts.
     /// </summary>
     void OnStartSmart(GameEventTypes eventType, QuickVarList args)
     {

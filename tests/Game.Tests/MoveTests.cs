@@ -22,7 +22,7 @@ public class MoveTests
         }
     }
 
-    /// <summary>J25: the joystick's axes move the main player along the camera while they are held.</summary>
+    /// <summary>J25: the joystick's axes move the main player along the camera while they are held, on the ground.</summary>
     [Fact]
     public void TheJoystickAxisMovesTheMainPlayer()
     {
@@ -35,6 +35,7 @@ public class MoveTests
         Vector3 moved = me.Position - start;
         Vector3 right = SceneManager.mainCamera.transform.right;
         Assert.True(Vector3.Dot(moved, right) > 1f, "moved " + moved);
+        Assert.Equal(0f, me.Position.y, 3);
         Vector3 stopped = me.Position;
         InGame.Step(10);
         Assert.Equal(stopped, me.Position);
