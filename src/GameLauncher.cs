@@ -10,6 +10,8 @@ public class GameLauncher : MonoBehaviour
     {
         GameEventManager.CreateInstance();
         NetworkManager.CreateInstance();
+        ServerTimeManager.CreateInstance();
+        DisconnectedManager.CreateInstance();
         ChatModuleManager.CreateInstance();
         IconManager.CreateInstance();
         HTTPDownloadManager.CreateInstance();
@@ -17,5 +19,8 @@ public class GameLauncher : MonoBehaviour
         EntityManager.CreateInstance();
         InputManager.CreateInstance();
         BehaviorBufferManager.CreateInstance();
+        ADManager.CreateInstance();
+        CutsceneManager.CreateInstance();
+        StateControllerManager.CreateInstance();
     }
 }
