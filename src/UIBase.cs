@@ -174,11 +174,18 @@ public abstract class UIBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the language text for key, or the key itself when it has none.
+    /// Shows the UI label for key in the chosen language (as UITextParse does), else the language
+    /// text for key, else the key itself.
     /// </summary>
     protected void SetLangUageText(Text text, string key)
     {
-        string value = GetLanguageText(key);
+        LanguageChangeCfgLoader labels = ConfigManager.Get<LanguageChangeCfgLoader>();
+        int language = PlayerPrefs.GetInt(UITextParse.languageKey);
+        string value = key == null ? "" : language == 1 ? labels.GetEnglish(key) : language == 2 ? labels.GetJapanese(key) : labels.GetChinese(key);
+        if (value == "")
+        {
+            value = GetLanguageText(key);
+        }
         SetText(text, value == "" ? key : value);
     }
 

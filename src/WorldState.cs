@@ -7,6 +7,8 @@ public class WorldState : IState
 {
     static readonly string[] s_lobbyPanels = { "HobbyPanel", "CityChatUIPanel" };
     static readonly string[] s_matchPanels = { "FightGamePanel", "ModelTopPanel", "WorldChatUIPanel" };
+    /// <summary>Opened by the match itself (stage tips, result, rewards), closed with it.</summary>
+    static readonly string[] s_matchResultPanels = { "CarnetTipPanel", "SettlePanel", "GetItemPanel" };
 
     public void Enter()
     {
@@ -19,6 +21,7 @@ public class WorldState : IState
         GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, OnEnterScene);
         Close(s_lobbyPanels);
         Close(s_matchPanels);
+        Close(s_matchResultPanels);
     }
 
     void OnEnterScene(GameEventTypes eventType, QuickVarList args)
@@ -26,6 +29,7 @@ public class WorldState : IState
         bool match = NetObjectManager.IsFuBen((int)NetObjectManager.GetCurSceneType());
         Close(s_lobbyPanels);
         Close(s_matchPanels);
+        Close(s_matchResultPanels);
         foreach (string name in match ? s_matchPanels : s_lobbyPanels)
         {
             PanelManager.OpenPanel(name);
