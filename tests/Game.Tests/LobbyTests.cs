@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The lobby and its screens (J7, J8, J10, J11), each test with its own account that creates a role and enters.</summary>
+public class LobbyTests : IClassFixture<ServerFixture>
+{
+    const string Create = "UIRoot/NORMAL/CreateRolePanel/";
+    const string Hobby = "UIRoot/NORMAL/HobbyPanel/";
+    const string Setting = "UIRoot/NORMAL/SettingPanel/";
+
+    /// <summary>Plays the commands in the lobby of a new role of account.</summary>
+    static string InLobby(string account, string commands, string dir = null)
+    {
+        dir = dir ?? GameProcess.NewPersistentFolder();
+        File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"account\": \"" + account + "\"}");
+        return GameProcess.Play("wait 2; type " + Create + "inputRoleName " + account + "; click " + Create + "girl; click "
+            + Create + "enterGame; wait 1; " + commands, dir).Replace("\r", "");
+    }
+
+    [Fact]
+    public void LobbyButtonsOpenTheirPanelsAndADiamondChangeShows()
+    {
+        string output = InLobby("j7", "click " + Hobby + "help; click " + Hobby + "setting; click " + Hobby + "bag; click " + Hobby + "cup; "
+            + "click " + Hobby + "free; wait 3; dump UIRoot/NORMAL");
+        Assert.Contains("\n  HelpPanel\n", output);
+        Assert.Contains("\n  SettingPanel\n", output);
+        Assert.Contains("\n  BagPanel\n", output);
+        Assert.Contains("Panel view UI/RankListPanel is missing", output);
+        Assert.Contains("diamond [Text \"110\"]", output);
+    }
+
+    [Fact]
+    public void SettingsSaveVolumesQualityAndLanguageThenLogOutAndQuit()
+    {
+        string dir = GameProcess.NewPersistentFolder();
+        string output = InLobby("j8", "click " + Hobby + "help; click " + Hobby + "setting; type " + Setting + "hobby/music 0.3; "
+            + "type " + Setting + "hobby/voice 0.6; click " + Setting + "hobby/quality/high; click " + Setting + "hobby/lang; "
+            + "click " + Setting + "language/list/content/cell(Clone)[1]/icon; dump " + Setting + "hobby; dump UIRoot/NORMAL/HelpPanel/scroll/content; "
+            + "click " + Setting + "hobby/logout; wait 2; dump UIRoot/NORMAL/ChooseRolePanel/role_0", dir);
+        Assert.Contains("music [Slider 0.3]\n  voice [Slider 0.6]", output);
+        Assert.Matches("high\n\\s+select\n", output);
+        Assert.Contains("text [Text \"English\"]", output);
+        Assert.Contains("name [Text \"Jumping\"]", output);
+        Assert.Contains("rolename [Text \"j8\"]", output);
+        string prefs = File.ReadAllText(Path.Combine(dir, "PlayerPrefs.txt"));
+        Assert.Contains("MusicVolume=0.3", prefs);
+        Assert.Contains("GameQuality=2", prefs);
+        Assert.Contains("LangUage=1", prefs);
+        output = GameProcess.Play("wait 2; click UIRoot/NORMAL/ChooseRolePanel/enterGame; wait 1; click " + Hobby + "setting; dump " + Setting + "hobby/music; "
+            + "click " + Setting + "hobby/quit; dump", dir).Replace("\r", "");
+        Assert.Contains("music [Slider 0.3]", output);
+        Assert.Contains("> click " + Setting + "hobby/quit\n", output);
+        Assert.DoesNotContain("> dump\n", output);
+    }
+
+    [Fact]
+    public void HelpListsTheHelpRows()
+    {
+        string output = InLobby("j10", "click " + Hobby + "help; dump UIRoot/NORMAL/HelpPanel/scroll/content");
+        Assert.Contains("icon [Image help_0]\n    name [Text \"跳跃\"]\n    desc [Text \"按住跳跃键蓄力\"]", output);
+        Assert.Contains("icon [Image help_1]\n    name [Text \"淘汰\"]\n    desc [Text \"掉落太远会被淘汰\"]", output);
+    }
+
+    [Fact]
+    public void BagShowsThePlayerTheWornItemsInTheirSlotsAndTheBagGrid()
+    {
+        string output = InLobby("j11", "click " + Hobby + "bag; dump UIRoot/NORMAL/BagPanel");
+        Assert.Matches("name \\[Text \"j11\"\\]\n  level \\[Text \"LV.1\"\\]\n  gameid \\[Text \"\\d+\"\\]\n  itemnum \\[Text \"3/20\"\\]", output);
+        Assert.Contains("hat\n      cell(Clone)\n        icon [Image icon_equip]\n    golve\n", output);
+        Assert.Contains("ruby\n      cell(Clone)\n        icon [Image icon_ruby]", output);
+        Assert.Matches("content\n      cell\\(Clone\\)\n        icon \\[Image icon_item\\]\n      cell\\(Clone\\)\n        icon \\[Image icon_diamond\\]\n"
+            + "      cell\\(Clone\\)\n        icon \\[Image icon_diamond\\]\n      cell\\(Clone\\)\n        icon \\(inactive\\)", output);
+    }
+
+    /// <summary>J11's rule, in this process: the bag follows its views' adds and removes (grid, count, slots).</summary>
+    [Fact]
+    public void BagFollowsViewChanges()
+    {
+        string dir = GameProcess.NewPersistentFolder();
+        File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"account\": \"j11view\"}");
+        Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", dir);
+        try
+        {
+            EngineHost.Reset();
+            FirstScene.Build();
+            for (int i = 0; i < 300 && GameObject.Find(Create + "inputRoleName") == null; i++)
+                Program.Frames(10);
+            Program.Type(Program.Find(Create + "inputRoleName"), "j11view");
+            Program.Click(Program.Find(Create + "girl"));
+            Program.Click(Program.Find(Create + "enterGame"));
+            for (int i = 0; i < 300 && GameObject.Find(Hobby + "bag") == null; i++)
+                Program.Frames(10);
+            Program.Click(Program.Find(Hobby + "bag"));
+            Program.Frames(2);
+            NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_TOOL).RemoveObject(1);
+            NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP).RemoveObject(1);
+            NetObject shoe = new NetObject(1, 0);
+            shoe.SetProperty("EquipType", Variant.MakeForString("Shoe"));
+            NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP).AddObject(3, shoe);
+            Program.Frames(2);
+            string output = Program.Dump("UIRoot/NORMAL/BagPanel").Replace("\r", "");
+            Assert.Contains("itemnum [Text \"2/20\"]", output);
+            Assert.Contains("hat\n    golve\n    cloth\n    trousers\n    shoe\n      cell(Clone)\n", output);
+            Assert.Matches("content\n      cell\\(Clone\\)\n        icon \\(inactive\\).*\n      cell\\(Clone\\)\n        icon \\[Image icon_diamond\\]", output);
+        }
+        finally
+        {
+            NetworkManager.Disconnect();
+            EngineHost.Reset();
+            Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", null);
+        }
+    }
+}
