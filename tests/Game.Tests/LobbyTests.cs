@@ -22,11 +22,11 @@ public class LobbyTests : IClassFixture<ServerFixture>
     [Fact]
     public void LobbyButtonsOpenTheirPanelsAndADiamondChangeShows()
     {
-        string output = InLobby("j7", "click " + Hobby + "help; click " + Hobby + "setting; click " + Hobby + "bag; click " + Hobby + "cup; "
+        string output = InLobby("j7", "click " + Hobby + "help; click " + Hobby + "setting; click " + Hobby + "bag; click " + Hobby + "mail; "
+            + "click " + Hobby + "sign; click " + Hobby + "joinbtn; click " + Hobby + "cup; click " + Hobby + "creatbtn; wait 1; click " + Hobby + "startbtn; "
             + "click " + Hobby + "free; wait 3; dump UIRoot/NORMAL");
-        Assert.Contains("\n  HelpPanel\n", output);
-        Assert.Contains("\n  SettingPanel\n", output);
-        Assert.Contains("\n  BagPanel\n", output);
+        foreach (string panel in new[] { "HelpPanel", "SettingPanel", "BagPanel", "MessagePanel", "SingInPanel", "JoinRoomPanel", "TeamPanel", "MatchPanel" })
+            Assert.Contains("\n  " + panel + "\n", output);
         Assert.Contains("Panel view UI/RankListPanel is missing", output);
         Assert.Contains("diamond [Text \"110\"]", output);
     }
