@@ -12,13 +12,13 @@ public class GameLauncher : MonoBehaviour
         NetworkManager.CreateInstance();
         ServerTimeManager.CreateInstance();
         DisconnectedManager.CreateInstance();
+        ChatModuleManager.CreateInstance();
         IconManager.CreateInstance();
         HTTPDownloadManager.CreateInstance();
         EntityDefaultPropManager.CreateInstance();
         EntityManager.CreateInstance();
         InputManager.CreateInstance();
         BehaviorBufferManager.CreateInstance();
-        ChatModuleManager.CreateInstance();
         ADManager.CreateInstance();
         CutsceneManager.CreateInstance();
         StateControllerManager.CreateInstance();
