@@ -449,6 +449,7 @@ public class AudioManager : MonoBehaviour
         #endregion
 
     }
+
     /// <summary>
     /// The instance, made on first use with the volumes SettingPanel saved.
     /// </summary>
