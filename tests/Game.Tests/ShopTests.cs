@@ -37,7 +37,7 @@ public class ShopTests : IClassFixture<ServerFixture>
     }
 
     /// <summary>
-    /// The gem tab hides a paid row (test stage); the request a paid row sends, made here by the test, gets the
+    /// The gem tab sizes the free row's icon and hides a paid row (test stage); the request a paid row sends, made here by the test, gets the
     /// server's bill and ends there: no diamonds come.
     /// </summary>
     [Fact]
@@ -55,6 +55,7 @@ public class ShopTests : IClassFixture<ServerFixture>
             Program.Click(FrameUntil(() => GameObject.Find("UIRoot/NORMAL/HobbyPanel/buydiamond")));
             Program.Frames(30);
             Transform rows = Program.Find(Rows).transform;
+            Assert.Equal(new Vector2(100, 100), ((RectTransform)rows.GetChild(0).Find("Gem(Clone)/Icon")).sizeDelta);
             Assert.False(rows.GetChild(1).Find("Gem(Clone)").gameObject.activeSelf);
             int diamonds = NetObjectManager.MainPlayer.GetPropInt("Diamonds", 0);
 
