@@ -23,6 +23,7 @@ public class RewardTests
     [Fact]
     public void GetItemPanelShowsTheRewardIconsAndCounts()
     {
+        PlayerPrefs.SetInt("LangUage", 1);
         QuickVarList data = QuickVarList.Get();
         data.AddInt(21901001);
         data.AddInt(5);
