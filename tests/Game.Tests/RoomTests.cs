@@ -157,7 +157,7 @@ public class HudTests : IClassFixture<ServerFixture>
             Assert.Matches("time \\[Text \"(89|90)\"\\]", hud);
             Assert.Matches("diamond\\s+count \\[Text \"100\"\\]", hud);
             Assert.Matches("skill1\\s+bg \\[Image skill_1\\]\\s+des \\[Text \"Speed up\"\\]\\s+Image \\[Image icon_diamond\\]\\s+Text \\[Text \"10\"\\]", hud);
-            Assert.Matches("role\\(Clone\\)\\s+name \\[Text \"hud23\"\\]\\s+state \\[Text \"state_0\"\\]\\s+hp \\[Text \"3\"\\]", hud);
+            Assert.Matches("role\\(Clone\\)\\s+name \\[Text \"hud23\"\\]\\s+state \\[Text \"存活\"\\]\\s+hp \\[Text \"3\"\\]", hud);
             Assert.Matches("name \\[Text \"<color=#ffffff>LV.1 hud23</color>\"\\]\\s+heart(\\s+heartclone\\(Clone\\)\\s+lost \\(inactive\\)){3}\\s+heartclone \\(inactive\\)", hud);
             Assert.Contains("timer [Text \"Next stage in", hud);
 
@@ -165,11 +165,11 @@ public class HudTests : IClassFixture<ServerFixture>
             Assert.Matches("win\\s+Exp\\s+text \\[Text \"3\"\\]", result);
             Assert.Contains("fail (inactive)", result);
             Assert.Matches("totaltime \\[Text \"Total time \\d+s\"\\]", player.Run("dump " + LivePlayer.Normal + "CarnetTipPanel"));
-            Assert.Contains("state [Text \"state_3\"]", player.Run("dump " + Fight + "horizontal/list"));
+            Assert.Contains("state [Text \"完成\"]", player.Run("dump " + Fight + "horizontal/list"));
             Assert.Matches("icon \\[Image icon_diamond\\]\\s+num \\[Text \"2\"\\][\\s\\S]+icon \\[Image icon_item\\]\\s+num \\[Text \"1\"\\]", player.Run("dump " + LivePlayer.Normal + "GetItemPanel"));
 
             string lobby = player.WaitFor(LivePlayer.Normal, "HobbyPanel");
-            Assert.Contains("Leaving in 0s", lobby);
+            Assert.DoesNotContain("SettlePanel", lobby);
             Assert.DoesNotContain("FightGamePanel", lobby);
         }
     }
