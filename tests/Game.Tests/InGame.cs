@@ -43,6 +43,9 @@ static class InGame
         {
             s_started = true;
             EngineHost.Reset();
+            // Another test of this process may have started the game: its default property maps go.
+            foreach (string map in new[] { "m_entityTypeMap", "m_propReader", "m_recReader" })
+                ((System.Collections.IDictionary)typeof(EntityDefaultPropManager).GetField(map, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.Copy(LoggedServer.ServerList, Path.Combine(dir, "server_list.json"));
