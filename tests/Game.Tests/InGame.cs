@@ -10,8 +10,8 @@ using Xunit;
 
 /// <summary>
 /// The game in this process, for jobs that need the game's own classes while it runs (no Player
-/// command raises StartSmart or holds the joystick): started once from the first scene (the game
-/// starts once a process), logged in with a new role against the LoggedServer; its tests share it.
+/// command raises StartSmart or holds the joystick): started once from the first scene, logged in
+/// with a new role against the LoggedServer; its tests share it.
 /// </summary>
 static class InGame
 {
@@ -36,6 +36,16 @@ static class InGame
         }
     }
 
+    /// <summary>
+    /// The game starts once a process: EntityDefaultPropManager's static maps refuse a second start.
+    /// Cleared before this start (another test may have started the game) and after these tests.
+    /// </summary>
+    public static void ClearDefaultProps()
+    {
+        foreach (string map in new[] { "m_entityTypeMap", "m_propReader", "m_recReader" })
+            ((System.Collections.IDictionary)typeof(EntityDefaultPropManager).GetField(map, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+    }
+
     /// <summary>The main player's entity in the lobby.</summary>
     public static PlayerEntity Lobby()
     {
@@ -43,9 +53,7 @@ static class InGame
         {
             s_started = true;
             EngineHost.Reset();
-            // Another test of this process may have started the game: its default property maps go.
-            foreach (string map in new[] { "m_entityTypeMap", "m_propReader", "m_recReader" })
-                ((System.Collections.IDictionary)typeof(EntityDefaultPropManager).GetField(map, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+            ClearDefaultProps();
             string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.Copy(LoggedServer.ServerList, Path.Combine(dir, "server_list.json"));
@@ -172,6 +180,8 @@ public sealed class LoggedServer : IDisposable
     public void Dispose()
     {
         NetworkManager.Disconnect();
+        EngineHost.Reset();
+        InGame.ClearDefaultProps();
         m_server.Kill();
         m_server.Dispose();
     }
