@@ -111,6 +111,20 @@ public class GameEventManager : MonoBehaviourSingleton<GameEventManager>
         }
     }
 
+    /// <summary>The bus ends with the game: the handlers and the queued events go with it.</summary>
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        lock (m_handlers)
+        {
+            m_handlers.Clear();
+        }
+        lock (m_socketEvents)
+        {
+            m_socketEvents.Clear();
+        }
+    }
+
     private void Update()
     {
         while (true)

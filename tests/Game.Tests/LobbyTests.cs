@@ -73,43 +73,4 @@ public class LobbyTests : IClassFixture<ServerFixture>
         Assert.Matches("content\n      cell\\(Clone\\)\n        icon \\[Image icon_item\\]\n      cell\\(Clone\\)\n        icon \\[Image icon_diamond\\]\n"
             + "      cell\\(Clone\\)\n        icon \\[Image icon_diamond\\]\n      cell\\(Clone\\)\n        icon \\(inactive\\)", output);
     }
-
-    /// <summary>J11's rule, in this process: the bag follows its views' adds and removes (grid, count, slots).</summary>
-    [Fact]
-    public void BagFollowsViewChanges()
-    {
-        string dir = GameProcess.NewPersistentFolder();
-        File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"account\": \"j11view\"}");
-        Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", dir);
-        try
-        {
-            EngineHost.Reset();
-            FirstScene.Build();
-            for (int i = 0; i < 300 && GameObject.Find(Create + "inputRoleName") == null; i++)
-                Program.Frames(10);
-            Program.Type(Program.Find(Create + "inputRoleName"), "j11view");
-            Program.Click(Program.Find(Create + "girl"));
-            Program.Click(Program.Find(Create + "enterGame"));
-            for (int i = 0; i < 300 && GameObject.Find(Hobby + "bag") == null; i++)
-                Program.Frames(10);
-            Program.Click(Program.Find(Hobby + "bag"));
-            Program.Frames(2);
-            NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_TOOL).RemoveObject(1);
-            NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP).RemoveObject(1);
-            NetObject shoe = new NetObject(1, 0);
-            shoe.SetProperty("EquipType", Variant.MakeForString("Shoe"));
-            NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP).AddObject(3, shoe);
-            Program.Frames(2);
-            string output = Program.Dump("UIRoot/NORMAL/BagPanel").Replace("\r", "");
-            Assert.Contains("itemnum [Text \"2/20\"]", output);
-            Assert.Contains("hat\n    golve\n    cloth\n    trousers\n    shoe\n      cell(Clone)\n", output);
-            Assert.Matches("content\n      cell\\(Clone\\)\n        icon \\(inactive\\).*\n      cell\\(Clone\\)\n        icon \\[Image icon_diamond\\]", output);
-        }
-        finally
-        {
-            NetworkManager.Disconnect();
-            EngineHost.Reset();
-            Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", null);
-        }
-    }
 }

@@ -37,11 +37,13 @@ public class ShopTests : IClassFixture<ServerFixture>
     }
 
     /// <summary>
-    /// The gem tab sizes the free row's icon and hides a paid row (test stage); the request a paid row sends, made here by the test, gets the
-    /// server's bill and ends there: no diamonds come.
+    /// One game run in this process (the game's managers live for the whole process, so there is one such run): the bag
+    /// follows its views' adds and removes (J11: grid, count, slots); the gem tab sizes the free row's icon and hides a paid
+    /// row (test stage); the request a paid row sends, made here by the test, gets the server's bill and ends there: no
+    /// diamonds come (J13).
     /// </summary>
     [Fact]
-    public void PaidGemIsHiddenAndItsBillStaysUnpaid()
+    public void BagFollowsViewChangesAndAPaidGemStaysUnpaid()
     {
         var log = new StringBuilder();
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", NewAccount());
@@ -51,8 +53,23 @@ public class ShopTests : IClassFixture<ServerFixture>
             EngineHost.Reset();
             FirstScene.Build();
             Program.Type(FrameUntil(() => GameObject.Find("UIRoot/NORMAL/CreateRolePanel/inputRoleName")), "Payer");
+            Program.Click(Program.Find("UIRoot/NORMAL/CreateRolePanel/girl"));
             Program.Click(Program.Find("UIRoot/NORMAL/CreateRolePanel/enterGame"));
-            Program.Click(FrameUntil(() => GameObject.Find("UIRoot/NORMAL/HobbyPanel/buydiamond")));
+            Program.Click(FrameUntil(() => GameObject.Find("UIRoot/NORMAL/HobbyPanel/bag")));
+            Program.Frames(2);
+            NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_TOOL).RemoveObject(1);
+            NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP).RemoveObject(1);
+            NetObject shoe = new NetObject(1, 0);
+            shoe.SetProperty("EquipType", Variant.MakeForString("Shoe"));
+            NetObjectManager.GetView(E_VIEW_ID_DEF.VIEW_ID_EQUIP).AddObject(3, shoe);
+            Program.Frames(2);
+            string bag = Program.Dump("UIRoot/NORMAL/BagPanel").Replace("\r", "");
+            Assert.Contains("itemnum [Text \"2/20\"]", bag);
+            Assert.Contains("hat\n    golve\n    cloth\n    trousers\n    shoe\n      cell(Clone)\n", bag);
+            Assert.Matches("content\n      cell\\(Clone\\)\n        icon \\(inactive\\).*\n      cell\\(Clone\\)\n        icon \\[Image icon_diamond\\]", bag);
+
+            PanelManager.ClosePanel("BagPanel");
+            Program.Click(Program.Find("UIRoot/NORMAL/HobbyPanel/buydiamond"));
             Program.Frames(30);
             Transform rows = Program.Find(Rows).transform;
             Assert.Equal(new Vector2(100, 100), ((RectTransform)rows.GetChild(0).Find("Gem(Clone)/Icon")).sizeDelta);
@@ -67,6 +84,7 @@ public class ShopTests : IClassFixture<ServerFixture>
         finally
         {
             Debug.logged = null;
+            NetworkManager.Disconnect();
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", null);
             EngineHost.Reset();
         }

@@ -47,6 +47,7 @@ namespace UnityEngine
             s_DestroyQueue.Clear();
             Time.Reset();
             Input.Reset();
+            PlayerPrefs.Reload();
             QuitRequested = false;
         }
 
