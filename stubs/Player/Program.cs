@@ -183,7 +183,8 @@ public static class Program
             else if (c is CanvasScaler scaler)
                 sb.Append(" [CanvasScaler ").Append(scaler.screenMatchMode).Append(' ').Append(F(scaler.matchWidthOrHeight)).Append(']');
             else if (c is Camera cam)
-                sb.Append(" [Camera fov ").Append(F(cam.fieldOfView)).Append(" size ").Append(F(cam.orthographicSize)).Append(']');
+                sb.Append(" [Camera fov ").Append(F(cam.fieldOfView)).Append(" size ").Append(F(cam.orthographicSize))
+                    .Append(cam.targetTexture != null ? " into " + cam.targetTexture.name : "").Append(']');
         }
         sb.AppendLine();
         foreach (Transform child in t)
