@@ -1,0 +1,38 @@
+using System.IO;
+using Xunit;
+
+/// <summary>J2: the hot update from the sample remote files on this machine (file:// addresses set in the saved client config).</summary>
+public class UpdateTests
+{
+    static string Remote(string file)
+    {
+        return "file://" + Path.Combine(GameProcess.Root, "tests", "data", "update", file);
+    }
+
+    static string UpdatingFolder(string patchUrl)
+    {
+        string dir = GameProcess.NewPersistentFolder();
+        File.WriteAllText(Path.Combine(dir, "clientConfig.json"), "{\"use_update\": \"true\", \"client_config_url\": \"" + Remote("clientConfig.json")
+            + "\", \"server_list_url\": \"" + Remote("server_list.json") + "\", \"patch_url\": \"" + patchUrl + "\"}");
+        return dir;
+    }
+
+    [Fact]
+    public void UpdateAsksDownloadsUnzipsAndStarts()
+    {
+        string dir = UpdatingFolder(Remote("patches"));
+        string output = GameProcess.Play("wait 2; dump UpdaterPanels/MsgBox; click UpdaterPanels/MsgBox/SureButton; wait 3; dump", dir);
+        Assert.Contains("Text [Text \"An update of", output);
+        Assert.Contains("UpdaterPanels (inactive)", output);
+        Assert.Matches(@"\nGameLauncher\r?\n", output);
+        Assert.True(File.Exists(Path.Combine(dir, "patch", "patch.txt")));
+        Assert.Contains("\"patch_version\": \"1\"", File.ReadAllText(Path.Combine(dir, "clientConfig.json")).Replace(":\"", ": \""));
+    }
+
+    [Fact]
+    public void MissingPatchShowsTheErrorBox()
+    {
+        string output = GameProcess.Play("wait 2; dump UpdaterPanels/ErrorBox", UpdatingFolder(Remote("nowhere")));
+        Assert.Contains("[Text \"download patches.xml failed", output);
+    }
+}
