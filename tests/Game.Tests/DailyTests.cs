@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>Sign-in and mail (J17, J18) from the start, each test with its own new role in the lobby.</summary>
+/// <summary>Sign-in, mail and system messages (J17-J19) from the start, each test with its own new role in the lobby.</summary>
 public class DailyTests : IClassFixture<ServerFixture>
 {
     const string Sign = "UIRoot/NORMAL/SingInPanel/";
@@ -54,5 +54,14 @@ public class DailyTests : IClassFixture<ServerFixture>
         string output = PlayInLobby("daily18e", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "look; wait 1; click " + Mail + "show/take; wait 1; click "
             + Letter + "delete; wait 1; click " + Letter + "look; wait 1; click " + Mail + "close; frames 2; click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "delete; wait 1; dump " + Mail + "hint");
         Assert.Contains("> dump " + Mail + "hint\nhint\n", output);
+    }
+
+    [Fact]
+    public void ServerSystemMessageShowsANoticeThatHidesAfterTwoSeconds()
+    {
+        string output = PlayInLobby("daily19", "click UIRoot/NORMAL/CityChatUIPanel/open; wait 1; type UIRoot/NORMAL/NewChatUIPanel/content/input/inputtext " + new string('x', 41)
+            + "; click UIRoot/NORMAL/HobbyPanel/sign; frames 2; click " + Sign + "get; wait 1; dump UIRoot/HIGH/SystemMessagePanel/system; wait 2; dump UIRoot/HIGH/SystemMessagePanel/system");
+        Assert.Contains("  system3\n    Text [Text \"Too many characters\"]\n  system2\n    Text [Text \"Day 1\"]\n", output);
+        Assert.Contains("  system3 (inactive)\n    Text [Text \"Too many characters\"]\n  system2 (inactive)\n    Text [Text \"Day 1\"]\n", output);
     }
 }

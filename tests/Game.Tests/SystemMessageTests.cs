@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J19: notices and scrolling tips of SystemMessagePanel, opened as GameItemUtil opens it, in-process.</summary>
+/// <summary>J19 rules: GameItemUtil's language texts and the scrolling tip of SystemMessagePanel, in-process.</summary>
 public class SystemMessageTests
 {
     static Transform Panel { get { return GameObject.Find("UIRoot").transform.Find("HIGH/SystemMessagePanel"); } }
@@ -23,19 +23,13 @@ public class SystemMessageTests
     }
 
     [Fact]
-    public void ANoticeShowsItsLanguageTextAndHidesAfterTwoSecondsATipScrolls()
+    public void LanguageTextsFillTheNoticeAndATipScrolls()
     {
         EngineHost.Reset();
         GameItemUtil.ShowSystemMessageByLanguage("system_92000002", "Ann");
-        EngineHost.Step();
-        SysInfo(2, "signday", "3");
-        Assert.Equal(new[] { "Ann won a match!", "Day 3" }, System.Array.ConvertAll(Panel.Find("system").GetComponentsInChildren<Text>(), t => t.text));
-        Steps(1.5f);
-        Assert.True(Panel.Find("system/system3").gameObject.activeSelf);
-        Steps(0.6f);
-        Assert.Empty(Panel.Find("system").GetComponentsInChildren<Text>());
+        Assert.Equal(new[] { "Ann won a match!" }, System.Array.ConvertAll(Panel.Find("system").GetComponentsInChildren<Text>(), t => t.text));
         SysInfo(1, "name_21901001");
-        Steps(0.2f);
+        Steps(0.1f);
         Assert.Equal("Green Diamond", Panel.Find("tips/Text").GetComponent<Text>().text);
         Assert.True(Panel.Find("tips/Text").localPosition.x < 0);
         EngineHost.Reset();
