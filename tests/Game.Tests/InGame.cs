@@ -182,6 +182,7 @@ public sealed class LoggedServer : IDisposable
         NetworkManager.Disconnect();
         EngineHost.Reset();
         InGame.ClearDefaultProps();
+        Application.persistentDataPath = null;
         m_server.Kill();
         m_server.Dispose();
     }

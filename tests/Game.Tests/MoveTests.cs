@@ -58,4 +58,57 @@ public class MoveTests
         InGame.Step(10);
         Assert.Equal(stopped, me.Position);
     }
+
+    /// <summary>
+    /// J24: in the match (scene_list_cfg 1002, drop height 10) the main player's drop ends just past 10 below
+    /// its start, back in Run, and its one fall-dead costs one heart on the server: dead, then revived with 2 of 3.
+    /// </summary>
+    [Fact]
+    public void AFallPastTheDropHeightSendsFallDeadOnce()
+    {
+        InGame.Lobby();
+        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_CREATE_ROOM);
+        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_ROOM_START);
+        PlayerEntity me = null;
+        InGame.StepUntil(() => NetObjectManager.GetCurSceneType() != SceneType.SCENE_LOGIC_TYPE_NORMAL && (me = (PlayerEntity)EntityManager.MainPlayer) != null && me.Ready);
+        float top = me.Position.y;
+        me.ChangeDropMoveMode();
+        Assert.Equal(MovementMode.Drop, me.CurMovementMode);
+        InGame.StepUntil(() => me.CurMovementMode == MovementMode.Run, 100);
+        Assert.InRange(top - me.Position.y, 10f, 10.5f);
+        InGame.StepUntil(() => me.NetObject.GetPropByte("Dead", 0) == 1);
+        InGame.StepUntil(() => me.NetObject.GetPropByte("Dead", 0) == 0, 3000);
+        Assert.Equal(2, me.NetObject.GetPropInt("HP", 0));
+        NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LEAVE_CLONE_SCENE);
+        InGame.Lobby();
+    }
+
+    /// <summary>
+    /// Issue 11: a move names its mode first and switches the entity to it: another player's jump move puts
+    /// its entity in Jump, the jump arcs to the point and ends by its time (1.5 s) back in Run.
+    /// </summary>
+    [Fact]
+    public void AMoveInJumpModeSwitchesTheEntityUntilTheJumpEndsInRun()
+    {
+        InGame.Lobby();
+        using (var other = new BareClient("jumper"))
+        {
+            other.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_JOIN_WORLD);
+            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_JOIN_WORLD);
+            PlayerEntity b = null;
+            InGame.StepUntil(() => (b = EntityManager.FindEntity<PlayerEntity>(e => e.NetObject.GetPropString("Name", "") == "jumper")) != null && b.Ready, 3000);
+            Assert.Equal(MovementMode.Run, b.CurMovementMode);
+            Vector3 to = b.Position + new Vector3(2, 0, 0);
+            other.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_REQUEST_MOVE, (int)MovementMode.Jump, to.x, to.y, to.z, 0f, false);
+            InGame.StepUntil(() => b.CurMovementMode == MovementMode.Jump, 120);
+            int frames = 0;
+            for (; b.CurMovementMode == MovementMode.Jump && frames < 120; frames++)
+                InGame.Step(1);
+            Assert.Equal(MovementMode.Run, b.CurMovementMode);
+            Assert.InRange(frames, 44, 47);
+            Assert.True(Vector3.Distance(new Vector3(b.Position.x, to.y, b.Position.z), to) < 0.1f, "at " + b.Position);
+            NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LEAVE_CLONE_SCENE);
+            InGame.Lobby();
+        }
+    }
 }

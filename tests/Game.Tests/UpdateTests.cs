@@ -1,4 +1,6 @@
 using System.IO;
+using System.Text;
+using UnityEngine;
 using Xunit;
 
 /// <summary>J2: the hot update from the sample remote files on this machine (file:// addresses set in the saved client config).</summary>
@@ -34,5 +36,40 @@ public class UpdateTests
     {
         string output = GameProcess.Play("wait 2; dump UpdaterPanels/ErrorBox", UpdatingFolder(Remote("nowhere")));
         Assert.Contains("[Text \"download patches.xml failed", output);
+    }
+
+    /// <summary>
+    /// J2's version check: the manager, made as GameLauncher makes it, compares the local version with the
+    /// remote file (1.1) in the persistent folder; an equal one leaves the client as is, a newer one opens
+    /// UpdataClientPanel (no view) and marks the client for update.
+    /// </summary>
+    [Fact]
+    public void ANewerRemoteVersionOpensTheClientUpdate()
+    {
+        var log = new StringBuilder();
+        Debug.logged = (type, text) => log.AppendLine(text);
+        try
+        {
+            Application.dataPath = GameProcess.NewPersistentFolder();
+            Application.persistentDataPath = GameProcess.NewPersistentFolder();
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            File.Copy(Path.Combine(GameProcess.Root, "tests", "data", "update", "ClientVersions.json"), Path.Combine(Application.persistentDataPath, "ClientVersions.json"));
+            foreach (string local in new[] { "1.1", "1.0" })
+            {
+                EngineHost.Reset();
+                HTTPDownloadManager.isUpdataClinet = false;
+                File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "ClientVersions.json"), "[{\"channel\":\"0\",\"versions\":\"" + local + "\"}]");
+                HTTPDownloadManager.CreateInstance();
+                Assert.Equal(local == "1.0", HTTPDownloadManager.isUpdataClinet);
+                Assert.Equal(local == "1.0", log.ToString().Contains("Panel view UI/UpdataClientPanel is missing"));
+            }
+        }
+        finally
+        {
+            Debug.logged = null;
+            EngineHost.Reset();
+            Application.dataPath = null;
+            Application.persistentDataPath = null;
+        }
     }
 }
