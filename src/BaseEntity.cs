@@ -1785,6 +1785,19 @@ public abstract class BaseEntity : MonoBehaviour {
         loadOps.Add(loadOp);
     }
 
+    /// <summary>
+    /// Loads bundle models/mdl_&lt;modelName&gt; as the avatar (a blank object when the art is missing).
+    /// </summary>
+    protected IEnumerator LoadAvatar(string modelName)
+    {
+        string bundleName = string.Format("models/mdl_{0}.bundle", modelName);
+        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(bundleName, "mdl_" + modelName, typeof(GameObject));
+        AutoUnloadAsset(request);
+        yield return request;
+        GameObject model = request.GetAsset<GameObject>();
+        SetAvatar(model != null ? Instantiate(model) : new GameObject(modelName));
+    }
+
     void UnloadAssets()
     {
         // Each operation registered with AutoUnloadAsset is unloaded exactly once, then the list

@@ -18,12 +18,7 @@ public class PetEntity : BaseEntity
     {
         DragonMainCfg cfg = ConfigManager.Get<DragonMainCfgLoader>().GetConfig(ConfigID);
         string modelName = cfg != null ? cfg.ModelName : "pet_" + ConfigID;
-        string bundleName = string.Format("models/mdl_{0}.bundle", modelName);
-        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(bundleName, "mdl_" + modelName, typeof(GameObject));
-        AutoUnloadAsset(request);
-        yield return request;
-        GameObject model = request.GetAsset<GameObject>();
-        SetAvatar(model != null ? Instantiate(model) : new GameObject(modelName));
+        yield return LoadAvatar(modelName);
     }
 
     protected override IEnumerator OnSetupController()

@@ -55,12 +55,7 @@ public class PlayerEntity : BaseEntity
             gameObject.AddComponent<FixedCamThirdPersonController>().SetControlTarget(this, SceneManager.mainCamera);
         }
         string modelName = "role_" + netObject.GetPropInt("RoleKey", 0);
-        string bundleName = string.Format("models/mdl_{0}.bundle", modelName);
-        AssetBundleLoadAssetOperation request = AssetLoadManager.LoadAssetAsync(bundleName, "mdl_" + modelName, typeof(GameObject));
-        AutoUnloadAsset(request);
-        yield return request;
-        GameObject model = request.GetAsset<GameObject>();
-        SetAvatar(model != null ? Instantiate(model) : new GameObject(modelName));
+        yield return LoadAvatar(modelName);
     }
 
     protected override IEnumerator OnSetupController()
