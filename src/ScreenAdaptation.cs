@@ -55,7 +55,7 @@ public class ScreenAdaptation : MonoBehaviour
         else
         {
             // A lowercased model name beginning with "ipa" is treated as a tablet.
-            if (deviceModel.StartsWith("ipa"))       //根据设备名称区分，是平板就不加适配
+            if (deviceModel.Substring(0, 3) == "ipa")       //根据设备名称区分，是平板就不加适配
             {
                 Debug.Log("当前为ipad设备");
                 canvas.GetComponent<CanvasScaler>().screenMatchMode = CanvasScaler.ScreenMatchMode.Expand;

@@ -92,7 +92,6 @@ public class SmartActionGuideShow : SmartActionBase
 		{
 			return false;
 		}
-		GuidePanel.Show(guideShowList.Find(g => g.guidePanelName == panelName));
 
 		return true;
 	}

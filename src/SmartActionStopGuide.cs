@@ -30,7 +30,6 @@ public class SmartActionStopGuide : SmartActionBase
 		}
 
 		// Succeeds whenever the base check passes; no attributes beyond the base ones are read.
-		GuidePanel.Hide();
 		return true;
 	}
 	#endregion

@@ -106,39 +106,6 @@ sealed class BareClient : IDisposable
         });
     }
 
-    /// <summary>The server's custom messages received so far (type first), read from frames that end 0xEE 0xEE.</summary>
-    public System.Collections.Generic.List<object[]> Customs()
-    {
-        var customs = new System.Collections.Generic.List<object[]>();
-        var frame = new MemoryStream();
-        NetworkStream stream = m_tcp.GetStream();
-        byte last = 0;
-        while (stream.DataAvailable)
-        {
-            byte b = (byte)stream.ReadByte();
-            if (last == 0xEE && b == 0xEE)
-            {
-                frame.SetLength(frame.Length - 1);
-                var msg = new NetReceiver((int)frame.Length, 0);
-                msg.Init(frame);
-                if (msg.ID == (int)ProtocolCode.L2C_SERVER_CUSTOM)
-                {
-                    var values = new object[msg.ReadInt16()];
-                    for (int i = 0; i < values.Length; i++)
-                        values[i] = LSNetDefine.ReadData((SC_DATA_TYPE_ENUM)msg.ReadByte(), msg).Value;
-                    customs.Add(values);
-                }
-                frame.SetLength(0);
-                last = 0;
-                continue;
-            }
-            if (!(last == 0xEE && b == 0))
-                frame.WriteByte(b);
-            last = b;
-        }
-        return customs;
-    }
-
     public void Dispose() { m_tcp.Dispose(); }
 }
 

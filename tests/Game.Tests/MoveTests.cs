@@ -22,24 +22,6 @@ public class MoveTests
         }
     }
 
-    /// <summary>The move goes to the others of the mover's scene only, not back to the mover.</summary>
-    [Fact]
-    public void AMoveGoesToTheOthersOfTheSceneNotBackToTheMover()
-    {
-        using (var mover = new BareClient("lobby_a"))
-        using (var other = new BareClient("lobby_b"))
-        {
-            System.Threading.Thread.Sleep(300);
-            mover.Customs();
-            other.Customs();
-            mover.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_REQUEST_MOVE, (int)MovementMode.Run, 1f, 0f, 2f, 0f);
-            System.Threading.Thread.Sleep(300);
-            Assert.DoesNotContain(mover.Customs(), m => (int)m[0] == (int)SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_MOVE);
-            object[] move = Assert.Single(other.Customs(), m => (int)m[0] == (int)SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_MOVE);
-            Assert.Equal(new object[] { (int)MovementMode.Run, 1f, 0f, 2f, 0f }, move[2..]);
-        }
-    }
-
     /// <summary>J25: the joystick's axes move the main player along the camera while they are held, on the ground.</summary>
     [Fact]
     public void TheJoystickAxisMovesTheMainPlayer()

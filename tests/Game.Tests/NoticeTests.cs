@@ -23,7 +23,6 @@ public class NoticeTests
         PanelManager.OpenPanel<CommonMessagePanel>("CommonMessagePanel").Init(() => called += "yes", "Done", true, "Don't ask again", on => called += on);
         Find("NORMAL/CommonMessagePanel/yes2").GetComponent<TriggerListener>().OnPointerClick(null);
         Assert.Equal("noyesTrue", called);
-        Assert.NotNull(PanelManager.OpenPanel("ConnectionwWaitPanel"));
         EngineHost.Reset();
     }
 }

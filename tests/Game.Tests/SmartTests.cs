@@ -1,6 +1,4 @@
 using System.Text.RegularExpressions;
-using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection("InGame")]
@@ -13,7 +11,7 @@ public class SmartTests
     /// <summary>
     /// J26: StartSmart runs the shipped tree for the main player: state 0's condition holds on the
     /// gold, its loop buys twice, the fsm goes on to the item use and the sell, then waits for the
-    /// joystick, which stops auto-play (no guide then).
+    /// joystick, which stops auto-play.
     /// </summary>
     [Fact]
     public void TheShippedTreeRunsItsStatesUntilTheJoystickStopsIt()
@@ -30,39 +28,7 @@ public class SmartTests
         InputManager.UpdateAxis(InputManager.horizontalAxisName, 1);
         InGame.Step(2);
         InputManager.UpdateAxis(InputManager.horizontalAxisName, 0);
-        PanelManager.OpenPanel("HelpPanel");
-        InGame.Step(2);
-        Assert.False(PanelManager.IsOpen("GuidePanel"));
-        PanelManager.ClosePanel("HelpPanel");
 
         string Sent() { return m_server.Log.Substring(from); }
-    }
-
-    /// <summary>J26: with the help panel open the tree's guide spotlights its close button; a click there closes the panel, one elsewhere does nothing.</summary>
-    [Fact]
-    public void TheGuidePassesAClickToItsWidgetOnly()
-    {
-        InGame.Lobby();
-        GameEventManager.RaiseEvent(GameEventTypes.StartSmart, null);
-        PanelManager.OpenPanel("HelpPanel");
-        InGame.Step(2);
-        GameObject spot = GameObject.Find("UIRoot/HIGH/GuidePanel/Round");
-        Assert.NotNull(spot);
-        Transform close = PanelManager.GetPanel("HelpPanel").transform.Find("close");
-        Click(spot, close.position + new Vector3(300, 0, 0));
-        Assert.True(PanelManager.IsOpen("HelpPanel"));
-        Click(spot, close.position);
-        Assert.False(PanelManager.IsOpen("HelpPanel"));
-        InGame.Step(2);
-        Assert.False(PanelManager.IsOpen("GuidePanel"));
-        GameEventManager.RaiseEvent(GameEventTypes.StopSmart, null);
-    }
-
-    static void Click(GameObject go, Vector3 at)
-    {
-        var data = new PointerEventData(EventSystem.current) { position = at };
-        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
-        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.QualitySettings, SystemInfo, AndroidJavaClass and AndroidJavaObject (Unity engine): the quality
-// level is kept; the device is this machine. There is no Java VM here: GetStatic answers a stand-in object for an object
-// field and Call<T> answers default(T) (the game asks Java only on the app-package update path, an Android matter).
+// level is kept; the device is this machine, reported as a desktop PC. There is no Java VM here: GetStatic answers a
+// stand-in object for an object field and Call<T> answers default(T) (the game asks Java only on the app-package update
+// path, an Android matter).
 using System;
 
 namespace UnityEngine
@@ -14,7 +15,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceModel { get { return Environment.MachineName; } }
+        public static string deviceModel { get { return "PC (" + Environment.MachineName + ")"; } }
     }
 
     public class AndroidJavaObject : IDisposable
