@@ -13,12 +13,18 @@ partial class Session
     {
         if (s_prices == null)
         {
-            using (FileStream file = File.OpenRead(Path.Combine(AppContext.BaseDirectory, "diamond_price_cfg.bytes")))
-            {
-                s_prices = MessagePackSerializer.Get<List<DiamonPriceCfg>>().Unpack(file);
-            }
+            s_prices = ReadTable<DiamonPriceCfg>("diamond_price_cfg");
         }
         return s_prices.Find(match);
+    }
+
+    /// <summary>A config table's rows, from its .bytes file beside the program.</summary>
+    static List<T> ReadTable<T>(string table)
+    {
+        using (FileStream file = File.OpenRead(Path.Combine(AppContext.BaseDirectory, table + ".bytes")))
+        {
+            return MessagePackSerializer.Get<List<T>>().Unpack(file);
+        }
     }
 
     void AddShopProp(string name, int delta)

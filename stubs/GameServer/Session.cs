@@ -37,6 +37,7 @@ partial class Session
     };
     static readonly Dictionary<string, List<Role>> s_accounts = new Dictionary<string, List<Role>>();
     static long s_lastGuid = 10000;
+    static readonly List<RoleKeyCfg> s_roleKeys = ReadTable<RoleKeyCfg>("role_key_cfg");
 
     readonly Socket m_socket;
     string m_account;
@@ -113,7 +114,7 @@ partial class Session
                 msg.ReadInt32();
                 string name = msg.ReadString();
                 int sex = msg.ReadInt32();
-                if (m_account != null && !string.IsNullOrEmpty(name) && FindRole(name) == null)
+                if (m_account != null && !string.IsNullOrEmpty(name) && FindRole(name) == null && s_roleKeys.Exists(r => r.ID == sex))
                 {
                     s_accounts[m_account].Add(NewRole(name, sex));
                 }

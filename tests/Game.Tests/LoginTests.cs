@@ -71,7 +71,7 @@ public class NoServerTests
         using (Process player = GameProcess.Start(Path.Combine(AppContext.BaseDirectory, "Player.dll"), GameProcess.NewPersistentFolder()))
         {
             player.StandardError.ReadToEndAsync();
-            player.StandardInput.Write("wait 2\nclick UIRoot/NORMAL/CreateRolePanel/enterGame\nwait 1\ndump UIRoot/NORMAL\n");
+            player.StandardInput.Write("wait 2\nclick UIRoot/NORMAL/CreateRolePanel/girl\nclick UIRoot/NORMAL/CreateRolePanel/enterGame\nwait 1\ndump UIRoot/NORMAL\n");
             player.StandardInput.Flush();
             string line;
             while ((line = player.StandardOutput.ReadLine()) != null && !line.Contains("gold [Text \"1000\"]"))

@@ -8,7 +8,7 @@ using Xunit;
 public class ShopTests : IClassFixture<ServerFixture>
 {
     /// <summary>From the start into the lobby: a new account creates its role, which enters.</summary>
-    public const string ToLobby = "wait 3; type UIRoot/NORMAL/CreateRolePanel/inputRoleName Shopper; click UIRoot/NORMAL/CreateRolePanel/enterGame; wait 3";
+    public const string ToLobby = "wait 3; type UIRoot/NORMAL/CreateRolePanel/inputRoleName Shopper; click UIRoot/NORMAL/CreateRolePanel/girl; click UIRoot/NORMAL/CreateRolePanel/enterGame; wait 3";
     public const string Rows = "UIRoot/NORMAL/BuyDiamondPanel/Scroll/Content";
 
     /// <summary>A persistent folder whose saved client config logs in as a new account.</summary>
