@@ -1,4 +1,4 @@
-// Stand-in for the game server: one client connection. It answers the login with the property and record tables and the role list, creates, deletes and chooses roles, puts the chosen role's player in the lobby scene with its properties, records and views, and answers custom messages.
+// Stand-in for the game server: one client connection. It answers the login with the property and record tables and the role list, creates, deletes and chooses roles, puts the chosen role's player in the lobby scene with its properties, records and views, and answers custom messages (none before a role is chosen).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -133,7 +133,10 @@ partial class Session
                 }
                 break;
             case ProtocolCode.C2L_CUSTOM:
-                OnCustom(msg);
+                if (m_role != null)
+                {
+                    OnCustom(msg);
+                }
                 break;
         }
     }
