@@ -42,22 +42,28 @@ partial class Session
         Send(sender);
     }
 
-    /// <summary>[id] of a coin row: Num coins for Price diamonds.</summary>
+    /// <summary>[id] of a coin row: Num coins for Price diamonds; refused when the diamonds are short.</summary>
     [Answers(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_EXCHANGE_GOLD_COIN)]
     void OnExchangeGoldCoin(List<object> args)
     {
         DiamonPriceCfg row = FindPrice(r => r.ID == GameConvert.IntConvert(args[1]) && r.Type == "GoldCoin");
-        if (row != null)
+        if (row != null && (int)m_role.Props["Diamonds"] >= int.Parse(row.Price))
         {
             AddShopProp("GoldCoin", row.Num);
             AddShopProp("Diamonds", -int.Parse(row.Price));
         }
     }
 
+    /// <summary>[id] of the remove-ads row: for its Price diamonds; refused when they are short.</summary>
     [Answers(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_REMOVE_IAD)]
     void OnRemoveIAD(List<object> args)
     {
-        SetShopProp("HasBuyIAD", 1);
+        DiamonPriceCfg row = FindPrice(r => r.ID == GameConvert.IntConvert(args[1]) && r.ProductId == "IAD");
+        if (row != null && (int)m_role.Props["Diamonds"] >= int.Parse(row.Price))
+        {
+            SetShopProp("HasBuyIAD", 1);
+            AddShopProp("Diamonds", -int.Parse(row.Price));
+        }
     }
 
     /// <summary>[id]: the bill (order number) only; no payment ever arrives, so nothing is credited.</summary>

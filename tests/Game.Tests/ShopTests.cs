@@ -22,7 +22,9 @@ public class ShopTests : IClassFixture<ServerFixture>
     [Fact]
     public void CoinTabListsItsRowsRemoveAdsHidesItsRowExchangeChangesTheLobby()
     {
-        string[] dumps = GameProcess.Play(ToLobby + "; click UIRoot/NORMAL/HobbyPanel/buygold; wait 1; dump " + Rows
+        // 60 videos of 10 diamonds: 700, enough for remove-ads (600) and then the exchange (100)
+        string videos = new StringBuilder().Insert(0, "click UIRoot/NORMAL/HobbyPanel/free; frames 3; ", 60).ToString();
+        string[] dumps = GameProcess.Play(ToLobby + "; " + videos + "click UIRoot/NORMAL/HobbyPanel/buygold; wait 1; dump " + Rows
             + "; click Coin(Clone); wait 3; dump " + Rows + "; click Coin(Clone); wait 3; dump UIRoot/NORMAL/HobbyPanel", NewAccount()).Split("> dump");
         Assert.Equal(4, dumps.Length);
         // remove-ads row first, then the exchange: amount, price, description, icon and flag
