@@ -283,7 +283,7 @@ partial class Session
         SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CLONE_SCENE_TIPS, (int)SceneTips.SceneTips_Prepare);
     }
 
-    /// <summary>Everyone still in reaches the goal: the goal tip with the time (first, the client's spectating list comes from it), state 3 (finished, 2 out for the dead), the rewards and the result (a failure for the dead).</summary>
+    /// <summary>Everyone still in reaches the goal: the goal tip with the time (first, the client's spectating list comes from it), state 3 (finished, 2 out for the dead, whose revive is cancelled), the rewards and the result (a failure for the dead).</summary>
     static void FinishMatch(Match match)
     {
         match.Finish.Dispose();
@@ -295,6 +295,10 @@ partial class Session
         }
         foreach (Session player in players)
         {
+            if (player.m_revive != null)
+            {
+                player.m_revive.Dispose();
+            }
             SetMatchState(match, player, 2, (byte)player.m_role.Props["Dead"] != 0 ? 2 : 3);
         }
         foreach (Session player in players)
@@ -339,7 +343,7 @@ partial class Session
         }
     }
 
-    /// <summary>A fall: one heart less, dead (state 1, reviving) and back alive after ReviveSeconds.</summary>
+    /// <summary>A fall: one heart less, dead (state 1, reviving) and back alive after ReviveSeconds at the match's start point (0, 0, 0), where the players enter.</summary>
     [Answers(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_PLAYER_FALL_DEAD)]
     void OnPlayerFallDead(List<object> args)
     {
@@ -357,6 +361,10 @@ partial class Session
         {
             if (m_match == match && match.Players.Contains(this))
             {
+                foreach (Session other in match.Players)
+                {
+                    other.SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_RELOCATE, RGuid, (byte)1, 0f, 0f, 0f);
+                }
                 SetMatchProp(match, this, "Dead", (byte)0);
                 SetMatchState(match, this, 2, 0);
             }

@@ -61,7 +61,8 @@ public class MoveTests
 
     /// <summary>
     /// J24: in the match (scene_list_cfg 1002, drop height 10) the main player's drop ends just past 10 below
-    /// its start, back in Run, and its one fall-dead costs one heart on the server: dead, then revived with 2 of 3.
+    /// its start, back in Run, and its one fall-dead costs one heart on the server: dead, then revived with 2 of 3
+    /// and put back at its start.
     /// </summary>
     [Fact]
     public void AFallPastTheDropHeightSendsFallDeadOnce()
@@ -79,6 +80,7 @@ public class MoveTests
         InGame.StepUntil(() => me.NetObject.GetPropByte("Dead", 0) == 1);
         InGame.StepUntil(() => me.NetObject.GetPropByte("Dead", 0) == 0, 3000);
         Assert.Equal(2, me.NetObject.GetPropInt("HP", 0));
+        Assert.Equal(top, me.Position.y);
         NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_LEAVE_CLONE_SCENE);
         InGame.Lobby();
     }
