@@ -26,7 +26,7 @@ partial class Session
         }
     }
 
-    /// <summary>The attachment is taken once (column 7); the first item's name scrolls by.</summary>
+    /// <summary>The attachment is taken once (column 7): its items join the bag; the first item's name scrolls by.</summary>
     [Answers(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_GET_LETTER_APPENDIX)]
     void OnGetLetterAppendix(List<object> args)
     {
@@ -36,6 +36,10 @@ partial class Session
             SetRecordValue("RecvLetterRec", row, 7, 1);
             string appendix = (string)m_role.Records["RecvLetterRec"][row][8];
             int cfg = appendix.IndexOf("cfg=\"") + 5;
+            foreach (System.Text.RegularExpressions.Match obj in System.Text.RegularExpressions.Regex.Matches(appendix, "cfg=\"(\\d+)\""))
+            {
+                AddToolItem(int.Parse(obj.Groups[1].Value));
+            }
             SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SYSINFO, 1, "name_" + appendix.Substring(cfg, appendix.IndexOf('"', cfg) - cfg));
         }
     }

@@ -283,7 +283,7 @@ partial class Session
         SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CLONE_SCENE_TIPS, (int)SceneTips.SceneTips_Prepare);
     }
 
-    /// <summary>Everyone still in reaches the goal: the goal tip with the time (first, the client's spectating list comes from it), state 3 (finished, 2 out for the dead, whose revive is cancelled), the rewards and the result (a failure for the dead).</summary>
+    /// <summary>Everyone still in reaches the goal: the goal tip with the time (first, the client's spectating list comes from it), state 3 (finished, 2 out for the dead, whose revive is cancelled), the rewards (into the bag) and the result (a failure for the dead).</summary>
     static void FinishMatch(Match match)
     {
         match.Finish.Dispose();
@@ -307,6 +307,10 @@ partial class Session
             if (!dead)
             {
                 player.SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_GET_ITEM, MatchReward);
+                foreach (string item in MatchReward.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    player.AddToolItem(int.Parse(item.Split(',')[0]));
+                }
             }
             player.SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CLONE_SCENE_RESULT,
                 (int)(dead ? SceneResult.SceneResult_Failure : SceneResult.SceneResult_Success), MatchSceneID, used, dead ? 0 : 3, 10);

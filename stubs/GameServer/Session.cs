@@ -9,13 +9,14 @@ partial class Session
     const int LobbySceneID = 1001;
     const int SignDays = 7;
 
-    /// <summary>A role with the player's property values and record rows.</summary>
+    /// <summary>A role with the player's property values, record rows and items.</summary>
     class Role
     {
         public string Name;
         public int Slot;
         public Dictionary<string, object> Props = new Dictionary<string, object>();
         public Dictionary<string, List<object[]>> Records = new Dictionary<string, List<object[]>>();
+        public List<object[]> Items = new List<object[]>(s_items);
     }
 
     static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey", "EndCloneTime", "Dead", "HP", "MaxHP", "EquipType", "Photo", "MoveSpeed" };

@@ -39,10 +39,11 @@ public class DailyTests : IClassFixture<ServerFixture>
     public void MailListsNewestFirstShowsALetterTakesItsAttachmentAndDeletesIt()
     {
         string output = PlayInLobby("daily18", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; dump " + Mail + "letters/content; click " + Letter + "look; wait 1; dump "
-            + Mail + "show; click " + Mail + "show/take; wait 1; click " + Letter + "delete; wait 1; dump " + Mail + "letters/content");
+            + Mail + "show; click " + Mail + "show/take; wait 1; click UIRoot/NORMAL/HobbyPanel/bag; frames 2; dump UIRoot/NORMAL/BagPanel/itemnum; click " + Letter + "delete; wait 1; dump " + Mail + "letters/content");
         Assert.Contains("content\n  MessageItemCell(Clone)\n    name [Text \"System\"]\n    title [Text \"Gift\"]\n    look\n    get (inactive)\n    delete (inactive)\n  MessageItemCell(Clone)\n    name [Text \"System\"]\n    title [Text \"Welcome\"]", output);
         Assert.Contains("title\n      Text [Text \"Gift\"]\n    content\n      Text [Text \"A gift for you.\"]", output);
         Assert.Contains("icon [Image icon_diamond]\n        num [Text \"5\"]", output);
+        Assert.Contains("itemnum [Text \"4/20\"]", output);
         string after = output.Substring(output.LastIndexOf("> dump"));
         Assert.Contains("title [Text \"Welcome\"]", after);
         Assert.DoesNotContain("Gift", after);
