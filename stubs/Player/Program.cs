@@ -143,7 +143,7 @@ public static class Program
         field.onEndEdit.Invoke(field.text);
     }
 
-    /// <summary>The scene's hierarchy, inactive objects marked, with the state of each Text, InputField, Slider, Toggle and Image.</summary>
+    /// <summary>The scene's hierarchy, inactive objects marked, with the state of each Text, InputField, Slider, Toggle, Image and AudioSource.</summary>
     public static string Dump(string path = "")
     {
         var sb = new StringBuilder();
@@ -182,6 +182,9 @@ public static class Program
                 sb.Append(" [RawImage ").Append(raw.texture.name).Append(']');
             else if (c is CanvasScaler scaler)
                 sb.Append(" [CanvasScaler ").Append(scaler.screenMatchMode).Append(' ').Append(F(scaler.matchWidthOrHeight)).Append(']');
+            else if (c is AudioSource audio)
+                sb.Append(" [AudioSource ").Append(audio.clip != null ? audio.clip.name + " " : "").Append("volume ").Append(F(audio.volume))
+                    .Append(audio.isPlaying ? " playing" : " stopped").Append(']');
             else if (c is Camera cam)
                 sb.Append(" [Camera fov ").Append(F(cam.fieldOfView)).Append(" size ").Append(F(cam.orthographicSize))
                     .Append(cam.targetTexture != null ? " into " + cam.targetTexture.name : "").Append(']');

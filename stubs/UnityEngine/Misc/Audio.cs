@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AudioSource, AudioClip and AudioRolloffMode (Unity engine): no sound is made; a source keeps its
-// settings, and plays from Play until Stop or Pause, or until a non-looping clip's length (if known) has passed.
+// settings, and plays from Play until Stop or Pause, or until a non-looping clip's length has passed (a blank clip, of
+// length 0, plays in the frame of Play only).
 namespace UnityEngine
 {
     public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
@@ -21,7 +22,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return playing && !paused && clip != null && (loop || clip.length <= 0 || Time.time - started < clip.length); }
+            get { return playing && !paused && clip != null && (loop || Time.time - started <= clip.length); }
         }
 
         public void Play() { playing = clip != null; paused = false; started = Time.time; }
