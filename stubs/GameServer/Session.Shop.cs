@@ -13,12 +13,18 @@ partial class Session
     {
         if (s_prices == null)
         {
-            using (FileStream file = File.OpenRead(Path.Combine(AppContext.BaseDirectory, "diamond_price_cfg.bytes")))
-            {
-                s_prices = MessagePackSerializer.Get<List<DiamonPriceCfg>>().Unpack(file);
-            }
+            s_prices = ReadTable<DiamonPriceCfg>("diamond_price_cfg");
         }
         return s_prices.Find(match);
+    }
+
+    /// <summary>A config table's rows, from its .bytes file beside the program.</summary>
+    static List<T> ReadTable<T>(string table)
+    {
+        using (FileStream file = File.OpenRead(Path.Combine(AppContext.BaseDirectory, table + ".bytes")))
+        {
+            return MessagePackSerializer.Get<List<T>>().Unpack(file);
+        }
     }
 
     void AddShopProp(string name, int delta)
@@ -36,22 +42,28 @@ partial class Session
         Send(sender);
     }
 
-    /// <summary>[id] of a coin row: Num coins for Price diamonds.</summary>
+    /// <summary>[id] of a coin row: Num coins for Price diamonds; refused when the diamonds are short.</summary>
     [Answers(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_EXCHANGE_GOLD_COIN)]
     void OnExchangeGoldCoin(List<object> args)
     {
         DiamonPriceCfg row = FindPrice(r => r.ID == GameConvert.IntConvert(args[1]) && r.Type == "GoldCoin");
-        if (row != null)
+        if (row != null && (int)m_role.Props["Diamonds"] >= int.Parse(row.Price))
         {
             AddShopProp("GoldCoin", row.Num);
             AddShopProp("Diamonds", -int.Parse(row.Price));
         }
     }
 
+    /// <summary>[id] of the remove-ads row: for its Price diamonds; refused when they are short.</summary>
     [Answers(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_REMOVE_IAD)]
     void OnRemoveIAD(List<object> args)
     {
-        SetShopProp("HasBuyIAD", 1);
+        DiamonPriceCfg row = FindPrice(r => r.ID == GameConvert.IntConvert(args[1]) && r.ProductId == "IAD");
+        if (row != null && (int)m_role.Props["Diamonds"] >= int.Parse(row.Price))
+        {
+            SetShopProp("HasBuyIAD", 1);
+            AddShopProp("Diamonds", -int.Parse(row.Price));
+        }
     }
 
     /// <summary>[id]: the bill (order number) only; no payment ever arrives, so nothing is credited.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the game server: one client connection. It answers the login with the property and record tables and the role list, creates, deletes and chooses roles, puts the chosen role's player in the lobby scene with its properties, records and views, and answers custom messages.
+// Stand-in for the game server: one client connection. It answers the login with the property and record tables and the role list, creates, deletes and chooses roles, puts the chosen role's player in the lobby scene with its properties, records and views, and answers custom messages (none before a role is chosen).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,13 +9,14 @@ partial class Session
     const int LobbySceneID = 1001;
     const int SignDays = 7;
 
-    /// <summary>A role with the player's property values and record rows.</summary>
+    /// <summary>A role with the player's property values, record rows and items.</summary>
     class Role
     {
         public string Name;
         public int Slot;
         public Dictionary<string, object> Props = new Dictionary<string, object>();
         public Dictionary<string, List<object[]>> Records = new Dictionary<string, List<object[]>>();
+        public List<object[]> Items = new List<object[]>(s_items);
     }
 
     static readonly string[] PropNames = { "Name", "Level", "RGuid", "GoldCoin", "Diamonds", "HasBuyIAD", "SilentTm", "RoleKey", "EndCloneTime", "Dead", "HP", "MaxHP", "EquipType", "Photo", "MoveSpeed" };
@@ -37,6 +38,7 @@ partial class Session
     };
     static readonly Dictionary<string, List<Role>> s_accounts = new Dictionary<string, List<Role>>();
     static long s_lastGuid = 10000;
+    static readonly List<RoleKeyCfg> s_roleKeys = ReadTable<RoleKeyCfg>("role_key_cfg");
 
     readonly Socket m_socket;
     string m_account;
@@ -113,7 +115,7 @@ partial class Session
                 msg.ReadInt32();
                 string name = msg.ReadString();
                 int sex = msg.ReadInt32();
-                if (m_account != null && !string.IsNullOrEmpty(name) && FindRole(name) == null)
+                if (m_account != null && !string.IsNullOrEmpty(name) && FindRole(name) == null && s_roleKeys.Exists(r => r.ID == sex))
                 {
                     s_accounts[m_account].Add(NewRole(name, sex));
                 }
@@ -132,7 +134,10 @@ partial class Session
                 }
                 break;
             case ProtocolCode.C2L_CUSTOM:
-                OnCustom(msg);
+                if (m_role != null)
+                {
+                    OnCustom(msg);
+                }
                 break;
         }
     }
