@@ -13,7 +13,6 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
     static Dictionary<SERVER_CUSTOM_MESSAGE_ENUM, ServerCustomHandler> s_handlers = new Dictionary<SERVER_CUSTOM_MESSAGE_ENUM, ServerCustomHandler>();
 
     public static NetworkUserType userType;
-    static string s_createdRole;
 
     /// <summary>
     /// The roles of the last login reply, refreshed after each role request.
@@ -103,7 +102,6 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
 
     public static void CreateRole(int index, string name, int sex)
     {
-        s_createdRole = name;
         NetSender sender = Begin(ProtocolCode.C2L_CREATE_ROLE);
         sender.WriteInt32(index);
         sender.WriteString(name);
@@ -168,7 +166,8 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
 
     /// <summary>
     /// [int16 count]{string name, int32 slot, int64 guid, string params "key:value,..."}. The
-    /// previous scene and views are forgotten; after a role was created, that role enters.
+    /// previous scene and views are forgotten; after a role was created (a guid not in the list
+    /// before), that role enters.
     /// </summary>
     static void OnLoginSuccess(GameEventTypes type, QuickVarList args)
     {
@@ -178,9 +177,9 @@ public class NetworkManager : ManagerTemplate<NetworkManager>
         {
             roles.Add(new RoleInfo { RoleName = msg.ReadString(), RoleIndex = msg.ReadInt32(), RoleGuid = msg.ReadInt64(), RoleParams = msg.ReadString() });
         }
+        RoleInfo created = roles.Find(r => !RoleList.Exists(old => old.RoleGuid == r.RoleGuid));
         RoleList = roles;
         NetObjectManager.Clear();
-        RoleInfo created = roles.Find(r => r.RoleName == s_createdRole);
         if (userType == NetworkUserType.CreateRole && created != null)
         {
             userType = NetworkUserType.EnterGame;

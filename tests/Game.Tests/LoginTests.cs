@@ -46,8 +46,9 @@ public class LoginTests : IClassFixture<ServerFixture>
     {
         string dir = Account("j4");
         GameProcess.Play("wait 2; type " + Create + "inputRoleName Alice; click " + Create + "girl; click " + Create + "enterGame; wait 1", dir);
-        GameProcess.Play("wait 2; click " + Choose + "role_1; type " + Create + "inputRoleName Bob; click " + Create + "boy; click " + Create + "enterGame; wait 1", dir);
+        string refused = GameProcess.Play("wait 2; click " + Choose + "role_1; type " + Create + "inputRoleName Alice; click " + Create + "girl; click " + Create + "enterGame; wait 1; dump UIRoot/NORMAL; type " + Create + "inputRoleName Bob; click " + Create + "boy; click " + Create + "enterGame; wait 1", dir);
         string output = GameProcess.Play("wait 2; dump " + Choose + "role_1/have; click " + Choose + "delectRole; wait 1; dump " + Choose + "role_1; click " + Choose + "enterGame; wait 1; dump UIRoot/NORMAL", dir);
+        Assert.Contains("NORMAL\n  CreateRolePanel", refused.Replace("\r", ""));
         Assert.Contains("rolename [Text \"Bob\"]\n  rolelevel [Text \"Lv.1\"]", output.Replace("\r", ""));
         Assert.Contains("role_1\n  have (inactive)", output.Replace("\r", ""));
         Assert.Contains("gold [Text \"1000\"]", output);
