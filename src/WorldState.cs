@@ -1,10 +1,15 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// Follows the scene the server puts the main player in: the lobby shows HobbyPanel and the city
 /// chat strip, a match scene FightGamePanel, ModelTopPanel and the scene chat strip. Panels of
-/// the scene left are destroyed, as they hold the main player object of that scene.
+/// the scene left (every panel opened in it) are destroyed, as they hold the main player object of
+/// that scene; so are those of the world when it is left.
 /// </summary>
 public class WorldState : IState
 {
+    /// <summary>Every panel opened in the scene, destroyed with the scene's own when it is left.</summary>
+    readonly HashSet<string> m_opened = new HashSet<string>();
     static readonly string[] s_lobbyPanels = { "HobbyPanel", "CityChatUIPanel" };
     static readonly string[] s_matchPanels = { "FightGamePanel", "ModelTopPanel", "WorldChatUIPanel" };
     /// <summary>Opened by the match itself (stage tips, result, rewards), closed with it.</summary>
@@ -13,12 +18,15 @@ public class WorldState : IState
     public void Enter()
     {
         GameEventManager.RegisterEvent(GameEventTypes.EnterScene, OnEnterScene);
+        GameEventManager.RegisterEvent(GameEventTypes.OpenPanelEvent, OnOpenPanel);
         OnEnterScene(GameEventTypes.EnterScene, null);
     }
 
     public void Exit()
     {
         GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, OnEnterScene);
+        GameEventManager.UnregisterEvent(GameEventTypes.OpenPanelEvent, OnOpenPanel);
+        CloseOpened();
         Close(s_lobbyPanels);
         Close(s_matchPanels);
         Close(s_matchResultPanels);
@@ -27,6 +35,7 @@ public class WorldState : IState
     void OnEnterScene(GameEventTypes eventType, QuickVarList args)
     {
         bool match = NetObjectManager.IsFuBen((int)NetObjectManager.GetCurSceneType());
+        CloseOpened();
         Close(s_lobbyPanels);
         Close(s_matchPanels);
         Close(s_matchResultPanels);
@@ -34,6 +43,19 @@ public class WorldState : IState
         {
             PanelManager.OpenPanel(name);
         }
+    }
+
+    void OnOpenPanel(GameEventTypes eventType, QuickVarList args)
+    {
+        m_opened.Add(args.GetValueToString(0));
+    }
+
+    void CloseOpened()
+    {
+        string[] opened = new string[m_opened.Count];
+        m_opened.CopyTo(opened);
+        m_opened.Clear();
+        Close(opened);
     }
 
     static void Close(string[] names)

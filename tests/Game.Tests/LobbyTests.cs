@@ -38,12 +38,13 @@ public class LobbyTests : IClassFixture<ServerFixture>
         string output = InLobby("j8", "click " + Hobby + "help; click " + Hobby + "setting; type " + Setting + "hobby/music 0.3; "
             + "type " + Setting + "hobby/voice 0.6; click " + Setting + "hobby/quality/high; click " + Setting + "hobby/lang; "
             + "click " + Setting + "language/list/content/cell(Clone)[1]/icon; dump " + Setting + "hobby; dump UIRoot/NORMAL/HelpPanel/scroll/content; "
-            + "click " + Setting + "hobby/logout; wait 2; dump UIRoot/NORMAL/ChooseRolePanel/role_0", dir);
+            + "click " + Setting + "hobby/logout; wait 2; dump UIRoot/NORMAL", dir);
         Assert.Contains("music [Slider 0.3]\n  voice [Slider 0.6]", output);
         Assert.Matches("high\n\\s+select\n", output);
         Assert.Contains("text [Text \"English\"]", output);
         Assert.Contains("name [Text \"Jumping\"]", output);
         Assert.Contains("rolename [Text \"j8\"]", output);
+        Assert.DoesNotContain("\n  SettingPanel\n", output);
         string prefs = File.ReadAllText(Path.Combine(dir, "PlayerPrefs.txt"));
         Assert.Contains("MusicVolume=0.3", prefs);
         Assert.Contains("GameQuality=2", prefs);

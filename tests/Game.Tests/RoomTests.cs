@@ -152,7 +152,7 @@ public class HudTests : IClassFixture<ServerFixture>
         {
             player.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; click " + LivePlayer.Normal + "TeamPanel/startbtn");
             string hud = player.WaitFor(LivePlayer.Normal, "FightGamePanel");
-            Assert.Contains("TeamPanel (inactive)", hud);
+            Assert.DoesNotContain("TeamPanel", hud);
             Assert.DoesNotContain("HobbyPanel", hud);
             Assert.Matches("time \\[Text \"(89|90)\"\\]", hud);
             Assert.Matches("diamond\\s+count \\[Text \"100\"\\]", hud);
