@@ -2,9 +2,10 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Follows the scene the server puts the main player in: the lobby shows HobbyPanel and the city
-/// chat strip, a match scene FightGamePanel, ModelTopPanel and the scene chat strip. Panels of
-/// the scene left (every panel opened in it) are destroyed, as they hold the main player object of
-/// that scene; so are those of the world when it is left.
+/// chat strip, a match scene FightGamePanel, ModelTopPanel and the scene chat strip, and both the
+/// server notices (SystemMessagePanel). Panels of the scene left (every panel opened in it) are
+/// destroyed, as they hold the main player object of that scene; so are those of the world when it
+/// is left.
 /// </summary>
 public class WorldState : IState
 {
@@ -43,6 +44,8 @@ public class WorldState : IState
         {
             PanelManager.OpenPanel(name);
         }
+        // Server notices (SERVER_CUSTOMMSG_SYSINFO) show only while SystemMessagePanel is open.
+        PanelManager.OpenPanel("SystemMessagePanel", UILAYER.HIGH);
     }
 
     void OnOpenPanel(GameEventTypes eventType, QuickVarList args)

@@ -20,11 +20,12 @@ public class DailyTests : IClassFixture<ServerFixture>
     [Fact]
     public void SignInShowsSevenDaysAndAClaimTurnsTheDayClaimed()
     {
-        string output = PlayInLobby("daily17", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; dump " + Sign + "days/content; click " + Sign + "get; wait 1; dump " + Sign);
+        string output = PlayInLobby("daily17", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; dump " + Sign + "days/content; click " + Sign + "get; wait 1; dump " + Sign + "; dump UIRoot/HIGH/SystemMessagePanel/system");
         Assert.Contains("day [Text \"Day 1\"]\n    icon [Image icon_gold]\n    num [Text \"100\"]\n    sign (inactive)\n    get\n", output);
         Assert.Contains("day [Text \"Day 7\"]\n    icon [Image icon_diamond]\n    num [Text \"50\"]", output);
         Assert.Contains("day [Text \"Day 1\"]\n        icon [Image icon_gold]\n        num [Text \"100\"]\n        sign\n        get (inactive)\n", output);
         Assert.Contains("  get (inactive)\n  geted\n  double (inactive)\n", output);
+        Assert.Contains("  system3\n    Text [Text \"Day 1\"]\n", output);
     }
 
     [Fact]
