@@ -55,10 +55,12 @@ public class ChatPanel : UIBase
 
     protected override void Register()
     {
+        NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SYSINFO, OnSysInfo);
     }
 
     protected override void UnRegister()
     {
+        NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SYSINFO, OnSysInfo);
     }
 
     public void OnSend(EventTriggerType type, GameObject go)

@@ -64,14 +64,17 @@ partial class Session
     }
 
     /// <summary>
-    /// Logs the command and answers with a system line; "silent N" mutes the player for N seconds
-    /// (SilentTm, milliseconds since 1970).
+    /// Logs the command and answers with a system line and the console's reply [99, "", "succeed"
+    /// or "failed"]; "silent N" mutes the player for N seconds (SilentTm, milliseconds since 1970),
+    /// other commands are not known.
     /// </summary>
     void OnGmCommand(string command)
     {
         Console.WriteLine("GM {0}: {1}", m_role.Name, command);
         string[] words = command.Split(' ');
-        if (words[0] == "silent" && words.Length == 2)
+        bool known = words[0] == "silent" && words.Length == 2;
+        SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SYSINFO, 99, "", known ? "succeed" : "failed");
+        if (known)
         {
             m_role.Props["SilentTm"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + GameConvert.LongConvert(words[1]) * 1000;
             NetSender set = Begin(ProtocolCode.L2C_SET_OBJECT_PROPERTY);

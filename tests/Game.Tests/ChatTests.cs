@@ -30,9 +30,10 @@ public class ChatTests : IClassFixture<ServerFixture>
     [Fact]
     public void ReturnOpensTheConsoleAndTheServerAnswersTheCommand()
     {
-        string output = Play("chat16", "key Return; frames 2; type " + Gm + "input make gold; key Return; wait 1; dump " + Gm + "input; click " + City + "system; dump " + City + "chat/list");
+        string output = Play("chat16", "key Return; frames 2; type " + Gm + "input make gold; key Return; wait 1; dump " + Gm + "; click " + City + "system; dump " + City + "chat/list");
         Assert.Contains("input [InputField \"\"]", output);
         Assert.Contains("content [Text \"GM command done\"]", output);
+        Assert.Contains("content [Text \"<color=red>failed</color>\"]", output);
     }
 
     [Fact]
