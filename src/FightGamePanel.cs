@@ -302,7 +302,10 @@ public class FightGamePanel : UIBase
                         if (state == 2 || state == 3)
                         {
                             // Throws if TeamRGuidList is empty, as it is before the enter tip
-                            // fills it.
+                            // fills it. The index wraps as in WitnessBattleClick, which moves it
+                            // on past the end.
+                            if (m_index > TeamRGuidList.Count - 1)
+                                m_index = 0;
                             long guid = TeamRGuidList[m_index];
                             if (TeamRGuidList.Count <= 2)
                             {

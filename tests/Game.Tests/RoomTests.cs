@@ -62,7 +62,7 @@ public class RoomTests : IClassFixture<ServerFixture>
     const string Team = LivePlayer.Normal + "TeamPanel/";
     const string Keys = LivePlayer.Normal + "JoinRoomPanel/keys/key";
 
-    static string Type(string code)
+    internal static string Type(string code)
     {
         string commands = "";
         foreach (char digit in code)
@@ -140,7 +140,7 @@ public class MatchTests : IClassFixture<ServerFixture>
     }
 }
 
-/// <summary>The match HUD (J23): a room's start, the HUD and name labels, the stage tips, the rewards, the result and back to the lobby.</summary>
+/// <summary>The match HUD (J23): a room of three starts, the HUD and name labels, the stage tips, the rewards, the result and back to the lobby.</summary>
 public class HudTests : IClassFixture<ServerFixture>
 {
     const string Fight = LivePlayer.Normal + "FightGamePanel/";
@@ -148,10 +148,16 @@ public class HudTests : IClassFixture<ServerFixture>
     [Fact]
     public void StartedRoomShowsTheHudThenTheResultAndLeavesAfterTwentySeconds()
     {
+        using (var second = new LivePlayer("hud23b"))
+        using (var third = new LivePlayer("hud23c"))
         using (var player = new LivePlayer("hud23"))
         {
-            player.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; click " + LivePlayer.Normal + "TeamPanel/startbtn");
-            string hud = player.WaitFor(LivePlayer.Normal, "FightGamePanel");
+            string code = Regex.Match(player.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; dump " + LivePlayer.Normal + "TeamPanel/roomid"), "roomid \\[Text \"(\\d+)\"\\]").Groups[1].Value;
+            second.Run("click " + LivePlayer.Normal + "HobbyPanel/joinbtn; frames 2; " + RoomTests.Type(code));
+            third.Run("click " + LivePlayer.Normal + "HobbyPanel/joinbtn; frames 2; " + RoomTests.Type(code));
+            player.WaitFor(LivePlayer.Normal + "TeamPanel/roomlist/slot3", "hud23c");
+            player.Run("click " + LivePlayer.Normal + "TeamPanel/startbtn");
+            string hud = player.WaitFor(LivePlayer.Normal, "LV.1 hud23</color>");
             Assert.DoesNotContain("TeamPanel", hud);
             Assert.DoesNotContain("HobbyPanel", hud);
             Assert.Matches("time \\[Text \"(89|90)\"\\]", hud);
@@ -166,6 +172,9 @@ public class HudTests : IClassFixture<ServerFixture>
             Assert.Contains("fail (inactive)", result);
             Assert.Matches("totaltime \\[Text \"Total time \\d+s\"\\]", player.Run("dump " + LivePlayer.Normal + "CarnetTipPanel"));
             Assert.Contains("state [Text \"完成\"]", player.Run("dump " + Fight + "horizontal/list"));
+            // On the last row's screen the spectated roles finish one after another: every role shows finished.
+            third.WaitFor(LivePlayer.Normal + "SettlePanel", "Leaving in");
+            Assert.DoesNotContain("存活", third.Run("dump " + Fight + "horizontal/list"));
             Assert.Matches("icon \\[Image icon_diamond\\]\\s+num \\[Text \"2\"\\][\\s\\S]+icon \\[Image icon_item\\]\\s+num \\[Text \"1\"\\]", player.Run("dump " + LivePlayer.Normal + "GetItemPanel"));
 
             string lobby = player.WaitFor(LivePlayer.Normal, "HobbyPanel");
