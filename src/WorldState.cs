@@ -13,8 +13,6 @@ public class WorldState : IState
     readonly HashSet<string> m_opened = new HashSet<string>();
     static readonly string[] s_lobbyPanels = { "HobbyPanel", "CityChatUIPanel" };
     static readonly string[] s_matchPanels = { "FightGamePanel", "ModelTopPanel", "WorldChatUIPanel" };
-    /// <summary>Opened by the match itself (stage tips, result, rewards), closed with it.</summary>
-    static readonly string[] s_matchResultPanels = { "CarnetTipPanel", "SettlePanel", "GetItemPanel" };
 
     public void Enter()
     {
@@ -28,18 +26,12 @@ public class WorldState : IState
         GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, OnEnterScene);
         GameEventManager.UnregisterEvent(GameEventTypes.OpenPanelEvent, OnOpenPanel);
         CloseOpened();
-        Close(s_lobbyPanels);
-        Close(s_matchPanels);
-        Close(s_matchResultPanels);
     }
 
     void OnEnterScene(GameEventTypes eventType, QuickVarList args)
     {
         bool match = NetObjectManager.IsFuBen((int)NetObjectManager.GetCurSceneType());
         CloseOpened();
-        Close(s_lobbyPanels);
-        Close(s_matchPanels);
-        Close(s_matchResultPanels);
         foreach (string name in match ? s_matchPanels : s_lobbyPanels)
         {
             PanelManager.OpenPanel(name);
@@ -55,15 +47,9 @@ public class WorldState : IState
 
     void CloseOpened()
     {
-        string[] opened = new string[m_opened.Count];
-        m_opened.CopyTo(opened);
+        List<string> opened = new List<string>(m_opened);
         m_opened.Clear();
-        Close(opened);
-    }
-
-    static void Close(string[] names)
-    {
-        foreach (string name in names)
+        foreach (string name in opened)
         {
             PanelManager.DestroyPanel(name);
         }

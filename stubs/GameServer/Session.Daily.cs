@@ -1,5 +1,6 @@
 // Stand-in for the game server's daily screens: sign-in sets the day's SignInRec state, the mail messages update RecvLetterRec, and both send a system message.
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 partial class Session
 {
@@ -35,12 +36,12 @@ partial class Session
         {
             SetRecordValue("RecvLetterRec", row, 7, 1);
             string appendix = (string)m_role.Records["RecvLetterRec"][row][8];
-            int cfg = appendix.IndexOf("cfg=\"") + 5;
-            foreach (System.Text.RegularExpressions.Match obj in System.Text.RegularExpressions.Regex.Matches(appendix, "cfg=\"(\\d+)\""))
+            MatchCollection items = Regex.Matches(appendix, "cfg=\"(\\d+)\"");
+            foreach (System.Text.RegularExpressions.Match obj in items)
             {
                 AddToolItem(int.Parse(obj.Groups[1].Value));
             }
-            SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SYSINFO, 1, "name_" + appendix.Substring(cfg, appendix.IndexOf('"', cfg) - cfg));
+            SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SYSINFO, 1, "name_" + items[0].Groups[1].Value);
         }
     }
 

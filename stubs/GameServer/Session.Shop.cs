@@ -47,10 +47,9 @@ partial class Session
     void OnExchangeGoldCoin(List<object> args)
     {
         DiamonPriceCfg row = FindPrice(r => r.ID == GameConvert.IntConvert(args[1]) && r.Type == "GoldCoin");
-        if (row != null && (int)m_role.Props["Diamonds"] >= int.Parse(row.Price))
+        if (PayDiamonds(row))
         {
             AddShopProp("GoldCoin", row.Num);
-            AddShopProp("Diamonds", -int.Parse(row.Price));
         }
     }
 
@@ -59,11 +58,21 @@ partial class Session
     void OnRemoveIAD(List<object> args)
     {
         DiamonPriceCfg row = FindPrice(r => r.ID == GameConvert.IntConvert(args[1]) && r.ProductId == "IAD");
-        if (row != null && (int)m_role.Props["Diamonds"] >= int.Parse(row.Price))
+        if (PayDiamonds(row))
         {
             SetShopProp("HasBuyIAD", 1);
-            AddShopProp("Diamonds", -int.Parse(row.Price));
         }
+    }
+
+    /// <summary>Takes the row's Price in diamonds; false, and nothing taken, without a row or when the diamonds are short.</summary>
+    bool PayDiamonds(DiamonPriceCfg row)
+    {
+        if (row == null || (int)m_role.Props["Diamonds"] < int.Parse(row.Price))
+        {
+            return false;
+        }
+        AddShopProp("Diamonds", -int.Parse(row.Price));
+        return true;
     }
 
     /// <summary>[id]: the bill (order number) only; no payment ever arrives, so nothing is credited.</summary>
