@@ -111,7 +111,6 @@ public class GameUpdater : MonoBehaviour {
                 SetState(UpdaterState.Error, log);
                 yield break;
             }
-            File.WriteAllText(pathClientConfig, remoteConfg.text);
             m_remoteConfig = GameInfoManager.LoadClientConfigRemote(remoteConfg.text);
             if (m_remoteConfig == null)
             {
@@ -119,6 +118,7 @@ public class GameUpdater : MonoBehaviour {
                 SetState(UpdaterState.Error, log);
                 yield break;
             }
+            File.WriteAllText(pathClientConfig, remoteConfg.text);
 
             Version version = new Version(GameInfoManager.GetAttibute("app_version"));
             Version appVersion = new Version(Application.version);
@@ -132,6 +132,8 @@ public class GameUpdater : MonoBehaviour {
                 if (wwwXML.error != null || !wwwXML.isDone)
                 {
                     Debug.Log("download apk error!");
+                    string log = string.Format("download apk list failed\nfile:{0}\nerror:{1}", apkurl, wwwXML.error);
+                    SetState(UpdaterState.Error, log);
                     yield break;
                 }
                 var Channelid = quicksdk.QuickSDK.getInstance().channelType().ToString();

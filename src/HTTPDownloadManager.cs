@@ -12,8 +12,8 @@ using LitJson;
 public class HTTPDownloadManager : ManagerTemplate<HTTPDownloadManager>
 {
     public static List<ClientVersions> versionsCfg = new List<ClientVersions>();
-    public static float currentVersions = 0;
-    public static float newVersions = 0;
+    public static Version currentVersions = null;
+    public static Version newVersions = null;
     public static bool isUpdataClinet = false;
 
     #region Start  Update检查相应文件版本更新
@@ -24,14 +24,15 @@ public class HTTPDownloadManager : ManagerTemplate<HTTPDownloadManager>
         Debug.Log("开始获取本地的版本和远程服务器版本");
 
         GetClinetCurrentVersionsCode();
-        // A value of 0 means no bundled version file was found, or it parsed as 0. The remote
-        // comparison is skipped in that case.
-        if (currentVersions != 0)
+        // null means no bundled version file was found. The remote comparison is skipped in that
+        // case.
+        if (currentVersions != null)
         {
-            GetFile(GameInfoManager.GetAttibute("image_url"), "q.jpg");
+            // The download ends after this check, so the check reads the file that an earlier start
+            // saved.
+            GetFile(GameInfoManager.GetAttibute("client_versions_url"), "ClientVersions.json");
             GetClinetNewVersionsCode();
-            // Versions compare as floats, so "1.2" < "1.3" offers an update, but "1.10" parses as
-            // 1.1 and counts as older than "1.9".
+            // Versions compare part by part, so "1.10" is newer than "1.9".
             if (currentVersions < newVersions)
             {
                 isUpdataClinet = true;
@@ -66,11 +67,10 @@ public class HTTPDownloadManager : ManagerTemplate<HTTPDownloadManager>
     IEnumerator DownloadMD5File(WWW _www, string _fileName)
     {
         yield return _www;
-        // StopAllCoroutines cancels every coroutine on this manager, including other downloads
-        // still running, and nothing is written.
+        // A failed download writes nothing; the other downloads go on.
         if (_www.error != null)
         {
-            StopAllCoroutines();
+            yield break;
         }
         else
         {
@@ -102,11 +102,10 @@ public class HTTPDownloadManager : ManagerTemplate<HTTPDownloadManager>
         {   //如果文件存在则读取本地版本 
             Debug.Log("正在读取本地版本文件");
             versionsCfg = JsonMapper.ToObject<List<ClientVersions>>(new JsonReader(File.ReadAllText(UpdaterUtils.streamingAsset + "/ClientVersions.json")));
-            // Only the first entry is read. An empty list throws, and float.Parse uses the current
-            // culture's decimal separator.
+            // Only the first entry is read. An empty list throws.
             for (int i = 0; i < 1; i++)
             {
-                currentVersions = float.Parse(versionsCfg[i].versions);
+                currentVersions = new Version(versionsCfg[i].versions);
                 Debug.Log("当前版本号:" + currentVersions);
             }
         }
@@ -127,7 +126,7 @@ public class HTTPDownloadManager : ManagerTemplate<HTTPDownloadManager>
             versionsCfg = JsonMapper.ToObject<List<ClientVersions>>(new JsonReader(File.ReadAllText(UpdaterUtils.persistentDataPath + "/ClientVersions.json")));
             for (int i = 0; i < 1; i++)
             {
-                newVersions = float.Parse(versionsCfg[i].versions);
+                newVersions = new Version(versionsCfg[i].versions);
                 Debug.Log("远程版本号:" + newVersions);
             }
         }
