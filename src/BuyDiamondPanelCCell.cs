@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -78,8 +79,8 @@ public partial class BuyDiamondPanelCCell : LoopViewPoolCell
 
         string photoSize=cfg.Size;
         // Size must read "x,y", e.g. "120,80" gives a 120×80 icon; anything else throws.
-        float x =float.Parse(photoSize.Split(',')[0]);
-        float y =float.Parse(photoSize.Split(',')[1]);
+        float x =float.Parse(photoSize.Split(',')[0], CultureInfo.InvariantCulture);
+        float y =float.Parse(photoSize.Split(',')[1], CultureInfo.InvariantCulture);
         manifest.icon.GetComponent<RectTransform>().sizeDelta = new Vector2(x,y);
         // HasFlag values other than 0–2 leave the flag as the pooled cell last had it.
         if (cfg.HasFlag==0)
@@ -146,7 +147,7 @@ public partial class BuyDiamondPanelCCell : LoopViewPoolCell
             HobbyPanel.ExtrasParams(Cfg.ProductId);
             NetworkManager.SendBuyDiamondsRequest(id);
             // Price must parse as a number here; "free" never reaches this branch.
-            CongZiParams.price = float.Parse(Cfg.Price);
+            CongZiParams.price = float.Parse(Cfg.Price, CultureInfo.InvariantCulture);
             CongZiParams.ProductId = Cfg.ProductId;
             CongZiParams.ProductName = Cfg.ProductId;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
@@ -71,13 +72,13 @@ public class GameTools  {
 		else if (FT == typeof(float))
 		{
 			float i = 0;
-			float.TryParse(strVal, out i);
+			float.TryParse(strVal, NumberStyles.Float, CultureInfo.InvariantCulture, out i);
 			field.SetValue(obj, i);
 		}
 		else if (FT == typeof(double))
 		{
 			double i = 0;
-			double.TryParse(strVal, out i);
+			double.TryParse(strVal, NumberStyles.Float, CultureInfo.InvariantCulture, out i);
 			field.SetValue(obj, i);
 		}
 		else if (FT == typeof(UInt32))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 public class HeadHeightCfgLoader : ConfigLoaderBase
 {
@@ -50,7 +51,7 @@ public class HeadHeightCfgLoader : ConfigLoaderBase
     private Vector2 Split(string msg)
     {
         string[] strs = msg.Split(',');
-        return new Vector2(float.Parse(strs[0]), float.Parse(strs[1]));
+        return new Vector2(float.Parse(strs[0], CultureInfo.InvariantCulture), float.Parse(strs[1], CultureInfo.InvariantCulture));
     }
 
     private Dictionary<int, HeadHeightCfg> headDic = new Dictionary<int, HeadHeightCfg>();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
@@ -73,13 +74,13 @@ public class ItemMainCfgLoader : ConfigLoaderBase
                 else if (type == typeof(float))
                 {
                     float temp_float = 0;
-                    float.TryParse(propValue, out temp_float);
+                    float.TryParse(propValue, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_float);
                     item.SetValue(newcfg, temp_float);
                 }
                 else if (type == typeof(double))
                 {
                     double temp_double = 0;
-                    double.TryParse(propValue, out temp_double);
+                    double.TryParse(propValue, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_double);
                     item.SetValue(newcfg, temp_double);
                 }
                 else if (type == typeof(uint))

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 public class SmartBase 
 {
@@ -43,9 +44,7 @@ public class SmartBase
   protected double GetPropCompareDouble(NetObject netObject, string propCompare)
   {
     double value = 0;
-    // Parsing follows the current culture, so "1.5" can fail where comma is the decimal mark and
-    // be looked up as a key.
-    if (double.TryParse(propCompare, out value)) {
+    if (double.TryParse(propCompare, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
       return value;
     }
     return netObject.GetPropDouble(propCompare, 0);
@@ -53,7 +52,7 @@ public class SmartBase
   protected float GetPropCompareFloat(NetObject netObject, string propCompare)
   {
     float value = 0;
-    if (float.TryParse(propCompare, out value)) {
+    if (float.TryParse(propCompare, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
       return value;
     }
     return netObject.GetPropFloat(propCompare, 0);
