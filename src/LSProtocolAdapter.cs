@@ -161,6 +161,8 @@ public class LSProtocolAdapter
 				catch(Exception e)
 				{
 					Debug.LogException(e);
+					m_recvBuffer.SetLength(0);
+					m_lastByte = 0;
 				}
 			}
 			else
@@ -336,7 +338,9 @@ public class LSProtocolAdapter
 	/// </summary>
 	public static void PutNetReceiver(NetReceiver msg)
 	{
-		if (msg.ID < 200)
+		int id = msg.ID;
+		msg.Reset();
+		if (id < 200)
 		{
 			int bufSize = msg.BufferSize;
 			if (bufSize <= RECV_BUF_SIZE_1)
@@ -385,8 +389,6 @@ public class LSProtocolAdapter
 				}
 			}
 		}
-
-		msg.Reset();
 	}
 
 	/// <summary>

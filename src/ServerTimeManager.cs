@@ -93,7 +93,6 @@ public class ServerTimeManager : ManagerTemplate<ServerTimeManager>
     }
     public static DateTime GetCurrDateTime(double time)
     {
-        time = (ServerTimeManager.GetServerTime() / 1000);
         DateTime currTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
         return currTime.AddSeconds(time);
     }

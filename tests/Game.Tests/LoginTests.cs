@@ -58,6 +58,32 @@ public class LoginTests : IClassFixture<ServerFixture>
 /// <summary>The login and disconnect rules without a server (J3, J6).</summary>
 public class NoServerTests
 {
+    /// <summary>A compressed frame too big to unpack is dropped, and the frame after it arrives whole.</summary>
+    [Fact]
+    public void AFrameTooBigToUnpackLeavesTheNextFrameWhole()
+    {
+        string frame = null;
+        GameEventHandler onTable = (type, args) => frame = ((NetReceiver)args.GetObject(0)).ID + " " + ((NetReceiver)args.GetObject(0)).Length;
+        GameEventManager.RegisterEvent(GameEventTypes.EngineDeclarePropertyTable, onTable);
+        try
+        {
+            byte[] frames = { 200, 2, 12, 0, 0, 0, 0x28, 0x23, 0, 0, 0, 0xEE, 0xEE, (byte)ProtocolCode.L2C_DECLARE_PROPERTY_TABLE, 0xEE, 0xEE };
+            new LSProtocolAdapter().FeedData(frames, frames.Length);
+            Assert.Equal((int)ProtocolCode.L2C_DECLARE_PROPERTY_TABLE + " 1", frame);
+        }
+        finally
+        {
+            GameEventManager.UnregisterEvent(GameEventTypes.EngineDeclarePropertyTable, onTable);
+        }
+    }
+
+    /// <summary>Server time: a given time converts to that time, not to the server's now.</summary>
+    [Fact]
+    public void AGivenTimeConvertsToThatTime()
+    {
+        Assert.Equal(ServerTimeManager.ConvertLongToDateTime(86400000), ServerTimeManager.GetCurrDateTime(86400));
+    }
+
     [Fact]
     public void LoginWithoutAServerShowsError52015()
     {
