@@ -12,6 +12,7 @@ public class CommonModelCfgLoader : ConfigLoaderBase
 		m_data.Clear();
 		m_beautyList.Clear();
 		m_petList.Clear();
+		m_wingList.Clear();
 	}
 	/// <summary>
 	/// Add throws on a duplicate ID. NPCType 1, 2 and 3 also put the row in the beauty, pet and

@@ -94,11 +94,11 @@ public class ViewRecordBindingOperation : RecordBindingOperation
         // Without a callback, no change reaches the view.
         if (callback != null)
         {
-            // With a fixed length, Add and RemoveRow rebuild the whole list at MaxRow cells
+            // With a fixed length, AddRow and RemoveRow rebuild the whole list at MaxRow cells
             // instead of adding or removing one cell.
             if (MaxRow != 0)
             {
-                if (info.changeType == NetObjectRecordChangeTypes.Add || info.changeType == NetObjectRecordChangeTypes.RemoveRow)
+                if (info.changeType == NetObjectRecordChangeTypes.AddRow || info.changeType == NetObjectRecordChangeTypes.RemoveRow)
                 {
                     scrollView.Resume(MaxRow, 0);
                     if (netobj.GetRecordRowNum(info.recordName) == 0)

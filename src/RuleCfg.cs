@@ -379,8 +379,8 @@ public class RuleCfg
     public bool isBeforeLeague(int open_day)
     {
         var currentTime = ServerTimeManager.ConvertLongToDateTime(ServerTimeManager.GetServerTime());
-        // Sunday (0) is mapped to 7, so Monday to Saturday also count as on or before a Sunday
-        // open day.
+        // Sunday (0) is mapped to 7, so Monday to Saturday also count as before a Sunday open day.
+        // The clock is compared on the open day only.
         if (open_day == 0)
         {
             open_day = 7;
@@ -389,7 +389,7 @@ public class RuleCfg
         if ((int)currentTime.DayOfWeek <= open_day)
         {
             var clock = new TimeSpan(currentTime.Hour, currentTime.Minute, 0);
-            if (clock.TotalMinutes < WeekTimes[1].FinishTime.TotalMinutes)
+            if ((int)currentTime.DayOfWeek != open_day % 7 || clock.TotalMinutes < WeekTimes[1].FinishTime.TotalMinutes)
             {
                 return false;
             }

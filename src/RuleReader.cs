@@ -94,9 +94,6 @@ public class RuleReader
 		MSG_NUMBER_TYPE b_type = (MSG_NUMBER_TYPE)m_reader.ReadByte();
 		if (b_type == MSG_NUMBER_TYPE.MSG_NUMBER_TRUE)
 		{
-			// Consumes one further byte after the TRUE tag, so the read position moves by two
-			// bytes in total.
-			m_reader.ReadByte();
 			return true;
 		}
 		else
@@ -367,10 +364,6 @@ public class RuleReader
 		{
 			throw new System.Exception("read not string value: "+b);
 		}
-		
-		// One extra byte after the tag is always skipped, including for the empty case, so a
-		// string takes at least two bytes.
-		m_reader.ReadByte();
 		
 		int str_type = b&31;//0b00011111
 		if (str_type==0)
@@ -654,7 +647,7 @@ public class RuleReader
 				// An empty record, tag 192 alone, adds nothing and still obeys the sequence flag.
 				if (0 == value_type)
 				{
-					continue;
+					goto check_seq;
 				}
 				
 				int cmd_len = value_type;
@@ -703,7 +696,7 @@ public class RuleReader
 				//obiects
 				if (m_reader.Position >= end_pos)
 				{
-					continue;
+					goto check_seq;
 				}
 				
 				if (hasObjs)
@@ -725,7 +718,7 @@ public class RuleReader
 						long obj_id = ReadObject();
 						varlist.AddInt64(obj_id);
 					}
-					continue;
+					goto check_seq;
 				}
 				
 				//callstr
@@ -816,6 +809,7 @@ public class RuleReader
 				}
 			}
 
+			check_seq:
 			if (!isSeq)
 			{
 				return true;
