@@ -27,6 +27,8 @@ public class DiamondPriceCfgLoader : ConfigLoaderBase
     protected override void OnUnload()
     {
         diamonDic.Clear();
+        GoldList.Clear();
+        DiamondList.Clear();
     }
 
     /// <summary>

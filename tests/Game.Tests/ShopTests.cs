@@ -92,6 +92,18 @@ public class ShopTests : IClassFixture<ServerFixture>
         }
     }
 
+    /// <summary>The shop's table, unloaded and loaded again, lists each row once.</summary>
+    [Fact]
+    public void TheShopTableLoadedAgainListsEachRowOnce()
+    {
+        var loader = new DiamondPriceCfgLoader();
+        loader.Load();
+        int gold = loader.GetGoldList().Count, diamond = loader.GetDiamondList().Count;
+        loader.Unload();
+        loader.Load();
+        Assert.Equal(gold + " " + diamond, loader.GetGoldList().Count + " " + loader.GetDiamondList().Count);
+    }
+
     /// <summary>Runs frames until found gives something (at most 20 s of frames).</summary>
     static T FrameUntil<T>(Func<T> found)
     {
