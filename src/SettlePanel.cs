@@ -52,8 +52,7 @@ public class SettlePanel : UIBase {
 				int time = Data.GetInt (4);
 				SetActive (manifest.wintra.gameObject, false);
 				SetActive (manifest.failtra.gameObject, true);
-				// ShowLower takes coin first, so exp arrives as coin and coin as exp.
-				ShowLower (exp, coin, time);
+				ShowLower (coin, exp, time);
 				m_type = ResultType.Lower;
 				AudioManager.PlayAudio (13, PanelManager.uiCamera.transform);
 			}

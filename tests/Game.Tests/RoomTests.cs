@@ -182,4 +182,17 @@ public class HudTests : IClassFixture<ServerFixture>
             Assert.DoesNotContain("FightGamePanel", lobby);
         }
     }
+
+    /// <summary>A loss (bool, scene, exp, coin, time) shows its experience and coins each in its own label.</summary>
+    [Fact]
+    public void LossResultShowsExperienceAndCoinsInTheirLabels()
+    {
+        UnityEngine.EngineHost.Reset();
+        QuickVarList data = QuickVarList.Get();
+        data.AddBool(false);
+        foreach (int value in new[] { 1002, 6, 40, 10 })
+            data.AddInt(value);
+        PanelManager.OpenPanel("SettlePanel", UILAYER.NORMAL, data);
+        Assert.Matches("Exp\\s+text \\[Text \"6\"\\]\\s+Coin\\s+text \\[Text \"40\"\\]", Program.Dump(LivePlayer.Normal + "SettlePanel/fail"));
+    }
 }
