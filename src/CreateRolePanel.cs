@@ -108,9 +108,8 @@ public class CreateRolePanel : UIBase
     void DoCreatRole()
     {
         var name = this.roleName.text;
-        // Creation stops only when the name is empty and a sex has been chosen; an empty name with
-        // no choice still goes through.
-        if (string.IsNullOrEmpty(name) && selectRole != 0)
+        // Creation stops when the name is empty, whether or not a sex has been chosen.
+        if (string.IsNullOrEmpty(name))
         {
             Debug.Log("昵称输入为空");
             return;

@@ -34,11 +34,15 @@ public class LoginTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void EmptyNameWithASexChosenIsRefused()
+    public void EmptyNameWithOrWithoutASexChosenIsRefused()
     {
-        string output = GameProcess.Play("wait 2; type " + Create + "inputRoleName ; click " + Create + "boy; click " + Create + "enterGame; wait 1; dump UIRoot/NORMAL", Account("j5empty"));
+        string dir = Account("j5empty");
+        string output = GameProcess.Play("wait 2; type " + Create + "inputRoleName ; click " + Create + "enterGame; wait 1; click " + Create + "boy; click " + Create + "enterGame; wait 1; dump UIRoot/NORMAL", dir);
         Assert.Contains("CreateRolePanel", output);
         Assert.DoesNotContain("HobbyPanel", output);
+        // Nothing was asked for, so no name is kept.
+        string prefs = Path.Combine(dir, "PlayerPrefs.txt");
+        Assert.DoesNotContain("RoleName=", File.Exists(prefs) ? File.ReadAllText(prefs) : "");
     }
 
     [Fact]
