@@ -86,6 +86,7 @@ public class HobbyPanel : UIBase
         base.UnRegister();
         m_plaeyr.UnregisterPropertyChange(PropertyChange);
         NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CREATE_ROOM_RESULT, CreatRoomCallback);
+        NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_WORLD_MATCH_BEGIN, MatchBeginCallback);
         NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SEND_RECHARGE_BILL, GetOrderNo);
     }
     //////////////////////网络回调///////////////////////////////
@@ -137,10 +138,11 @@ public class HobbyPanel : UIBase
         else if (propName == "Diamonds")
         {
             int diamondCount = m_plaeyr.GetPropInt("Diamonds", 0);
-            // Delta is taken before the baseline moves: 100 to 150 gives 50. A drop gives a
-            // negative amount, and PrizePanel opens for any change.
+            // Delta is taken before the baseline moves: 100 to 150 gives 50. PrizePanel opens for a
+            // gain only; a drop (diamonds spent) shows no prize.
             currentDiamondCount = diamondCount - lastDiamondCount;
-            PanelManager.OpenPanel("PrizePanel", UILAYER.HIGH, currentDiamondCount);
+            if (currentDiamondCount > 0)
+                PanelManager.OpenPanel("PrizePanel", UILAYER.HIGH, currentDiamondCount);
             lastDiamondCount = diamondCount;
             manifest.diamond.text = diamondCount.ToString();
             ShakeFont();

@@ -24,8 +24,9 @@ public class ShopTests : IClassFixture<ServerFixture>
     {
         // 60 videos of 10 diamonds: 700, enough for remove-ads (600) and then the exchange (100)
         string videos = new StringBuilder().Insert(0, "click UIRoot/NORMAL/HobbyPanel/free; frames 3; ", 60).ToString();
-        string[] dumps = GameProcess.Play(ToLobby + "; " + videos + "click UIRoot/NORMAL/HobbyPanel/buygold; wait 1; dump " + Rows
-            + "; click Coin(Clone); wait 3; dump " + Rows + "; click Coin(Clone); wait 3; dump UIRoot/NORMAL/HobbyPanel", NewAccount()).Split("> dump");
+        string output = GameProcess.Play(ToLobby + "; " + videos + "click UIRoot/NORMAL/HobbyPanel/buygold; wait 1; dump " + Rows
+            + "; click Coin(Clone); wait 3; dump " + Rows + "; click Coin(Clone); wait 3; dump UIRoot/NORMAL/HobbyPanel", NewAccount());
+        string[] dumps = output.Split("> dump");
         Assert.Equal(4, dumps.Length);
         // remove-ads row first, then the exchange: amount, price, description, icon and flag
         Assert.Matches("Coin\\(Clone\\)\\s+Num \\[Text \"\"\\]\\s+Price \\[Text \"600\"\\]\\s+Desc \\[Text \"去除广告\"\\]\\s+Icon \\[Image icon_iad\\]\\s+Flag \\[Image shop_label_red\\]\\s+Text \\[Text \"Hot\"\\]", dumps[1]);
@@ -36,6 +37,8 @@ public class ShopTests : IClassFixture<ServerFixture>
         // 1000 coins for 100 diamonds
         Assert.Contains("gold [Text \"2000\"]", dumps[3]);
         Assert.Contains("diamond [Text \"0\"]", dumps[3]);
+        // The lobby shows a prize (PrizePanel, whose view is not here) for each video's diamonds, none for the two spends.
+        Assert.Equal(60, output.Split("Panel view UI/PrizePanel is missing").Length - 1);
     }
 
     /// <summary>
