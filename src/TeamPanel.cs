@@ -310,9 +310,11 @@ public class TeamPanel : UIBase
         }
         TeamPlayerInfo info = teamList[index];
         NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_KICK_MEMBER, info.guid);
-        // Only the list entry is removed here. The slots are redrawn when the server sends a
-        // refresh.
+        // The slots are redrawn from the list at once, so each slot's kick button acts on the member
+        // it shows; the server's refresh redraws them again.
         teamList.Remove(info);
+        ResetRoomAllPlayerInfo();
+        RefreshAllPlayerInfo();
     }
 
     public void OpenWorldChatPanel(EventTriggerType type, GameObject go)

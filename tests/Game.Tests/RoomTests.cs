@@ -99,9 +99,17 @@ public class RoomTests : IClassFixture<ServerFixture>
             string seen = leader.WaitFor(Team + "roomlist/slot2", "room21b");
             Assert.Contains("name [Text \"room21b\"]\n  kickout\n  leader (inactive)", seen);
 
-            leader.Run("click " + Team + "roomlist/slot2/kickout");
-            leader.WaitFor(Team + "roomlist/slot2", "name [Text \"\"]");
-            Assert.Contains("TeamPanel (inactive)", member.WaitFor(LivePlayer.Normal, "TeamPanel (inactive)"));
+            // A kick empties its slot at once and the next member moves up, before the server's refresh: a second kick takes the member its slot then shows.
+            using (var third = new LivePlayer("room21c"))
+            {
+                third.Run("click " + LivePlayer.Normal + "HobbyPanel/joinbtn; frames 2; " + Type(code));
+                leader.WaitFor(Team + "roomlist/slot3", "room21c");
+                Assert.Contains("slot2\n  icon [Image role_1]\n  level [Text \"Lv.1\"]\n  name [Text \"room21c\"]\n  kickout\n", leader.Run("click " + Team + "roomlist/slot2/kickout; dump " + Team + "roomlist/slot2"));
+                leader.Run("click " + Team + "roomlist/slot2/kickout");
+                leader.WaitFor(Team + "roomlist/slot2", "name [Text \"\"]");
+                Assert.Contains("TeamPanel (inactive)", member.WaitFor(LivePlayer.Normal, "TeamPanel (inactive)"));
+                Assert.Contains("TeamPanel (inactive)", third.WaitFor(LivePlayer.Normal, "TeamPanel (inactive)"));
+            }
 
             string quit = leader.Run("click " + Team + "exit; wait 0.5; dump " + LivePlayer.Normal);
             Assert.Contains("TeamPanel (inactive)", quit);
