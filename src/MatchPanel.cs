@@ -26,6 +26,7 @@ public class MatchPanel : UIBase
         m_timer = 0;
         m_time = 0;
         iscanexit = true;
+        SetActive(manifest.xButton.gameObject, true);
         // Data holds realCount, count and seconds at 0, 1 and 2, as built by
         // HobbyPanel.MatchBeginCallback; without Data the countdown starts at 0.
         if (Data != null)
