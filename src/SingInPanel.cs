@@ -173,7 +173,8 @@ public class SingInPanel : UIBase
 
     public void GetClick(EventTriggerType type, GameObject go)
     {
-        SingInPanelCell rect = manifest.scrollView.GetRect(m_curIndex).GetComponent<SingInPanelCell>();
+        RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
+        SingInPanelCell rect = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
         if (rect == null)
         {
             return;
@@ -202,7 +203,8 @@ public class SingInPanel : UIBase
         // The day is kept in a static field for use once the video ad finishes.
         SingInPanel.day = signList[m_curIndex].day;
         ADManager.VideoAD(true);
-        SingInPanelCell rect = manifest.scrollView.GetRect(m_curIndex).GetComponent<SingInPanelCell>();
+        RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
+        SingInPanelCell rect = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
         if (rect == null)
         {
             return;
@@ -225,7 +227,12 @@ public class SingInPanel : UIBase
 
     public void DoubleSing()
     {
-        SingInPanelCell rect = manifest.scrollView.GetRect(m_curIndex).GetComponent<SingInPanelCell>();
+        RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
+        SingInPanelCell rect = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
+        if (rect == null)
+        {
+            return;
+        }
 
         rect.SetSignState((int)(SignState.Sign));
     }
