@@ -225,8 +225,9 @@ public class FightGamePanel : UIBase
         else
         {
             m_index++;
-            // If no listed guid has a loaded entity, this recursion never ends.
-            WitnessBattleClick(EventTriggerType.PointerDown, null);
+            // Moves on only while some listed guid has a loaded entity; with none, the camera stays.
+            if (TeamRGuidList.Exists(rguid => EntityManager.FindEntityByRguid<BaseEntity>(rguid) != null))
+                WitnessBattleClick(EventTriggerType.PointerDown, null);
             return;
         }
         m_index++;
@@ -298,15 +299,16 @@ public class FightGamePanel : UIBase
                         role.state = state;
 
                         // States 2 and 3 drop a role from spectating; with two or fewer left,
-                        // spectating ends and the camera returns to the main player.
-                        if (state == 2 || state == 3)
+                        // spectating ends and the camera returns to the main player. Before the
+                        // enter tip fills TeamRGuidList there is no spectating to drop from.
+                        if ((state == 2 || state == 3) && TeamRGuidList.Count > 0)
                         {
-                            // Throws if TeamRGuidList is empty, as it is before the enter tip
-                            // fills it. The index wraps as in WitnessBattleClick, which moves it
-                            // on past the end.
+                            // The index wraps as in WitnessBattleClick, which moves it on past the
+                            // role it watches: the watched role is the one before it (before the
+                            // first click, the main player, listed last).
                             if (m_index > TeamRGuidList.Count - 1)
                                 m_index = 0;
-                            long guid = TeamRGuidList[m_index];
+                            long guid = TeamRGuidList[(m_index + TeamRGuidList.Count - 1) % TeamRGuidList.Count];
                             if (TeamRGuidList.Count <= 2)
                             {
                                 SetActive(manifest.witness.gameObject, false);
@@ -316,6 +318,11 @@ public class FightGamePanel : UIBase
                             {
                                 WitnessBattleClick(EventTriggerType.PointerDown, null);
                             }
+                            // The roles after this one move up, and the index with them when it
+                            // was past this one.
+                            int listed = TeamRGuidList.IndexOf(rguid);
+                            if (listed > -1 && listed < m_index)
+                                m_index--;
                             TeamRGuidList.Remove(rguid);
                         }
                     }
