@@ -97,7 +97,7 @@ public class AudioManager : MonoBehaviour
     private bool _EnvirMute = false;            // 背景音效静音
     /// <summary>
     /// Muting saves the current source volume and sets it to 0; unmuting writes the saved value
-    /// back. Setting true twice without an unmute in between saves 0, so a later unmute restores 0.
+    /// back. Setting true again while muted changes nothing, so the saved value stays.
     /// Unmuting before any mute sets the volume to 1, not the 0.5 set in Awake.
     /// </summary>
     public bool EnvirMute
@@ -105,6 +105,8 @@ public class AudioManager : MonoBehaviour
         get { return _EnvirMute; }
         set
         {
+            if (value && _EnvirMute)
+                return;
             _EnvirMute = value;
             if (_EnvirAudioSource != null)
             {
@@ -148,6 +150,8 @@ public class AudioManager : MonoBehaviour
         get { return _MusicMute; }
         set
         {
+            if (value && _MusicMute)
+                return;
             _MusicMute = value;
             if (_MusicAudioSource != null)
             {
@@ -190,6 +194,8 @@ public class AudioManager : MonoBehaviour
         get { return _FightMute; }
         set
         {
+            if (value && _FightMute)
+                return;
             _FightMute = value;
             if (_FightAudioSource != null)
             {

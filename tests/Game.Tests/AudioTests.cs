@@ -20,4 +20,16 @@ public class AudioTests
         AudioManager.SetAudioVolume(0.75f);
         Assert.Equal(0.75f, GameObject.Find("AudioManager/EnvirSource").GetComponent<AudioSource>().volume);
     }
+
+    /// <summary>J9: muting a muted source again keeps the volume that unmuting gives back.</summary>
+    [Fact]
+    public void UnmutingAfterTwoMutesRestoresTheVolume()
+    {
+        EngineHost.Reset();
+        AudioManager.SetMusicVolume(0.25f);
+        AudioManager.Instance.MusicMute = true;
+        AudioManager.Instance.MusicMute = true;
+        AudioManager.Instance.MusicMute = false;
+        Assert.Equal(0.25f, GameObject.Find("AudioManager/MusicSource").GetComponent<AudioSource>().volume);
+    }
 }
