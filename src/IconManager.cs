@@ -66,7 +66,7 @@ public class IconManager : ManagerTemplate<IconManager>
         // Each next node is read before the current one may be removed, so removing it does not
         // lose the rest of the list.
         LinkedListNode<IconObject> icon = activeSprites.First;
-        for (int i = 0; i < activeSprites.Count; ++i)
+        for (int i = 0, count = activeSprites.Count; i < count; ++i)
         {
             LinkedListNode<IconObject> next = icon.Next;
 
@@ -150,9 +150,11 @@ public class IconManager : ManagerTemplate<IconManager>
             return;
         }
 
-        // With the pool full, the oldest pooled entry is destroyed.
+        // With the pool full, the oldest pooled entry is destroyed and the expired object takes
+        // its place at the end.
         LinkedListNode<IconObject> iterator = pool.First;
         pool.RemoveFirst();
         iterator.Value.Destroy();
+        pool.AddLast(spriteObj);
     }
 }

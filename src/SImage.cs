@@ -93,6 +93,11 @@ public class SImage : MonoBehaviour
             return;
         }
 
+        // The sprite object of the previous name is released before the new one is taken.
+        if (spriteObject != null)
+        {
+            spriteObject.Destroy();
+        }
         spriteObject = IconManager.GetSprite<SpriteObject>(assetName);
         spriteObject.LoadAsset();
     }
@@ -136,11 +141,11 @@ public class SImage : MonoBehaviour
 
         if (viewratio > orginratio)
         {
-            trans.localScale = trans.localScale * viewW / (orginratio * viewH);
+            trans.localScale = Vector3.one * viewW / (orginratio * viewH);
         }
         else
         {
-            trans.localScale = trans.localScale * (viewH / (viewW / orginratio));
+            trans.localScale = Vector3.one * (viewH / (viewW / orginratio));
         }
     }
 }

@@ -83,6 +83,11 @@ public class SRawImage : MonoBehaviour
             return;
         }
 
+        // The texture object of the previous name is released before the new one is taken.
+        if (textureObject != null)
+        {
+            textureObject.Destroy();
+        }
         textureObject = IconManager.GetSprite<TextureObject>(assetName);
         textureObject.LoadAsset();
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class RewardTests
@@ -9,6 +10,13 @@ public class RewardTests
         EngineHost.Reset();
         IconManager.CreateInstance();
         EngineHost.Step();
+    }
+
+    /// <summary>Frames enough for the icon manager to pool every expired icon.</summary>
+    static void Frames()
+    {
+        for (int i = 0; i < 10; i++)
+            EngineHost.Step();
     }
 
     static string Open(string panel, QuickVarList data)
@@ -49,5 +57,35 @@ public class RewardTests
         EngineHost.Step();
         Assert.True(used);
         Assert.Null(GameObject.Find("UIRoot/NORMAL/TipsPanel"));
+    }
+
+    /// <summary>J12: an icon whose name changes releases its old sprite or texture to the icon pool, which hands it back for that name.</summary>
+    [Fact]
+    public void AnIconReleasesItsOldAssetWhenItsNameChanges()
+    {
+        NewRun();
+        SImage image = new GameObject("image", typeof(Image)).AddComponent<SImage>();
+        SRawImage raw = new GameObject("raw", typeof(RawImage)).AddComponent<SRawImage>();
+        image.SetSpriteName("face_2");
+        raw.SetSpriteName("face_3");
+        Frames();
+        image.SetSpriteName("face_1");
+        raw.SetSpriteName("face_1");
+        Frames();
+        Assert.True(IconManager.GetSprite<SpriteObject>("face_2").Expired);
+        Assert.True(IconManager.GetSprite<TextureObject>("face_3").Expired);
+    }
+
+    /// <summary>J12: icons that expire while the icon pool is full join it in place of the oldest.</summary>
+    [Fact]
+    public void ExpiredIconsJoinAFullPool()
+    {
+        NewRun();
+        var icons = new SpriteObject[IconManager.SPRITE_POOL_SIZE + 2];
+        for (int i = 0; i < icons.Length; i++)
+            (icons[i] = IconManager.GetSprite<SpriteObject>("pooled_" + i)).Destroy();
+        Frames();
+        for (int i = icons.Length - 2; i < icons.Length; i++)
+            Assert.Same(icons[i], IconManager.GetSprite<SpriteObject>(icons[i].assetName));
     }
 }
