@@ -124,16 +124,19 @@ public class UIGuide : MonoBehaviour, IPointerClickHandler, IPointerDownHandler,
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // A click is forwarded as a submit, then as a click.
-        this.PassEvent(eventData, ExecuteEvents.submitHandler);
-        this.PassEvent(eventData, ExecuteEvents.pointerClickHandler);
+        // A click is forwarded as a click, and as a submit only to a target that takes no click.
+        if (!this.PassEvent(eventData, ExecuteEvents.pointerClickHandler))
+            this.PassEvent(eventData, ExecuteEvents.submitHandler);
     }
 
-    public void PassEvent<T>(PointerEventData data, ExecuteEvents.EventFunction<T> function)
+    /// <summary>
+    /// True when the target was under the pointer and handled the event.
+    /// </summary>
+    public bool PassEvent<T>(PointerEventData data, ExecuteEvents.EventFunction<T> function)
         where T : IEventSystemHandler
     {
         if (m_target == null)
-            return;
+            return false;
 
         // Events are forwarded only when the target is among the hits under the pointer, and only
         // to the first match. Presses anywhere else stop at the overlay.
@@ -143,11 +146,10 @@ public class UIGuide : MonoBehaviour, IPointerClickHandler, IPointerDownHandler,
         {
             if (m_target.gameObject == results[i].gameObject)
             {
-                ExecuteEvents.Execute(results[i].gameObject, data, function);
-
-                return;
+                return ExecuteEvents.Execute(results[i].gameObject, data, function);
             }
         }
+        return false;
     }
     #endregion
 }

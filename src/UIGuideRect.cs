@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Rectangle spotlight overlay: _Center places the opening and _OutVector holds its size, easing
-/// from the canvas pixel size to the target's sizeDelta.
+/// from the canvas pixel size to the target's size.
 /// </summary>
 public class UIGuideRect : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
 {
@@ -40,7 +40,7 @@ public class UIGuideRect : MonoBehaviour, IPointerClickHandler, IPointerDownHand
     public void PlayGuide(RectTransform target)
     {
         m_target = target;
-        targetRect = target.sizeDelta;
+        targetRect = target.rect.size;
 
         // World corners come bottom-left, top-left, top-right, bottom-right; the centre is the
         // midpoint of the bottom and left edges.
@@ -100,16 +100,19 @@ public class UIGuideRect : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // A click is forwarded as a submit, then as a click.
-        this.PassEvent(eventData, ExecuteEvents.submitHandler);
-        this.PassEvent(eventData, ExecuteEvents.pointerClickHandler);
+        // A click is forwarded as a click, and as a submit only to a target that takes no click.
+        if (!this.PassEvent(eventData, ExecuteEvents.pointerClickHandler))
+            this.PassEvent(eventData, ExecuteEvents.submitHandler);
     }
 
-    public void PassEvent<T>(PointerEventData data, ExecuteEvents.EventFunction<T> function)
+    /// <summary>
+    /// True when the target was under the pointer and handled the event.
+    /// </summary>
+    public bool PassEvent<T>(PointerEventData data, ExecuteEvents.EventFunction<T> function)
         where T : IEventSystemHandler
     {
         if (m_target == null)
-            return;
+            return false;
 
         // Events are forwarded only when the target is among the hits under the pointer. Presses
         // anywhere else stop at the overlay.
@@ -122,15 +125,15 @@ public class UIGuideRect : MonoBehaviour, IPointerClickHandler, IPointerDownHand
                 // A target named "polygon" has its events sent to its parent instead.
                 if (m_target.name == "polygon")
                 {
-                    ExecuteEvents.Execute(results[i].gameObject.transform.parent.gameObject, data, function);
+                    return ExecuteEvents.Execute(results[i].gameObject.transform.parent.gameObject, data, function);
                 }
                 else
                 {
-                    ExecuteEvents.Execute(results[i].gameObject, data, function);
+                    return ExecuteEvents.Execute(results[i].gameObject, data, function);
                 }
-                return;
             }
         }
+        return false;
     }
     #endregion
 }

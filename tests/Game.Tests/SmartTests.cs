@@ -1,4 +1,6 @@
 using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("InGame")]
@@ -30,5 +32,39 @@ public class SmartTests
         InputManager.UpdateAxis(InputManager.horizontalAxisName, 0);
 
         string Sent() { return m_server.Log.Substring(from); }
+    }
+
+    /// <summary>
+    /// J26: a click on the round or the rectangle spotlight reaches its target button once; the
+    /// rectangle's opening eases to the size of a target stretched over its 300x200 canvas.
+    /// </summary>
+    [Fact]
+    public void AGuidePassesOneClickToItsTargetAndOpensToItsSize()
+    {
+        var canvas = new GameObject("GuideCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)) { tag = "GuiCanvas" };
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(300, 200);
+        var target = new GameObject("target", typeof(RectTransform), typeof(Image), typeof(Button));
+        target.transform.SetParent(canvas.transform, false);
+        var rect = (RectTransform)target.transform;
+        rect.anchorMin = Vector2.zero;
+        rect.anchorMax = Vector2.one;
+        rect.sizeDelta = Vector2.zero;
+        int clicks = 0;
+        target.GetComponent<Button>().onClick.AddListener(() => clicks++);
+        var overlay = new GameObject("overlay", typeof(RectTransform), typeof(Image));
+        overlay.transform.SetParent(canvas.transform, false);
+        overlay.AddComponent<UIGuide>().PlayGuide(rect);
+        Program.Click(overlay);
+        Assert.Equal(1, clicks);
+        Object.Destroy(overlay.GetComponent<UIGuide>());
+        InGame.Step(1);
+        overlay.AddComponent<UIGuideRect>().PlayGuide(rect);
+        Program.Click(overlay);
+        Assert.Equal(2, clicks);
+        InGame.Step(60);
+        Vector4 opening = overlay.GetComponent<Image>().material.GetVector("_OutVector");
+        Assert.Equal(300, opening.x, 0);
+        Assert.Equal(200, opening.y, 0);
+        Object.Destroy(canvas);
     }
 }

@@ -82,6 +82,7 @@ namespace UnityEngine
         /// <summary>An unset color answers white, the usual shader default.</summary>
         public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
+        public Vector4 GetVector(string name) { Vector4 v; vectors.TryGetValue(name, out v); return v; }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
