@@ -35,8 +35,8 @@ public class CutsceneManager : ManagerTemplate<CutsceneManager>
 
     private IEnumerator PlayInternal(string name)
     {
-        // Nothing in this body yields before its end, so the whole load, show and unload runs
-        // inside the Play call.
+        // The cutscene is loaded and shown inside the Play call and stays until Stop (or leaving
+        // the scene); it is unloaded on the frame after that.
         m_isPlaying = true;
         m_stop = false;
         // Bundle path is lowercased but the asset name keeps its case: "Intro" loads "Intro" from
@@ -51,6 +51,9 @@ public class CutsceneManager : ManagerTemplate<CutsceneManager>
         }
 
         PanelManager.HideAllPanel();
+
+        while (!m_stop)
+            yield return null;
 
         // The instance is destroyed before its bundle is unloaded.
         Destroy(csObj);

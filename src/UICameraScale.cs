@@ -22,12 +22,13 @@ public class UICameraScale : MonoBehaviour
         float desiignAspectRatio = designWidth / designHeight;
         // 当前设备的宽高比
         float deviceAspectRatio = (float)Screen.width / (float)Screen.height;
-        // Screens narrower than the design shrink the view in proportion; e.g. 4:3 (1.333) against
-        // 16:9 (1.778) gives 0.75 times the starting size. Wider screens keep it.
+        // Screens narrower than the design grow the view in proportion, so the design width stays
+        // in sight; e.g. 4:3 (1.333) against 16:9 (1.778) gives the starting size / 0.75. Wider
+        // screens keep it.
         if (deviceAspectRatio < desiignAspectRatio)
         {
             float adaptationScale = deviceAspectRatio / desiignAspectRatio;
-            uicamera.orthographicSize = beginScale * adaptationScale;
+            uicamera.orthographicSize = beginScale / adaptationScale;
         }
         else
         {

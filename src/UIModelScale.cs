@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Scales every child down uniformly when the screen is narrower than the design aspect, so the
-/// layout fits the width.
+/// layout fits the width: only this object is scaled, and its children follow it.
 /// </summary>
 public class UIModelScale : MonoBehaviour
 {
@@ -45,7 +45,7 @@ public class UIModelScale : MonoBehaviour
                 continue;
             }
             //屏幕偏窄
-            if (screenRatio < designRatio)
+            if (screenRatio < designRatio && item.transform == transform)
             {
                 // For example, a 4:3 screen (1.333) against 16:9 (1.778) gives 0.75, so every
                 // child is shown at 75% of its original scale.
