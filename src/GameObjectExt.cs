@@ -27,8 +27,9 @@ static public class GameObjectExt
     static public T GetOrAddComponent<T>(this GameObject go) where T : Behaviour
     {
         var t = go.GetComponent<T>() as T;
-        // ReferenceEquals skips Unity's overloaded null check and tests the plain reference.
-        if (ReferenceEquals(t, null))
+        // Unity's null check, so a destroyed component or the editor's stand-in for a missing one
+        // counts as none.
+        if (t == null)
         {
             t = go.AddComponent<T>();
         }

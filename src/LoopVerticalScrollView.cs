@@ -196,8 +196,9 @@ public class LoopVerticalScrollView : LoopScrollView
             return;
         StopMovement();
         int instantiateCount = content.childCount;
-        itemTypeEnd = idx + 1;
-        // This makes idx the last shown row, e.g. 10 children and idx 25 shows 16 to 25.
+        itemTypeEnd = Mathf.Max(idx + 1, instantiateCount);
+        // This makes idx the last shown row, e.g. 10 children and idx 25 shows 16 to 25; an idx
+        // within the first rows shows the first rows, e.g. idx 2 shows 0 to 9.
         itemTypeStart = itemTypeEnd - instantiateCount;
 
         Canvas.ForceUpdateCanvases();

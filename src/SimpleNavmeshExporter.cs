@@ -211,8 +211,9 @@ public class SimpleNavmeshExporter :MonoBehaviour{
     /// <returns></returns>
     Result IsRaycast(Vector3 start)
     {
-        // Each corner ray starts this far from the centre on both axes, e.g. 0.5 - 0.1 = 0.4.
-        float h = gridsize- borderOffect;
+        // Each corner ray starts this far from the centre on both axes, inside the cell by
+        // borderOffect, e.g. 0.5 / 2 - 0.1 = 0.15.
+        float h = gridsize / 2 - borderOffect;
 
         Vector3 p1 = start + new Vector3(-h, 0, h);
         Vector3 p2 = start + new Vector3(h, 0, h);
@@ -288,7 +289,9 @@ public class SimpleNavmeshExporter :MonoBehaviour{
     private void OnGUI()
     {
         GUI.skin.button.fontSize = 40;
-        GUILayout.Button("export", GUILayout.Width(200),GUILayout.Height(100));
+        // The grid is written beside the project's assets, named after this object.
+        if (GUILayout.Button("export", GUILayout.Width(200),GUILayout.Height(100)))
+            SaveTo(Application.dataPath + "/" + name + ".bytes");
     }
 
     /// <summary>
@@ -298,7 +301,7 @@ public class SimpleNavmeshExporter :MonoBehaviour{
     /// </summary>
     void SaveTo(string filepath)
     {
-        FileStream fs = new FileStream(filepath, FileMode.OpenOrCreate);
+        FileStream fs = new FileStream(filepath, FileMode.Create);
 
         BinaryWriter bw = new BinaryWriter(fs);
 

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The lobby and its screens (J7, J8, J10, J11), each test with its own account that creates a role and enters.</summary>
+/// <summary>The lobby and its screens (J7, J8, J10, J11), each test with its own account that creates a role and enters (the help list's move runs in this process).</summary>
 public class LobbyTests : IClassFixture<ServerFixture>
 {
     const string Create = "UIRoot/NORMAL/CreateRolePanel/";
@@ -62,6 +62,20 @@ public class LobbyTests : IClassFixture<ServerFixture>
         string output = InLobby("j10", "click " + Hobby + "help; dump UIRoot/NORMAL/HelpPanel/scroll/content");
         Assert.Contains("icon [Image help_0]\n    name [Text \"跳跃\"]\n    desc [Text \"按住跳跃键蓄力\"]", output);
         Assert.Contains("icon [Image help_1]\n    name [Text \"淘汰\"]\n    desc [Text \"掉落太远会被淘汰\"]", output);
+    }
+
+    [Fact]
+    public void TheHelpListMovedToItsFirstRowShowsTheRowsFromTheFirst()
+    {
+        EngineHost.Reset();
+        IconManager.CreateInstance();
+        EngineHost.Step();
+        PanelManager.OpenPanel("HelpPanel");
+        EngineHost.Step();
+        Program.Find("UIRoot/NORMAL/HelpPanel/scroll").GetComponent<LoopVerticalScrollView>().Movement(0);
+        Transform content = Program.Find("UIRoot/NORMAL/HelpPanel/scroll/content").transform;
+        Assert.Equal("help_0", content.GetChild(0).GetComponentInChildren<SImage>().spriteName);
+        Assert.Equal("help_1", content.GetChild(1).GetComponentInChildren<SImage>().spriteName);
     }
 
     [Fact]
