@@ -68,13 +68,13 @@ public class ChatControl : MonoBehaviour, IBeginDragHandler, IEndDragHandler, ID
         if (index >= itemTypeStart && index <= itemTypeEnd)
         {
             // Child position equals index minus itemTypeStart, so the handler receives the child
-            // position rather than the data index once the window has slid.
+            // position plus itemTypeStart, the data index, also once the window has slid.
             for (int i = index - itemTypeStart; i < scrollRect.content.childCount; i++)
             {
                 var cell = GetCell(i);
                 if (cell != null)
                 {
-                    ItemShowHandler(cell, i);
+                    ItemShowHandler(cell, itemTypeStart + i);
                 }
             }
         }

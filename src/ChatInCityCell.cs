@@ -15,9 +15,15 @@ public class ChatInCityCell : LoopViewPoolCell
     
     private ChatInCityCellManifest manifest;
 
+    /// <summary>
+    /// The view's own name colour, shown for every speaker but the local player.
+    /// </summary>
+    private Color m_nameColor;
+
     public override void Init()
     {
         manifest = ReadManifest<ChatInCityCellManifest>(paneldata);
+        m_nameColor = manifest.name.color;
     }
 
     public ChatInCityCellManifest Manifest
@@ -40,16 +46,18 @@ public class ChatInCityCell : LoopViewPoolCell
 
     public void SetName(string name)
     {
-        // Compared with the speaker of the bound message; call SetChatData first or the colour
-        // check is skipped.
+        // Compared with the speaker of the bound message; call SetChatData first or the name
+        // takes the view's colour.
         string playerName = NetObjectManager.MainPlayer.GetPropString("Name","");
         if (_chatdata != null && _chatdata.speakerName.Equals(playerName))
         {
             //发送者
             manifest.name.color = Color.green;
         }
-        // The colour is only ever set to green here, never set back, so a reused cell keeps
-        // whatever colour it last had.
+        else
+        {
+            manifest.name.color = m_nameColor;
+        }
         manifest.name.text = name;
     }
 

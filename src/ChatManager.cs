@@ -129,7 +129,7 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
             chat.content = content;
             m_paidChatList.Add(chat);
         }
-        if (data.channel == CHAT_CHANNEL.System)
+        else if (data.channel == CHAT_CHANNEL.System)
         {
             data.isVoice = false;
             data.speaker = CHAT_SPEAKER.SYSTEM;
@@ -143,11 +143,11 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
             }
 
             string sysFormat = GameItemUtil.GetLanguage(sysID);
-            int count = GameConvert.IntConvert(varList.ReadInt32(2));
+            int count = GameConvert.IntConvert(varList.ReadInt32(3));
             string[] sysparams = new string[count];
             for (int i = 0; i < count; i++)
             {
-                string value = varList.ReadString(3 + i);
+                string value = varList.ReadString(4 + i);
 
                 int colorIndex = -1;
                 int tempIndex;

@@ -441,7 +441,8 @@ public class ChatUIPanel : UIBase
     }
 
     /// <summary>
-    /// Only indices past the configured channel tabs can be removed.
+    /// Only indices past the configured channel tabs can be removed; the partner's name and tab go,
+    /// which frees a MaxNum slot.
     /// </summary>
     public void RemoveSelfChat()
     {
@@ -452,5 +453,7 @@ public class ChatUIPanel : UIBase
             return;
         }
         manifest.tabPool.PutItem<LoopViewPoolCell>(child);
+        selfChatNameList.RemoveAt(m_deleteIndex - m_chatTabList.Count);
+        manifest.tabView.totalCount--;
     }
 }

@@ -123,11 +123,11 @@ public class CityChatUIPanel : UIBase
         if(chanel == (int)CHAT_CHANNEL.Friend)
             return;
         string content = args.ReadString(1);
-        // The list is refreshed only when the check returns true, and it always refreshes the
-        // integrated channel, not the selected one.
+        // The list is refreshed only when the check returns true, and it refreshes the selected
+        // channel.
         if (ChatModuleManager.CheckChatData(chanel, content))
         {
-            integrated = ChatModuleManager.GetChatData((int)CHAT_CHANNEL.Integrated);
+            integrated = ChatModuleManager.GetChatData((int)m_selectChannel);
             manifest.chatcontrol.Resume(integrated.Count);
         }
     }

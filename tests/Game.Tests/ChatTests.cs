@@ -52,15 +52,85 @@ public class ChatTests : IClassFixture<ServerFixture>
         Assert.Matches("\\[Text \"You are muted until \\d{4}-\\d\\d-\\d\\d \\d\\d:\\d\\d:\\d\\d\"\\]", output);
         Assert.DoesNotContain("quiet please", output.Substring(output.IndexOf("> dump")));
     }
+
+    [Fact]
+    public void TheSystemTabStaysOnSystemLinesWhenAWorldLineArrives()
+    {
+        string output = Play("chat6", "click " + City + "system; click " + City + "open; wait 1; type " + Chat + "input/inputtext hi all; click " + Chat + "input/send; wait 1; dump " + City);
+        string city = output.Substring(output.LastIndexOf("> dump"));
+        Assert.Contains("system\n    select\n", city);
+        Assert.DoesNotContain("hi all", city);
+    }
 }
 
-/// <summary>Special codes in chat text (no server needed).</summary>
+/// <summary>Special codes in chat text, server chat lines and the chat list (no server needed).</summary>
 public class ChatFormatTests
 {
+    static void ServerChat(ChatModuleManager chat, params object[] values)
+    {
+        QuickVarList list = QuickVarList.Get();
+        list.AddInt((int)SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CHAT);
+        foreach (object v in values)
+            list.Add(v);
+        typeof(ChatModuleManager).GetMethod("OnServerChat", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(chat, new object[] { SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CHAT, list });
+    }
+
+    [Fact]
+    public void SystemLinesFillTheirParametersAndPaidLinesGoOnlyToThePaidList()
+    {
+        ChatModuleManager chat = new GameObject("chat").AddComponent<ChatModuleManager>();
+        ServerChat(chat, (int)CHAT_CHANNEL.System, "system_92000002", 1, "Ann");
+        var total = ChatModuleManager.GetChatData((int)CHAT_CHANNEL.Total);
+        Assert.Equal(GameItemUtil.GetLanguageThenFormat("system_92000002", "Ann"), total[total.Count - 1].text);
+        ServerChat(chat, (int)CHAT_CHANNEL.Paid, "Bob", "big news");
+        PaidChat paid;
+        Assert.True(ChatModuleManager.TryGetPaidChat(-1, out paid) && paid.content == "big news");
+        Assert.DoesNotContain(total, d => d.text == "big news");
+    }
+
+    [Fact]
+    public void RefreshGivesTheDataIndexOnceTheListHasSlid()
+    {
+        EngineHost.Reset();
+        PanelManager.OpenPanel("WorldChatUIPanel");
+        ChatControl control = Program.Find("UIRoot/NORMAL/WorldChatUIPanel/chat").GetComponent<ChatControl>();
+        var shown = new System.Collections.Generic.List<int>();
+        control.ItemShowHandler = (cell, index) => shown.Add(index);
+        control.Resume(10);
+        shown.Clear();
+        control.Refresh(8);
+        Assert.Equal(new[] { 8, 9 }, shown);
+        EngineHost.Reset();
+    }
+
     [Fact]
     public void PositionCodeBecomesALinkToTheScenePlace()
     {
         ChatModuleManager chat = new GameObject("chat").AddComponent<ChatModuleManager>();
         Assert.Equal("go <href color=7FFF00FF content=10,1001_0_1_2_3><color=#7FFF00>(1,3)</color></href>!", chat.FormatSpecial("go ¥psi_1001_0_1_2_3¥!"));
+    }
+}
+
+/// <summary>J15 in-process: a pooled chat row used again for another speaker.</summary>
+[Collection("InGame")]
+public class ChatRowTests
+{
+    [Fact]
+    public void AReusedRowShowsAnotherSpeakersNameInTheViewsColour()
+    {
+        InGame.Lobby();
+        LoopViewPool pool = Program.Find("UIRoot/NORMAL/CityChatUIPanel/chat/pool").GetComponent<LoopViewPool>();
+        ChatInCityCell cell = pool.FetchItem<ChatInCityCell>();
+        Color plain = cell.Manifest.name.color;
+        cell.SetChatData(new ChatData { speakerName = NetObjectManager.MainPlayer.GetPropString("Name") });
+        cell.SetName("me:");
+        Assert.Equal(Color.green, cell.Manifest.name.color);
+        pool.PutItem<ChatInCityCell>(cell.gameObject);
+        cell = pool.FetchItem<ChatInCityCell>();
+        cell.SetChatData(new ChatData { speakerName = "Bob" });
+        cell.SetName("Bob:");
+        Assert.Equal(plain, cell.Manifest.name.color);
+        pool.PutItem<ChatInCityCell>(cell.gameObject);
     }
 }
