@@ -30,8 +30,8 @@ public class MessagePanel : UIBase
     private NetObject m_player;
 
     /// <summary>
-    /// Index into letterList of the letter last opened; only ReadMessage sets it, and only to a
-    /// valid index.
+    /// Index into letterList of the letter last opened; ReadMessage sets it, only to a valid
+    /// index, and added or removed rows keep it on that letter.
     /// </summary>
     private int m_selectIndex;
 
@@ -60,11 +60,12 @@ public class MessagePanel : UIBase
     {
         letterList.Clear();
 
-        // With no rows the hint is shown and the scroll view keeps the count of zero set in Init.
+        // With no rows the hint is shown and the scroll view is emptied; with rows it is hidden.
         int count = m_player.GetRecordRowNum(recordName);
+        SetActive(manifest.hint.gameObject, count <= 0);
         if (count <= 0)
         {
-            SetActive(manifest.hint.gameObject, true);
+            manifest.scrollView.Resume(0, 0);
             return;
         }
 
@@ -310,6 +311,11 @@ public class MessagePanel : UIBase
                 // New rows go to the front to keep the newest-first order built in GetAllMail.
                 letterList.Insert(0, letter);
                 manifest.scrollView.Add(0);
+                // The opened letter moves down one row.
+                if (m_curCell != null)
+                {
+                    m_selectIndex++;
+                }
                 if (manifest.hint.gameObject.activeSelf)
                 {
                     SetActive(manifest.hint.gameObject, false);
@@ -343,6 +349,17 @@ public class MessagePanel : UIBase
                     int index = letterList.FindIndex(s => { return s.letter_id == mail_id; });
                     letterList.RemoveAt(index);
                     manifest.scrollView.Remove(index);
+                    // A row above the opened letter moves it up one row; the opened letter itself
+                    // going leaves none opened.
+                    if (index < m_selectIndex)
+                    {
+                        m_selectIndex--;
+                    }
+                    else if (index == m_selectIndex)
+                    {
+                        m_selectIndex = 0;
+                        m_curCell = null;
+                    }
                     if (manifest.hint.gameObject.activeSelf == false && manifest.scrollView.totalCount == 0)
                     {
                         SetActive(manifest.hint.gameObject, true);

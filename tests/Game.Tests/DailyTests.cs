@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Sign-in, mail and system messages (J17-J19) from the start, each test with its own new role in the lobby.</summary>
@@ -65,5 +68,50 @@ public class DailyTests : IClassFixture<ServerFixture>
             + "; click UIRoot/NORMAL/HobbyPanel/sign; frames 2; click " + Sign + "get; wait 1; dump UIRoot/HIGH/SystemMessagePanel/system; wait 2; dump UIRoot/HIGH/SystemMessagePanel/system");
         Assert.Contains("  system3\n    Text [Text \"Too many characters\"]\n  system2\n    Text [Text \"Day 1\"]\n", output);
         Assert.Contains("  system3 (inactive)\n    Text [Text \"Too many characters\"]\n  system2 (inactive)\n    Text [Text \"Day 1\"]\n", output);
+    }
+}
+
+/// <summary>J18 in-process: the mailbox follows letters that come and go while one is opened, and while it is closed.</summary>
+[Collection("InGame")]
+public class MailTests
+{
+    const string Rec = "RecvLetterRec";
+
+    [Fact]
+    public void TheOpenedLetterStaysSelectedAndAReopenedBoxShowsItsRows()
+    {
+        InGame.Lobby();
+        NetObject me = NetObjectManager.MainPlayer;
+        var news = new List<Variant> { Variant.MakeForInt64(3), Variant.MakeForString("System"), Variant.None, Variant.None, Variant.None, Variant.MakeForString("News") };
+        PanelManager.OpenPanel("MessagePanel");
+        Transform panel = Program.Find("UIRoot/NORMAL/MessagePanel").transform;
+        Transform letters = panel.Find("letters/content");
+        Text title = panel.Find("show/letter/title/Text").GetComponent<Text>();
+        Program.Click(letters.GetChild(0).Find("look").gameObject);
+        InGame.StepUntil(() => title.text == "Gift");
+        // A letter arrives above the opened Gift: take claims Gift and its row shows it taken.
+        me.AddRecordRow(Rec, -1, news);
+        Program.Click(panel.Find("show/take").gameObject);
+        InGame.StepUntil(() => letters.GetChild(1).Find("delete").gameObject.activeSelf);
+        // News above Gift goes, then Gift's read flag changes: Gift is shown.
+        me.RemoveRecordRow(Rec, 2);
+        me.SetRecordValue(Rec, 1, 10, Variant.MakeForInt(1));
+        Assert.Equal("Gift", title.text);
+        // The opened last letter goes, then a read flag changes.
+        Program.Click(letters.GetChild(1).Find("look").gameObject);
+        InGame.StepUntil(() => title.text == "Welcome");
+        me.RemoveRecordRow(Rec, 0);
+        me.SetRecordValue(Rec, 0, 10, Variant.MakeForInt(1));
+        Assert.Equal("Gift", title.text);
+        // Reopened after its rows changed while it was closed.
+        PanelManager.ClosePanel("MessagePanel");
+        me.RemoveRecordRow(Rec, 0);
+        PanelManager.OpenPanel("MessagePanel");
+        Assert.Equal(0, letters.childCount);
+        PanelManager.ClosePanel("MessagePanel");
+        me.AddRecordRow(Rec, -1, news);
+        PanelManager.OpenPanel("MessagePanel");
+        Assert.False(panel.Find("hint").gameObject.activeSelf);
+        PanelManager.ClosePanel("MessagePanel", true);
     }
 }
