@@ -346,20 +346,20 @@ public class SystemMessagePanel : UIBase
             }
             else
             {
-                // Tip arguments are read from index 2. Each one is translated when a translation
-                // exists, otherwise it is used raw. For example, length 5 gives three arguments
-                // from indexes 2 to 4.
-                string[] str = new string[len - 2];
-                for (int i = 2; i < len; i++)
+                // Tip arguments are read from index 3, after the key. Each one is translated when a
+                // translation exists, otherwise it is used raw. For example, length 5 gives two
+                // arguments from indexes 3 to 4.
+                string[] str = new string[len - 3];
+                for (int i = 3; i < len; i++)
                 {
                     string temp = GameItemUtil.GetLanguage(varList.ReadString(i));
                     if (string.IsNullOrEmpty(temp))
                     {
-                        str[i - 2] = varList.ReadString(i);
+                        str[i - 3] = varList.ReadString(i);
                     }
                     else
                     {
-                        str[i - 2] = temp;
+                        str[i - 3] = temp;
                     }
                 }
                 txt = GameItemUtil.GetLanguageThenFormat(key, str);

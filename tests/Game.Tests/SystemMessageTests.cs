@@ -34,4 +34,14 @@ public class SystemMessageTests
         Assert.True(Panel.Find("tips/Text").localPosition.x < 0);
         EngineHost.Reset();
     }
+
+    [Fact]
+    public void ATipsArgumentsFollowItsKey()
+    {
+        EngineHost.Reset();
+        PanelManager.OpenPanel("SystemMessagePanel", UILAYER.HIGH);
+        SysInfo(1, "system_92000002", "Ann");
+        Assert.Equal(GameItemUtil.GetLanguageThenFormat("system_92000002", "Ann"), Panel.Find("tips/Text").GetComponent<Text>().text);
+        EngineHost.Reset();
+    }
 }
