@@ -113,13 +113,10 @@ public class CommonMessagePanel : UIBase
             m_confirm();
         }
 
-        // The option callback is called only when the toggle is on, so it only ever receives true.
-        if (IsChoose)
+        // The option callback receives the toggle's final state, on or off.
+        if (OptionChoose != null)
         {
-            if (OptionChoose != null)
-            {
-                OptionChoose(this.IsChoose);
-            }
+            OptionChoose(this.IsChoose);
         }
 
         PanelManager.ClosePanel("CommonMessagePanel", true);

@@ -25,4 +25,16 @@ public class NoticeTests
         Assert.Equal("noyesTrue", called);
         EngineHost.Reset();
     }
+
+    [Fact]
+    public void AnOptionSwitchedOffIsReportedOnConfirm()
+    {
+        EngineHost.Reset();
+        string called = "";
+        PanelManager.OpenPanel<CommonMessagePanel>("CommonMessagePanel").Init(() => called += "yes", "Done", true, "Don't ask again", on => called += on);
+        Find("NORMAL/CommonMessagePanel/option").GetComponent<TriggerListener>().OnPointerClick(null);
+        Find("NORMAL/CommonMessagePanel/yes2").GetComponent<TriggerListener>().OnPointerClick(null);
+        Assert.Equal("yesFalse", called);
+        EngineHost.Reset();
+    }
 }
