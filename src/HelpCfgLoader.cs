@@ -14,11 +14,13 @@ public class HelpCfgLoader : ConfigLoaderBase
     private void OnReadRow(HelpCfg cfg)
     {
         helpdic.Add(cfg.ID, cfg);
+        helplist.Add(cfg);
     }
 
     protected override void OnUnload()
     {
         helpdic.Clear();
+        helplist.Clear();
     }
 
     public int GetCount()
@@ -37,5 +39,14 @@ public class HelpCfgLoader : ConfigLoaderBase
         return cfg;
     }
 
+    /// <summary>
+    /// The row at a zero-based position in the table's order.
+    /// </summary>
+    public HelpCfg GetCfgAt(int index)
+    {
+        return helplist[index];
+    }
+
     private Dictionary<int, HelpCfg> helpdic = new Dictionary<int, HelpCfg>();
+    private List<HelpCfg> helplist = new List<HelpCfg>();
 }

@@ -38,7 +38,7 @@ public class HelpPanel : UIBase {
         // order.
         if (index > Count - 1)
             return;
-        var cfg = helpLoader.GetCfg(index);
+        var cfg = helpLoader.GetCfgAt(index);
         if (cfg == null)
             return;
         item.SetHelpInfo(cfg.SceneIcon, cfg.SceneName, cfg.SceneDesc);
