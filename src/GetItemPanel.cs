@@ -49,10 +49,9 @@ public class GetItemPanel : UIBase {
                 Item item = new Item(id, num);
                 itemlist.Add(item);
             }
-            // The list is only resized when pairs arrived; otherwise it keeps its previous count
-            // over the cleared list.
-            manifest.scrollView.Resume(itemlist.Count,0);
         }
+        // Resized also with no pairs, so no cells of an earlier showing stay.
+        manifest.scrollView.Resume(itemlist.Count,0);
     }
     void ItemShow(LoopViewPoolCell cell, int index)
     {
