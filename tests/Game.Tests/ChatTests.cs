@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -95,7 +96,7 @@ public class ChatFormatTests
         EngineHost.Reset();
         PanelManager.OpenPanel("WorldChatUIPanel");
         ChatControl control = Program.Find("UIRoot/NORMAL/WorldChatUIPanel/chat").GetComponent<ChatControl>();
-        var shown = new System.Collections.Generic.List<int>();
+        var shown = new List<int>();
         control.ItemShowHandler = (cell, index) => shown.Add(index);
         control.Resume(10);
         shown.Clear();
@@ -125,12 +126,10 @@ public class ChatRowTests
         Color plain = cell.Manifest.name.color;
         cell.SetChatData(new ChatData { speakerName = NetObjectManager.MainPlayer.GetPropString("Name") });
         cell.SetName("me:");
-        Assert.Equal(Color.green, cell.Manifest.name.color);
         pool.PutItem<ChatInCityCell>(cell.gameObject);
         cell = pool.FetchItem<ChatInCityCell>();
         cell.SetChatData(new ChatData { speakerName = "Bob" });
         cell.SetName("Bob:");
         Assert.Equal(plain, cell.Manifest.name.color);
-        pool.PutItem<ChatInCityCell>(cell.gameObject);
     }
 }

@@ -89,11 +89,11 @@ public class MailTests
         Text title = panel.Find("show/letter/title/Text").GetComponent<Text>();
         Program.Click(letters.GetChild(0).Find("look").gameObject);
         InGame.StepUntil(() => title.text == "Gift");
-        // A letter arrives above the opened Gift: take claims Gift and its row shows it taken.
+        // A letter comes above the opened Gift: take claims Gift.
         me.AddRecordRow(Rec, -1, news);
         Program.Click(panel.Find("show/take").gameObject);
         InGame.StepUntil(() => letters.GetChild(1).Find("delete").gameObject.activeSelf);
-        // News above Gift goes, then Gift's read flag changes: Gift is shown.
+        // News above Gift goes, then a read flag changes.
         me.RemoveRecordRow(Rec, 2);
         me.SetRecordValue(Rec, 1, 10, Variant.MakeForInt(1));
         Assert.Equal("Gift", title.text);
@@ -103,7 +103,7 @@ public class MailTests
         me.RemoveRecordRow(Rec, 0);
         me.SetRecordValue(Rec, 0, 10, Variant.MakeForInt(1));
         Assert.Equal("Gift", title.text);
-        // Reopened after its rows changed while it was closed.
+        // Reopened after rows went or came while closed.
         PanelManager.ClosePanel("MessagePanel");
         me.RemoveRecordRow(Rec, 0);
         PanelManager.OpenPanel("MessagePanel");
