@@ -919,13 +919,13 @@ public abstract class BaseEntity : MonoBehaviour {
     bool ContainPoint(BoxCollider col, Vector3 point)
     {
         Matrix4x4 worldToLocalMatrix = col.transform.worldToLocalMatrix;
-        // Containment is tested in the collider's local frame against half its size. The collider
-        // center is not subtracted, so a box is assumed to be centered on its transform.
+        // Containment is tested in the collider's local frame, from the collider center, against
+        // half its size.
         Vector3 halfSize = col.size / 2;
         Vector4 localPoint = worldToLocalMatrix * new Vector4(point.x, point.y, point.z, 1);
-        float localPointX = Mathf.Abs(localPoint.x);
-        float localPointY = Mathf.Abs(localPoint.y);
-        float localPointZ = Mathf.Abs(localPoint.z);
+        float localPointX = Mathf.Abs(localPoint.x - col.center.x);
+        float localPointY = Mathf.Abs(localPoint.y - col.center.y);
+        float localPointZ = Mathf.Abs(localPoint.z - col.center.z);
         if (localPointX < halfSize.x && localPointY < halfSize.y && localPointZ < halfSize.z)
         {
             return true;
@@ -1012,10 +1012,10 @@ public abstract class BaseEntity : MonoBehaviour {
             return pt;
         }
 
-        // Adds the collider's local z size to world z. This does not follow the transform's
-        // rotation or scale.
-        float height = col.size.z;
-        pt.z += height;
+        // The middle of the collider's bottom face, moved to world space with the collider
+        // transform.
+        float height = col.size.y;
+        pt = GetWorldPos(col.transform.localToWorldMatrix, col.center - new Vector3(0, height / 2, 0));
         return pt;
     }
 
@@ -1252,8 +1252,10 @@ public abstract class BaseEntity : MonoBehaviour {
         AvatarReady = false;
         Ready = false;
 
-        // netObject must not be null here; it is read before it is cleared.
+        // netObject must not be null here; it is read, and its listeners are removed, before it
+        // is cleared.
         gameObject.name = string.Format("disabled {0}", netObject.ConfigID);
+        UnregisterListener();
         netObject = null;
         ID = -1;
 
@@ -1262,8 +1264,6 @@ public abstract class BaseEntity : MonoBehaviour {
         ClearBufferEffect();
 
         UnInitEntityEffect();
-
-        UnregisterListener();
 
         UnShowBeSelect();
 
@@ -1678,11 +1678,10 @@ public abstract class BaseEntity : MonoBehaviour {
                     if ((!string.IsNullOrEmpty(skillAnimationName)))
                     {
                         // While the skill layer is not yet in the returned state, the op stays
-                        // queued and runs again on the next pass of this loop. Nothing in the loop
-                        // itself stops that retry until the state matches.
+                        // queued and runs again next frame, once the animator has updated.
                         if (!animator.GetCurrentAnimatorStateInfo(1).IsName(skillAnimationName))
                         {
-                            continue;
+                            break;
                         }
                     }
                     // The op is dropped only once its state is current on layer 1, or when it
@@ -1814,10 +1813,11 @@ public abstract class BaseEntity : MonoBehaviour {
     public virtual Transform FindBindPoint(string bpoint)
     {
         Transform t;
-        // When a point is missing, null is cached after setup, so a later lookup returns the
-        // cached null without looking again.
+        // After setup the model is searched once, by name at any depth; a missing point caches
+        // null, so a later lookup returns the cached null without looking again.
         if (!bpoints.TryGetValue(bpoint, out t) && Ready && avatarModel != null)
         {
+            t = Array.Find(avatarModel.GetComponentsInChildren<Transform>(true), c => c.name == bpoint);
             bpoints[bpoint] = t;
         }
         if (t == null)
@@ -1834,6 +1834,7 @@ public abstract class BaseEntity : MonoBehaviour {
         Transform t;
         if (!bpoints.TryGetValue(bpoint, out t) && Ready && avatarModel != null)
         {
+            t = Array.Find(avatarModel.GetComponentsInChildren<Transform>(true), c => c.name == bpoint);
             bpoints[bpoint] = t;
         }
         return t;
@@ -2552,7 +2553,7 @@ public abstract class BaseEntity : MonoBehaviour {
             return;
         }
         netObject.UnregisterPropertyChange(OnPropertyChange);
-        netObject.RegisterRecordChange("buffer_rec", OnBufferRecordChange);
+        netObject.UnregisterRecordChange("buffer_rec", OnBufferRecordChange);
     }
 
     protected virtual void OnPropertyChange(NetObject netObj, string propName, Variant oldVal, Variant newVal)
@@ -2929,11 +2930,13 @@ public abstract class BaseEntity : MonoBehaviour {
     GameObject m_trigger;
     public void SetTriggerRadius(float radius)
  	{
-		 // The trigger child is created once. Later calls do nothing and never change the radius.
+		 // The trigger child, a trigger sphere on the entity, is created once; each call sets its
+		 // radius.
 		 if (m_trigger == null)
 		 {
             m_trigger = new GameObject("trigger");
-            m_trigger.transform.parent = transform;
+            m_trigger.transform.SetParent(transform, false);
+            m_trigger.AddComponent<SphereCollider>().isTrigger = true;
             if (m_trigger.GetComponent<EntityTriggerListener>() == null)
             {
                 EntityTriggerListener triggerListener = m_trigger.AddComponent<EntityTriggerListener>();
@@ -2942,6 +2945,7 @@ public abstract class BaseEntity : MonoBehaviour {
                 triggerListener.RegisterTrigger(EntityTriggerType.Exit, OnTriggerOut);
             }
         }
+        m_trigger.GetComponent<SphereCollider>().radius = radius;
     }
 
     private Dictionary<EntityTriggerType, List<OnTriggerDelegate>> m_callbacksDic = new Dictionary<EntityTriggerType, List<OnTriggerDelegate>>();

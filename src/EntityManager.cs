@@ -61,8 +61,8 @@ public class EntityManager : ManagerTemplate<EntityManager>
     }
 
     /// <summary>
-    /// The culling group holds these arrays from InitManager on, so they are written in place and
-    /// never replaced.
+    /// The culling group holds these arrays from InitManager on, so they are written in place; they
+    /// are replaced, twice as long, only when the entities outgrow them (Update).
     /// </summary>
     static BoundingSphere[] boundingSphereBuff = new BoundingSphere[100];
     static int[] visibleIndicesBuff = new int[100];
@@ -491,6 +491,15 @@ public class EntityManager : ManagerTemplate<EntityManager>
             {
                 KeyValuePair<Int64, BaseEntity> kv = enumerator.Current;
 
+                // More entities than slots: the buffers double and the culling group gets the new
+                // spheres.
+                if (index == boundingSphereBuff.Length)
+                {
+                    Array.Resize(ref boundingSphereBuff, index * 2);
+                    Array.Resize(ref visibleIndicesBuff, index * 2);
+                    Array.Resize(ref boundingIndex2ObjID, index * 2);
+                    cullingGroup.SetBoundingSpheres(boundingSphereBuff);
+                }
                 Vector3 pos = kv.Value.Position;
                 // Every frame the slots are rewritten in entityMap enumeration order, so a slot
                 // index means nothing across frames; boundingIndex2ObjID keeps the slot-to-id

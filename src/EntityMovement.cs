@@ -343,8 +343,9 @@ public class EntityMovementController
         {
             diff -= Mathf.PI * 2;
         }
-        // Duration is |diff| / rotateSpeed. For example, π/2 at π rad/s takes 0.5 s.
-        float time = (Time.time - this.rotateBeginTime) / (Mathf.Abs(diff) / this.rotateSpeed);
+        // Duration is |diff| / rotateSpeed. For example, π/2 at π rad/s takes 0.5 s; a turn of
+        // zero ends at once.
+        float time = diff == 0 ? 1f : (Time.time - this.rotateBeginTime) / (Mathf.Abs(diff) / this.rotateSpeed);
         time = Mathf.Clamp01(time);
         if (time >= 1f)
         {

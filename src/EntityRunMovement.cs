@@ -223,11 +223,14 @@ public class EntityRunMovement : EntityMovementBase
         {
             //如果偏移比较大，就强制移动过去
             Vector3 dir = owner.Position - dest;
-            // In snow scenes the threshold becomes 10 and stays 10 for the life of this instance,
-            // even after leaving the scene.
+            // In snow scenes the threshold is 10, elsewhere 5.
             if (IsSnow)
             {
                 RELOCATE_THRESHOLD = 10.0f;
+            }
+            else
+            {
+                RELOCATE_THRESHOLD = 5f;
             }
             // Only players snap; small drift is corrected by running toward dest via MoveTo.
             if (dir.sqrMagnitude > RELOCATE_THRESHOLD * RELOCATE_THRESHOLD)

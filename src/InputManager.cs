@@ -243,6 +243,8 @@ public class InputManager : ManagerTemplate<InputManager>
         {
             PanelManager.OpenPanel<ChatPanel>("ChatPanel", UILAYER.HIGH);
         }
+        HandleChat();
+        HandleShortcutKey();
         // While isDone is set, PointDown runs every frame; PointUp clears it.
         if (isDone)
             PointDown();

@@ -17,7 +17,7 @@ IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IDragHandler, IBeg
     float m_PreviousTouchDis = 0.0f;
     bool m_isjoystick = false;
     private FixedCamThirdPersonController controller;
-    private Vector2 startDragPoint = Vector2.zero;
+    private Dictionary<int, Vector2> startDragPoints = new Dictionary<int, Vector2>();
     void Start()
     {
         m_Rect = gameObject.GetComponent<Image>().rectTransform.rect;
@@ -63,8 +63,8 @@ IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IDragHandler, IBeg
 
     public void OnDrag(PointerEventData eventdata)
     {
-        // The offset is measured from where the drag began, not from the last frame.
-        Vector2 pointDelta = eventdata.position - startDragPoint;
+        // The offset is measured from where this pointer's drag began, not from the last frame.
+        Vector2 pointDelta = eventdata.position - startDragPoints[eventdata.pointerId];
         // Normalized by the shorter screen side and clamped to ±0.5, so on a 1080-high screen a
         // drag of 540 px or more gives the full 0.5.
         float normalValue = Mathf.Min(Screen.width, Screen.height);
@@ -193,7 +193,7 @@ IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IDragHandler, IBeg
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        startDragPoint = eventData.position;
+        startDragPoints[eventData.pointerId] = eventData.position;
     }
 
     public void OnEndDrag(PointerEventData eventData)

@@ -36,6 +36,14 @@ public class ChatTests : IClassFixture<ServerFixture>
         Assert.Contains("content [Text \"<color=red>failed</color>\"]", output);
     }
 
+    /// <summary>J16: the debug key 1 sends its GM command (pause_all_ai) without the console, and the server's done line shows.</summary>
+    [Fact]
+    public void DebugKeyOneSendsItsGmCommand()
+    {
+        string output = Play("chatkey1", "key Alpha1; wait 1; click " + City + "system; dump " + City + "chat/list");
+        Assert.Contains("content [Text \"GM command done\"]", output);
+    }
+
     [Fact]
     public void InputPastFortyCharactersIsCutWithTheMessage()
     {

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("InGame")]
@@ -39,6 +42,72 @@ public class MoveTests
         Vector3 stopped = me.Position;
         InGame.Step(10);
         Assert.Equal(stopped, me.Position);
+    }
+
+    /// <summary>J25: two fingers drag on the touch image; each counts from its own start, so the first one moved right moves the player right.</summary>
+    [Fact]
+    public void EachFingersDragCountsFromItsOwnStart()
+    {
+        PlayerEntity me = InGame.Lobby();
+        UITouchInput touch = new GameObject("touch", typeof(RectTransform), typeof(Image)).AddComponent<UITouchInput>();
+        InGame.Step(1);
+        touch.OnBeginDrag(new PointerEventData(null) { pointerId = 0, position = new Vector2(100, 100) });
+        touch.OnBeginDrag(new PointerEventData(null) { pointerId = 1, position = new Vector2(400, 400) });
+        Vector3 start = me.Position;
+        touch.OnDrag(new PointerEventData(null) { pointerId = 0, position = new Vector2(300, 100) });
+        InGame.Step(10);
+        touch.OnDrag(new PointerEventData(null) { pointerId = 0, position = new Vector2(100, 100) });
+        Object.Destroy(touch.gameObject);
+        InGame.Step(2);
+        Assert.True(Vector3.Dot(me.Position - start, SceneManager.mainCamera.transform.right) > 1f);
+    }
+
+    /// <summary>J24: with 100 more entities than the player the frames run without an exception (the culling slots grow).</summary>
+    [Fact]
+    public void AHundredMoreEntitiesRunWithoutErrors()
+    {
+        InGame.Lobby();
+        int errors = 0;
+        var added = new List<BaseEntity>();
+        Debug.logged = (type, text) => errors += type == LogType.Exception ? 1 : 0;
+        for (int i = 0; i < 100; i++)
+        {
+            added.Add(EntityManager.CreateEntityFromNetObject(NetObjectManager.CreateClientObject(0)));
+            EntityManager.AddEntity(added[i]);
+        }
+        InGame.Step(3);
+        Debug.logged = null;
+        added.ForEach(e => EntityManager.RemoveEntity(e.ID));
+        Assert.Equal(0, errors);
+    }
+
+    /// <summary>J24: the horse mount's seat is its model's z_zuo bind point.</summary>
+    [Fact]
+    public void AMountsSeatIsItsModelsBindPoint()
+    {
+        InGame.Lobby();
+        var horse = (MountEntity)EntityManager.CreateClientEntityFromNetObject(NetObjectManager.CreateClientObject(4001001));
+        InGame.StepUntil(() => horse.Ready, 100);
+        Assert.Equal("z_zuo", horse.MountingPoint.name);
+        horse.Remove(true);
+    }
+
+    /// <summary>J24: box tests count the collider's center: a box raised by it holds the box above; the foot point is its bottom's middle.</summary>
+    [Fact]
+    public void BoxCollidersCountTheirCenter()
+    {
+        PlayerEntity me = InGame.Lobby();
+        BoxCollider above = new GameObject("above").AddComponent<BoxCollider>();
+        above.transform.position = new Vector3(0, 3, 0);
+        BoxCollider body = new GameObject("body").AddComponent<BoxCollider>();
+        body.center = new Vector3(0, 3, 0);
+        body.size = new Vector3(2, 2, 2);
+        Assert.True(me.IsCollision(above, body));
+        body.transform.SetParent(me.transform, false);
+        Vector3 foot = me.GetBottomPoint();
+        Object.Destroy(above.gameObject);
+        Object.Destroy(body.gameObject);
+        Assert.True(Vector3.Distance(me.transform.position + new Vector3(0, 2, 0), foot) < 0.001f);
     }
 
     /// <summary>

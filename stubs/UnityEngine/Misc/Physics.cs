@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Collider, BoxCollider, ControllerColliderHit, RaycastHit, Physics and LayerMask (Unity engine):
+// Stand-in for UnityEngine.Collider, BoxCollider, SphereCollider, ControllerColliderHit, RaycastHit, Physics and LayerMask (Unity engine):
 // a ray hits the nearest enabled collider of an active object on a wanted layer whose world bounds it crosses.
 using System.Collections.Generic;
 
@@ -7,6 +7,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
         /// <summary>World axis-aligned box around the collider.</summary>
         public virtual Bounds bounds { get { return Physics.WorldBox(transform, Vector3.zero, Vector3.zero); } }
     }
@@ -15,6 +16,13 @@ namespace UnityEngine
     {
         public Vector3 center = Vector3.zero, size = Vector3.one;
         public override Bounds bounds { get { return Physics.WorldBox(transform, center, size); } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public float radius = 0.5f;
+        public override Bounds bounds { get { return Physics.WorldBox(transform, center, Vector3.one * (radius * 2)); } }
     }
 
     /// <summary>The hit a CharacterController reports; the stand-in reports none.</summary>
