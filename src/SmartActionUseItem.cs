@@ -78,9 +78,9 @@ public class SmartActionUseItem : SmartActionBase
                     for (int j = 0; j < view.Capacity; j++)
                     {
                         NetObject net = view.GetViewObject(j);
-                        // Uses the first occupied slot whose config ID has an entry in
-                        // ItemMainCfgLoader.
-                        if (net != null && loader.GetValue(net.ConfigID) != null)
+                        // Uses the first occupied slot whose item_main_cfg entry has this
+                        // type as its use type.
+                        if (net != null && loader.GetValue(net.ConfigID) != null && loader.GetValue(net.ConfigID).UseType == itemType)
                         {
                             UseItem(viewIDList[i], j);
                             return true;

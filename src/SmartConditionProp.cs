@@ -101,6 +101,8 @@ public class SmartConditionProp : SmartConditionBase
     switch (type) {
     case SmartPropCompareType.Equal:
       return v1 == v2;
+    case SmartPropCompareType.NotEqual:
+      return v1 != v2;
     case SmartPropCompareType.Greater:
       return v1 > v2;
     case SmartPropCompareType.GreaterEqual:
@@ -117,6 +119,8 @@ public class SmartConditionProp : SmartConditionBase
     switch (type) {
     case SmartPropCompareType.Equal:
       return v1 == v2;
+    case SmartPropCompareType.NotEqual:
+      return v1 != v2;
     case SmartPropCompareType.Greater:
       return v1 > v2;
     case SmartPropCompareType.GreaterEqual:
@@ -133,6 +137,8 @@ public class SmartConditionProp : SmartConditionBase
     switch (type) {
     case SmartPropCompareType.Equal:
       return v1 == v2;
+    case SmartPropCompareType.NotEqual:
+      return v1 != v2;
     case SmartPropCompareType.Greater:
       return v1 > v2;
     case SmartPropCompareType.GreaterEqual:

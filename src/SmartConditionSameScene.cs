@@ -39,9 +39,9 @@ public class SmartConditionSameScene : SmartConditionBase
         // property reads as 0.
         int sceneId = logicObject.GetPropInt(propKey, 0);
         int mainSceneId = NetObjectManager.Scene.GetPropInt("SceneID", 0);
-        // Passes only when the scene ids differ, so a missing property on both sides counts as the
-        // same scene and fails.
-        if (sceneId == mainSceneId)
+        // Passes only when the scene ids match, so a missing property on both sides counts as the
+        // same scene and passes.
+        if (sceneId != mainSceneId)
             return false;
 
         return true;

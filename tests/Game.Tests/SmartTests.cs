@@ -31,4 +31,31 @@ public class SmartTests
 
         string Sent() { return m_server.Log.Substring(from); }
     }
+
+    /// <summary>A node loaded from its XML element and run once for the main player.</summary>
+    static bool Execute(string xml)
+    {
+        var doc = new System.Xml.XmlDocument();
+        doc.LoadXml(xml);
+        SmartBase node = SmartUtils.GetSmartBase(doc.DocumentElement.Name);
+        node.OnLoad(null, doc.DocumentElement);
+        return node.OnExecute(new SmartArgs { Owner = InGame.Lobby() });
+    }
+
+    /// <summary>J26: NotEqual holds for differing float, double and long values; same-scene holds for equal ids (no SceneID on either: 0).</summary>
+    [Fact]
+    public void ConditionsHoldForDifferingValuesOfEveryTypeAndForTheSameScene()
+    {
+        Assert.True(Execute("<SmartConditionProp prop=\"MoveSpeed\" compare=\"4\" compare_type=\"NotEqual\" value_type=\"Float\"/>"));
+        Assert.True(Execute("<SmartConditionProp prop=\"MoveSpeed\" compare=\"4\" compare_type=\"NotEqual\" value_type=\"Double\"/>"));
+        Assert.True(Execute("<SmartConditionProp prop=\"RGuid\" compare=\"0\" compare_type=\"NotEqual\" value_type=\"Long\"/>"));
+        Assert.True(Execute("<SmartConditionSameScene prop=\"SceneID\"/>"));
+    }
+
+    /// <summary>J26: item_type picks by use type: the bag holds use types 1 and 0, so type 2 finds nothing to use.</summary>
+    [Fact]
+    public void UsingAnItemTypeTheBagLacksUsesNothing()
+    {
+        Assert.False(Execute("<SmartActionUseItem item_type=\"2\" view_id=\"1\"/>"));
+    }
 }
