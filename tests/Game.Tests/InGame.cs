@@ -113,6 +113,7 @@ sealed class BareClient : IDisposable
 public sealed class LoggedServer : IDisposable
 {
     readonly Process m_server;
+    readonly Thread m_reader;
     readonly StringBuilder m_log = new StringBuilder();
 
     /// <summary>A server list on a free port of this machine, for the server and the game.</summary>
@@ -133,12 +134,13 @@ public sealed class LoggedServer : IDisposable
         string dll = Path.Combine(GameProcess.Root, "stubs", "GameServer", "bin", "Debug", "net10.0", "GameServer.dll");
         m_server = GameProcess.Start(dll, null, "\"" + ServerList + "\"");
         Assert.StartsWith("GameServer listening", m_server.StandardOutput.ReadLine());
-        new Thread(() =>
+        m_reader = new Thread(() =>
         {
             string line;
             while ((line = m_server.StandardOutput.ReadLine()) != null)
                 lock (m_log) m_log.AppendLine(line);
-        }) { IsBackground = true }.Start();
+        }) { IsBackground = true };
+        m_reader.Start();
         m_server.StandardError.ReadToEndAsync();
     }
 
@@ -151,6 +153,7 @@ public sealed class LoggedServer : IDisposable
         InGame.ClearDefaultProps();
         Application.persistentDataPath = null;
         m_server.Kill();
+        m_reader.Join(); // the log ends with the process, before its streams are disposed
         m_server.Dispose();
     }
 }
