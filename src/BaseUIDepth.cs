@@ -244,11 +244,14 @@ public class BaseUIDepth
 
     /// <summary>
     /// Resets the canvas to its base order, then reruns the stack pass to rebuild visibility and
-    /// sibling order.
+    /// sibling order. A listed window is added again, on top, so it stays shown and tracked.
     /// </summary>
     public void FreshUISortOrder(ItfBase itf)
     {
         int min = GetSortingOrder(itf.uiPrefab);
+        bool listed = mStackList.Contains(itf);
         DeleteStack(itf);
+        if (listed)
+            AddStack(itf);
     }
 }

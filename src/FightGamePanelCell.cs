@@ -33,6 +33,9 @@ public class FightGamePanelCell : LoopViewPoolCell
 
     public void SetState(int state)
     {
+        // A new death counts down from rebirthTime again.
+        if (state == 1 && m_state != 1)
+            m_rebirthtimer = 0;
         m_state = state;
     }
 
@@ -81,7 +84,7 @@ public class FightGamePanelCell : LoopViewPoolCell
         }
     }
     /// <summary>
-    /// Seconds the revive countdown starts from, counted locally from when the cell was last reset.
+    /// Seconds the revive countdown starts from, counted locally from when the cell's state last became 1.
     /// </summary>
     const int rebirthTime = 60;
 }
