@@ -655,8 +655,8 @@ public abstract class BaseEntity : MonoBehaviour {
             {
                 try
                 {
-                    int animName = s_skillActionStateNameHashes[skillActionIndex];
-                    animator.CrossFade(animName, 0.02f, ANIMATION_LAYER_SKILL, 0);
+                    int stateHash = s_skillActionStateNameHashes[skillActionIndex];
+                    animator.CrossFade(stateHash, 0.02f, ANIMATION_LAYER_SKILL, 0);
                     IsUsingSkillAction = true;
                     // If the base layer is still in Dead, it is forced back to Stand so the skill
                     // plays on a live pose.
@@ -976,8 +976,8 @@ public abstract class BaseEntity : MonoBehaviour {
     Vector3 GetMinPos(BoxCollider colider)
     {
         Vector3 center = colider.center;
-        Vector3 min = colider.size;
-        Vector3 minPos = center - min / 2;
+        Vector3 size = colider.size;
+        Vector3 minPos = center - size / 2;
 
         Matrix4x4 local2World = colider.transform.localToWorldMatrix;
         return GetWorldPos(local2World, minPos);
@@ -1042,15 +1042,15 @@ public abstract class BaseEntity : MonoBehaviour {
                 AddBuffer(bufferIndex, bufferID);
                 break;
             case NetObjectRecordChangeTypes.RemoveRow:
-                List<Variant> values1 = (List<Variant>)oldValue;
-                if (values1 == null)
+                List<Variant> oldValues = (List<Variant>)oldValue;
+                if (oldValues == null)
                 {
                     return;
                 }
-                int bufferIndex1 = values1[(int)RoleBufferRecordRow.BufferIndex].GetInt32();
-                int bufferID1 = values1[(int)RoleBufferRecordRow.BufferID].GetInt32();
+                int oldBufferIndex = oldValues[(int)RoleBufferRecordRow.BufferIndex].GetInt32();
+                int oldBufferID = oldValues[(int)RoleBufferRecordRow.BufferID].GetInt32();
 
-                RemoveBuffer(bufferIndex1, bufferID1);
+                RemoveBuffer(oldBufferIndex, oldBufferID);
                 break;
             case NetObjectRecordChangeTypes.Clear:
                 ClearBufferEffect();
@@ -1679,7 +1679,7 @@ public abstract class BaseEntity : MonoBehaviour {
                     {
                         // While the skill layer is not yet in the returned state, the op stays
                         // queued and runs again next frame, once the animator has updated.
-                        if (!animator.GetCurrentAnimatorStateInfo(1).IsName(skillAnimationName))
+                        if (!animator.GetCurrentAnimatorStateInfo(ANIMATION_LAYER_SKILL).IsName(skillAnimationName))
                         {
                             break;
                         }
@@ -1700,8 +1700,7 @@ public abstract class BaseEntity : MonoBehaviour {
                 string name = movementController.entityMovement.SetAnimationBoolName;
                 if (!string.IsNullOrEmpty(name))
                 {
-                    var b = GetAnimationBool(name);
-                    if (!b)
+                    if (!GetAnimationBool(name))
                         SetAnimationBool(name, true);
                 }
             }
