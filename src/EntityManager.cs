@@ -626,20 +626,20 @@ public class EntityManager : ManagerTemplate<EntityManager>
         // The first Int32 is skipped; the next Int64 is the object ID, and the rest of the list is
         // read by the entity. Messages for unknown IDs are dropped.
         varList.ReadNextInt32();
-        var entiy = GetEntity(varList.ReadNextInt64());
-        if (entiy != null)
+        var entity = GetEntity(varList.ReadNextInt64());
+        if (entity != null)
         {
-            entiy.DeserializeMovement(ref varList);
+            entity.DeserializeMovement(ref varList);
         }
     }
     //重定位
     private void HandleRelocate(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
         varList.ReadNextInt32();
-        var entiy = GetEntity(varList.ReadNextInt64());
-        if (entiy != null)
+        var entity = GetEntity(varList.ReadNextInt64());
+        if (entity != null)
         {
-            entiy.DeserializeRelocate(ref varList);
+            entity.DeserializeRelocate(ref varList);
         }
     }
     //旋转
@@ -657,26 +657,26 @@ public class EntityManager : ManagerTemplate<EntityManager>
     {
         print("调用管理玩家技能cd的方法");
         // Fields are read by position: 1 the object ID, 2 the action, 3 the cooldown.
-        Int64 objID1 = varList.ReadInt64(1);
-        Int32 skillAction1 = varList.ReadInt32(2);
-        Int32 skillCD1 = varList.ReadInt32(3);
+        Int64 objID = varList.ReadInt64(1);
+        Int32 skillAction = varList.ReadInt32(2);
+        Int32 skillCD = varList.ReadInt32(3);
 
 
-        BaseEntity entity1 = GetEntity<BaseEntity>(objID1);
-        if (entity1 != null)
+        BaseEntity entity = GetEntity<BaseEntity>(objID);
+        if (entity != null)
         {
-            entity1.PlaySkillAction(skillAction1, skillCD1);
+            entity.PlaySkillAction(skillAction, skillCD);
         }
     }
 
     private void HandleStopSkillAction(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
-        Int64 objID1 = varList.ReadInt64(1);
+        Int64 objID = varList.ReadInt64(1);
 
-        BaseEntity entity1 = GetEntity<BaseEntity>(objID1);
-        if (entity1 != null)
+        BaseEntity entity = GetEntity<BaseEntity>(objID);
+        if (entity != null)
         {
-            entity1.StopSkillAction();
+            entity.StopSkillAction();
         }
     }
 
@@ -737,7 +737,7 @@ public class EntityManager : ManagerTemplate<EntityManager>
         // pool can stay above five for several frames.
         if (entityPool.Count > ENTITY_POOL_COUNT)
         {
-            BaseEntity entity = (BaseEntity)entityPool[0];
+            BaseEntity entity = entityPool[0];
 
             //未动态分配
             if (entity.Ready == false)

@@ -125,7 +125,7 @@ public class EntityMovementController
     /// </summary>
     public bool SetMode(MovementMode mode)
     {
-        int oldIndex = (int)curMovemntModeIndex;
+        int oldIndex = curMovemntModeIndex;
         if (mode == (MovementMode)oldIndex)
         {
             return false;
@@ -174,18 +174,18 @@ public class EntityMovementController
     }
 
     /// <summary>
-    /// Slot 2 is checked before Mount is set, and slot 0 before Run. When both are enabled, the
+    /// Mount's slot is checked before Mount is set, and Run's before Run. When both are enabled, the
     /// second call leaves Run active.
     /// </summary>
     public void ResetToDefaultMode()
     {
-        if (movementModes[2] != null
-            && movementModes[2].enabled)
+        if (movementModes[(int)MovementMode.Mount] != null
+            && movementModes[(int)MovementMode.Mount].enabled)
         {
             SetMode(MovementMode.Mount);
         }
-        if (movementModes[0] != null
-            && movementModes[0].enabled)
+        if (movementModes[(int)MovementMode.Run] != null
+            && movementModes[(int)MovementMode.Run].enabled)
         {
             SetMode(MovementMode.Run);
         }
@@ -438,7 +438,6 @@ public abstract class EntityMovementBase
     protected float GetMoveSpeed(ref QuickVarList data)
     {
         int speed = data.ReadNextInt32();
-        float fspeed = (float)(speed / 10f);
-        return fspeed;
+        return speed / 10f;
     }
 }
