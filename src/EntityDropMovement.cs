@@ -21,7 +21,7 @@ public class EntityDropMovement : EntityMovementBase
 
     SceneListCfgLoader loader;
     float DropHeight = 0;
-    bool lastreacth = false;
+    bool lastReach = false;
 
     public override void MoveTo(Vector3 dest)
     {
@@ -118,14 +118,14 @@ public class EntityDropMovement : EntityMovementBase
 
         // Skips sending when the squared move is under 0.1 (about 0.32 units) and the reach flag
         // is unchanged. The fields are still appended to data before false is returned.
-        if ((lastpos - pos).sqrMagnitude < Precision && lastreacth == isreachTarget)
+        if ((lastpos - pos).sqrMagnitude < Precision && lastReach == isreachTarget)
         {
             return false;
         }
         else
         {
             lastpos = pos;
-            lastreacth = isreachTarget;
+            lastReach = isreachTarget;
             return true;
         }
     }

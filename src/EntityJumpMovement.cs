@@ -30,7 +30,7 @@ public class EntityJumpMovement : EntityMovementBase
 
     const int Layer = 11;
 
-    bool m_recah = false;
+    bool m_lastReach = false;
     float m_lastorient = 0;
 
     RaycastHit hit;
@@ -149,7 +149,7 @@ public class EntityJumpMovement : EntityMovementBase
         data.AddFloat(owner.Orient);
         data.AddBool(IsReachTarget);
 
-        if (FloatEquals(m_lastorient, owner.Orient) && m_recah == IsReachTarget && m_lastmoveindex == index)
+        if (FloatEquals(m_lastorient, owner.Orient) && m_lastReach == IsReachTarget && m_lastmoveindex == index)
         {
             if ((m_lastpos - pos).sqrMagnitude < 0.01f)// 位置没有改变
             {
@@ -158,7 +158,7 @@ public class EntityJumpMovement : EntityMovementBase
         }
 
         m_lastorient = owner.Orient;
-        m_recah = IsReachTarget;
+        m_lastReach = IsReachTarget;
         m_lastmoveindex = index;
         m_lastpos = pos;
 
@@ -285,8 +285,7 @@ public class EntityJumpMovement : EntityMovementBase
         }
 
         // The final snap to terrain removes any height left over from the arc.
-        Vector3 tmp = PathFindingManager.GetTerrianHeight(owner.Position);
-        owner.SetPosition(tmp);
+        owner.SetPosition(PathFindingManager.GetTerrianHeight(owner.Position));
     }
 
     void ChangeDrapMoveMode()

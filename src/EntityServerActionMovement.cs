@@ -115,11 +115,11 @@ public class EntityServerActionMovement : EntityMovementBase
         float move = distance*elapsed*elapsed / (source2DestTime*source2DestTime);
         Vector3 pos = source + dir * move;
 
-        UnityEngine.AI.NavMeshHit hitHit;
+        UnityEngine.AI.NavMeshHit hit;
         // Positions off the navmesh by more than 2 units are used unsnapped.
-        if (UnityEngine.AI.NavMesh.SamplePosition(pos, out hitHit, 2.0f, UnityEngine.AI.NavMesh.AllAreas))
+        if (UnityEngine.AI.NavMesh.SamplePosition(pos, out hit, 2.0f, UnityEngine.AI.NavMesh.AllAreas))
         {
-            pos = hitHit.position;
+            pos = hit.position;
         }
 
         // 实现简单的时候,关键帧丢弃,不可控制
