@@ -85,10 +85,10 @@ public class EntityDefaultPropManager : ManagerTemplate<EntityDefaultPropManager
     {
         // Record readers are keyed by name and take the ID as a string, so ID 1001 is looked up as
         // "1001". An unregistered name returns null.
-        if (!m_recReader.TryGetValue(recordName, out var DefaultRecReader))
+        if (!m_recReader.TryGetValue(recordName, out var reader))
             return null;
         else
-            return DefaultRecReader.ReadRecord(id.ToString());                
+            return reader.ReadRecord(id.ToString());                
     }
 
     /// <summary>
