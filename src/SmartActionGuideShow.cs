@@ -78,11 +78,11 @@ public class SmartActionGuideShow : SmartActionBase
 		// The first entry that has a panel prefix decides which panel is tested.
 		for (int i = 0; i < guideShowList.Count; ++i)
 		{
-			GuideShowArgs args1 = guideShowList[i];
+			GuideShowArgs guideArgs = guideShowList[i];
 			
-			if (!string.IsNullOrEmpty(args1.guidePanelName))
+			if (!string.IsNullOrEmpty(guideArgs.guidePanelName))
 			{
-				panelName = args1.guidePanelName;
+				panelName = guideArgs.guidePanelName;
 				break;
 			}
 		}

@@ -12,7 +12,7 @@ public class SmartActionPickUpItem : SmartActionBase
             return false;
         }
 
-        this.radius = (float)GameConvert.IntConvert(element.GetAttribute("radius"), 0);
+        this.radius = GameConvert.IntConvert(element.GetAttribute("radius"), 0);
 
         // A zero or negative radius, including the 0 default, falls back to 10, so after a
         // successful load the radius is always positive.

@@ -48,23 +48,23 @@ public class SmartConditionBagFull : SmartConditionBase
 
             // Each known bag view has its own message key; any other view ID leaves messageKey
             // unset.
-            if(6 == viewID)
+            if((int)E_VIEW_ID_DEF.VIEW_ID_EQUIP_BAG == viewID)
             {
                 messageKey = "system_92002102";              
             }
-            else if(14 == viewID)
+            else if((int)E_VIEW_ID_DEF.VIEW_ID_STAMP_BAG == viewID)
             {
                 messageKey = "system_92001053";
             }
-            else if(11 == viewID)
+            else if((int)E_VIEW_ID_DEF.VIEW_ID_SOUL_BAG == viewID)
             {
                 messageKey = "system_92002103";
             }
-            else if(22 == viewID)
+            else if((int)E_VIEW_ID_DEF.VIEW_ID_GODBEAST_EQUIP_BAG == viewID)
             {
                 messageKey = "system_92002104";
             }
-            else if(12 == viewID)
+            else if((int)E_VIEW_ID_DEF.VIEW_ID_SURPLUS_BAG == viewID)
             {
                 messageKey = "system_92002105";
             }

@@ -45,33 +45,33 @@ public class SmartConditionProp : SmartConditionBase
     case SmartPropValueType.Byte:
     {
       byte value = netObject.GetPropByte(propKey, 0);
-      byte value2 = GetPropCompareByte(netObject, propCompare);
+      byte target = GetPropCompareByte(netObject, propCompare);
       // Bytes widen to int, so this uses the int overload.
-      return CompareValue(value, value2, compareType);
+      return CompareValue(value, target, compareType);
     }
     case SmartPropValueType.Int:
     {
-      int value3 = netObject.GetPropInt(propKey, 0);
-      int value4 = GetPropCompareInt(netObject, propCompare);
-      return CompareValue(value3, value4, compareType);
+      int value = netObject.GetPropInt(propKey, 0);
+      int target = GetPropCompareInt(netObject, propCompare);
+      return CompareValue(value, target, compareType);
     }
     case SmartPropValueType.Float:
     {
-      float value5 = netObject.GetPropFloat(propKey, 0);
-      float value6 = GetPropCompareFloat(netObject, propCompare);
-      return CompareValue(value5, value6, compareType);
+      float value = netObject.GetPropFloat(propKey, 0);
+      float target = GetPropCompareFloat(netObject, propCompare);
+      return CompareValue(value, target, compareType);
     }
     case SmartPropValueType.Double:
     {
-      double value7 = netObject.GetPropDouble(propKey, 0);
-      double value8 = GetPropCompareDouble(netObject, propCompare);
-      return CompareValue(value7, value8, compareType);
+      double value = netObject.GetPropDouble(propKey, 0);
+      double target = GetPropCompareDouble(netObject, propCompare);
+      return CompareValue(value, target, compareType);
     }
     case SmartPropValueType.Long:
     {
-      long value9 = netObject.GetPropLong(propKey, 0);
-      long value10 = GetPropCompareLong(netObject, propCompare);
-      return CompareValue(value9, value10, compareType);
+      long value = netObject.GetPropLong(propKey, 0);
+      long target = GetPropCompareLong(netObject, propCompare);
+      return CompareValue(value, target, compareType);
     }
     // Reached only by a value outside the declared members; such a condition passes.
     default:

@@ -41,8 +41,8 @@ public class SmartConditionTaskCanSubmit : SmartConditionBase
         for (int i = 0;i < rows; ++i)
         {
             int taskid = logicObject.GetRecordValue("TaskAccepted", i, 0).GetInt32();
-            int columidx = logicObject.GetRecordValue("TaskAccepted", i, 7).GetInt32();
-            if(taskID == taskid && columidx == 1)
+            int canSubmit = logicObject.GetRecordValue("TaskAccepted", i, 7).GetInt32();
+            if(taskID == taskid && canSubmit == 1)
             {
                 return true;
             }
