@@ -16,7 +16,7 @@ public class SmartConditionClickWidget : SmartConditionBase
 	/// <summary>
 	/// 标志
 	/// </summary>
-	bool isClose;
+	bool isMet;
 
 	#endregion
 
@@ -64,7 +64,7 @@ public class SmartConditionClickWidget : SmartConditionBase
 		}
 
 		// Stays set until OnLevel, so the condition remains true after one click.
-		isClose = true;
+		isMet = true;
 	}
 
 	/// <summary>
@@ -77,7 +77,7 @@ public class SmartConditionClickWidget : SmartConditionBase
 			return false;
 		}
 
-		return isClose;
+		return isMet;
 	}
 
 	/// <summary>
@@ -88,7 +88,7 @@ public class SmartConditionClickWidget : SmartConditionBase
 		base.OnLevel(args);
 
 		// Cleared before unregistering, so the next entry starts unclicked.
-		isClose = false;
+		isMet = false;
 
 		GameEventManager.UnregisterEvent(GameEventTypes.ClickWidget, OnClickWidgetEvent);
 	}

@@ -18,7 +18,7 @@ public class SmartConditionEnterScene : SmartConditionBase
     /// <summary>
     /// 标志
     /// </summary>
-    bool isClose;
+    bool isMet;
     #endregion
 
     #region 成员函数
@@ -58,7 +58,7 @@ public class SmartConditionEnterScene : SmartConditionBase
         // Already standing in a listed scene satisfies the condition at once when the check is on.
         if (isCheckCurrent && sceneIdList.Contains(NetObjectManager.Scene.ConfigID))
         {
-            isClose = true;
+            isMet = true;
         }
     }
 
@@ -71,7 +71,7 @@ public class SmartConditionEnterScene : SmartConditionBase
         // the new scene being set when the event fires.
         if (sceneIdList.Contains(NetObjectManager.Scene.ConfigID))
         {
-            isClose = true;
+            isMet = true;
         }
     }
 
@@ -85,7 +85,7 @@ public class SmartConditionEnterScene : SmartConditionBase
             return false;
         }
 
-        return isClose;
+        return isMet;
     }
 
     /// <summary>
@@ -96,7 +96,7 @@ public class SmartConditionEnterScene : SmartConditionBase
         base.OnLevel(args);
 
         // Cleared on exit, so re-entering requires a new scene match.
-        isClose = false;
+        isMet = false;
 
         GameEventManager.UnregisterEvent(GameEventTypes.EnterScene, OnEnterScene);
     }

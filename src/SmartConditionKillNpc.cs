@@ -15,7 +15,7 @@ public class SmartConditionKillNpc : SmartConditionBase
 	/// <summary>
 	/// 标志
 	/// </summary>
-	bool isClose;
+	bool isMet;
 	#endregion
 
 	#region 成员函数
@@ -55,7 +55,7 @@ public class SmartConditionKillNpc : SmartConditionBase
 			return;
 		}
 
-		isClose = true;
+		isMet = true;
 	}
 
 	/// <summary>
@@ -68,7 +68,7 @@ public class SmartConditionKillNpc : SmartConditionBase
 			return false;
 		}
 
-		return isClose;
+		return isMet;
 	}
 
 	/// <summary>
@@ -79,7 +79,7 @@ public class SmartConditionKillNpc : SmartConditionBase
 		base.OnLevel(args);
 
 		// Cleared on exit, so each entry waits for a new kill.
-		isClose = false;
+		isMet = false;
 
 		GameEventManager.UnregisterEvent(GameEventTypes.KillNpc, OnKillNpcEvent);
 	}

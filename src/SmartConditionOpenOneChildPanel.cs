@@ -14,7 +14,7 @@ public class SmartConditionOpenOneChildPanel : SmartConditionBase
 	/// <summary>
 	/// 标志
 	/// </summary>
-	bool isClose = false;
+	bool isMet = false;
 	#endregion
 
 	#region 成员函数
@@ -53,7 +53,7 @@ public class SmartConditionOpenOneChildPanel : SmartConditionBase
 			// A panel already open on entry must also be active in the hierarchy to count.
 			if (PanelManager.IsOpen(name) && panel.gameObject.activeInHierarchy)
 			{
-				isClose = true;
+				isMet = true;
 				break;
 			}
 		}
@@ -73,7 +73,7 @@ public class SmartConditionOpenOneChildPanel : SmartConditionBase
             // Exact, case-sensitive match against each listed name.
             if (name.Equals(panelNameArray[i]))
             {
-                isClose = true;
+                isMet = true;
                 break;
             }
         }
@@ -89,7 +89,7 @@ public class SmartConditionOpenOneChildPanel : SmartConditionBase
 			return false;
 		}
 
-		return isClose;
+		return isMet;
 	}
 
 	/// <summary>
@@ -100,7 +100,7 @@ public class SmartConditionOpenOneChildPanel : SmartConditionBase
 		base.OnLevel(args);
 
 		// Cleared on exit, so the next entry waits for a new open.
-		isClose = false;
+		isMet = false;
 
 		GameEventManager.UnregisterEvent(GameEventTypes.OpenPanelEvent, OnOpenPanelEvent);
 	}

@@ -14,7 +14,7 @@ public class SmartConditionOpenPanel : SmartConditionBase
 	/// <summary>
 	/// 标志
 	/// </summary>
-	bool isClose = false;
+	bool isMet = false;
 	#endregion
 
 	#region 成员函数
@@ -47,7 +47,7 @@ public class SmartConditionOpenPanel : SmartConditionBase
 		// event covers later openings.
 		if (PanelManager.IsOpen(panelName) && panel.gameObject.activeInHierarchy)
 		{
-			isClose = true;
+			isMet = true;
 		}
 	}
 
@@ -63,7 +63,7 @@ public class SmartConditionOpenPanel : SmartConditionBase
             return;
         }
 
-        isClose = true;
+        isMet = true;
     }
 
 	/// <summary>
@@ -76,7 +76,7 @@ public class SmartConditionOpenPanel : SmartConditionBase
 			return false;
 		}
 
-		return isClose;
+		return isMet;
 	}
 
 	/// <summary>
@@ -87,7 +87,7 @@ public class SmartConditionOpenPanel : SmartConditionBase
 		base.OnLevel(args);
 
 		// Cleared on exit, so the next entry waits for a new open.
-		isClose = false;
+		isMet = false;
 
 		GameEventManager.UnregisterEvent(GameEventTypes.OpenPanelEvent, OnOpenPanelEvent);
 	}
