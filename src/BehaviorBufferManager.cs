@@ -60,16 +60,16 @@ public class BehaviorBufferManager : ManagerTemplate<BehaviorBufferManager>
             Debug.LogErrorFormat("not find this behavior : {0}", type.ToString());
             return false;
         }
-        BehaviorBufferBase temp = BehaviorBufferList[type];
+        BehaviorBufferBase buffer = BehaviorBufferList[type];
         // Using the running buffer again returns true without re-entering, so the new arguments
         // are not applied and enterTime is not reset.
-        if (CurrentBehaviorBuffer == temp)
+        if (CurrentBehaviorBuffer == buffer)
         {
             return true;
         }
         // The old buffer leaves and disposes its parameters before the new one is entered.
         ClearCurrentBehavior();
-        CurrentBehaviorBuffer = temp;
+        CurrentBehaviorBuffer = buffer;
         if (CurrentBehaviorBuffer == null)
             return false;
         return CurrentBehaviorBuffer.OnEntry(args);

@@ -189,8 +189,8 @@ public class EntityJumpMovement : EntityMovementBase
         float distance = curDir.magnitude;
         distance = Mathf.Min(Time.deltaTime * movespeed, distance);
 
-        Vector3 orient = curDir.normalized;
-        Vector3 newpos = owner.Position + orient * distance;
+        Vector3 dir = curDir.normalized;
+        Vector3 newpos = owner.Position + dir * distance;
         newpos.y = Y;
 
         NavMeshHit outhit;
