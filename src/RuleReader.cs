@@ -41,7 +41,7 @@ public class RuleReader
 		MSG_NUMBER_TYPE type = (MSG_NUMBER_TYPE)m_reader.PeekByte();
 		if ((int)type <= 31)
 		{
-			if ((int)type >= 3 && (int)type <= 11)
+			if (type >= MSG_NUMBER_TYPE.MSG_NUMBER_INT_0 && type <= MSG_NUMBER_TYPE.MSG_NUMBER_UINT32)
 			{
 				return VARIANT_TYPE.VTYPE_INT;
 			}
@@ -49,11 +49,11 @@ public class RuleReader
 			{
 				return VARIANT_TYPE.VTYPE_INT64;
 			}
-			else if ((int)type >= 14 && (int)type <= 17)
+			else if (type >= MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT_0 && type <= MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT)
 			{
 				return VARIANT_TYPE.VTYPE_FLOAT;
 			}
-			else if ((int)type >= 18 && (int)type <= 21)
+			else if (type >= MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE_0 && type <= MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE)
 			{
 				return VARIANT_TYPE.VTYPE_DOUBLE;
 			}
@@ -66,7 +66,7 @@ public class RuleReader
 		{
 			// A tag above 31 with both top bits clear, for example 32 to 63, falls through to
 			// VTYPE_UNKNOWN.
-			int type_byte = (int)type&(int)MSG_BASE_USE_VALUE;
+			int type_byte = (int)type&MSG_BASE_USE_VALUE;
 			if (MSG_BASE_OBJ_VALUE == type_byte)
 			{
 				return VARIANT_TYPE.VTYPE_OBJECT;
@@ -131,7 +131,7 @@ public class RuleReader
 		}
 		else if (_t == MSG_NUMBER_TYPE.MSG_NUMBER_INT32)
 		{
-			return (int)m_reader.ReadInt32();
+			return m_reader.ReadInt32();
 		}
 		else if (_t == MSG_NUMBER_TYPE.MSG_NUMBER_UINT8)
 		{
@@ -310,13 +310,13 @@ public class RuleReader
 	{
 		int b = (int)m_reader.ReadByte();
 		//check type & 0b11000000 == 0b01000000
-		int type = (int)(b&MSG_BASE_USE_VALUE);
+		int type = b&MSG_BASE_USE_VALUE;
 		if (MSG_BASE_OBJ_VALUE != type)
 		{
 			throw new System.Exception("read not object value: "+b);
 		}
 		
-		int i_type = (int)(b&0x0c);
+		int i_type = b&0x0c;
 		long ident = 0;
 		if (4 == i_type)
 		{
@@ -331,7 +331,7 @@ public class RuleReader
 			ident = (long)m_reader.ReadUInt32();
 		}
 		
-		i_type = (int)(b&0x03);
+		i_type = b&0x03;
 		long serial = 0;
 		if (1 == i_type)
 		{
@@ -389,8 +389,8 @@ public class RuleReader
 		}
 	
 		byte type = m_reader.ReadByte();
-		int type_byte = (int)(type&MSG_BASE_USE_VALUE);
-		int value_type = (int)(type&31);
+		int type_byte = type&MSG_BASE_USE_VALUE;
+		int value_type = type&31;
 		
 		if (0 != type_byte)
 		{
@@ -423,7 +423,7 @@ public class RuleReader
 		}
 		case MSG_NUMBER_TYPE.MSG_NUMBER_INT32:
 		{
-			return (int)m_reader.ReadInt32();
+			return m_reader.ReadInt32();
 		}
 		
 		case MSG_NUMBER_TYPE.MSG_NUMBER_UINT8:
@@ -451,12 +451,12 @@ public class RuleReader
 		while (m_reader.Position < m_reader.Length)
 		{
 			byte type = m_reader.ReadByte();
-			int type_byte = (int)(type&MSG_BASE_USE_VALUE);
+			int type_byte = type&MSG_BASE_USE_VALUE;
 			// The sequence flag shares bit 0x20 with the 5-bit value field, so only numeric codes
 			// below 32 are unaffected. For strings and records, a length of 32 or more also sets
 			// this flag.
 			bool isSeq = ((type&0x20) > 0);
-			int value_type = (int)(type&31);
+			int value_type = type&31;
 			
 			if (0 == type_byte)
 			{
@@ -496,7 +496,7 @@ public class RuleReader
 				}
 				case MSG_NUMBER_TYPE.MSG_NUMBER_INT32:
 				{
-					varlist.AddInt32((int)m_reader.ReadInt32());
+					varlist.AddInt32(m_reader.ReadInt32());
 					break;
 				}
 				
@@ -584,7 +584,7 @@ public class RuleReader
 			else if (MSG_BASE_OBJ_VALUE == type_byte)
 			{
 				// Unlike ReadObject, an ident or serial width of 0 throws here.
-				int ident_type = (int)(type&0x0c);
+				int ident_type = type&0x0c;
 				long ident = 0;
 				if (4 == ident_type)
 				{
@@ -603,7 +603,7 @@ public class RuleReader
 					throw new System.Exception("read object ident type error");
 				}
 				
-				int serial_type = (int)(type&0x03);
+				int serial_type = type&0x03;
 				long serial = 0;
 				if (1 == serial_type)
 				{
