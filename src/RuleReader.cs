@@ -672,7 +672,7 @@ public class RuleReader
 
 				// Bits of idx_type: 128 = proto, 64 = objects, 32 = nested varlist, and the low 4
 				// bits give a message count of 0-15.
-				bool hasVar = ((idx_type&(16*2)) > 0);
+				bool hasVar = ((idx_type&32) > 0);
 				int msg_idx = (idx_type&0x0F);
 
 				varlist.AddBool(isProto);
@@ -693,7 +693,7 @@ public class RuleReader
 					ReadMsgInfo(varlist, msg_idx);
 				}
 				
-				//obiects
+				//objects
 				if (m_reader.Position >= end_pos)
 				{
 					goto check_seq;
@@ -729,7 +729,7 @@ public class RuleReader
 					var call_type = ReadUInt8Direct();
 					bool call_str_have = ((call_type&MSG_BASE_STR_VALUE) > 0);
 					bool call_obj_have = ((call_type&MSG_BASE_OBJ_VALUE) > 0);
-					bool call_args_have = ((call_type&(16*2)) > 0);
+					bool call_args_have = ((call_type&32) > 0);
 					// Bits of call_type: 128 str, 64 obj, 32 args, 16 value, 8 rank, and the low 3
 					// bits give the damage encoding.
 					bool call_value_have = ((call_type&16) > 0);
