@@ -39,12 +39,12 @@ public class ItemMainCfgLoader : ConfigLoaderBase
     public void AddConfigByConfig(RuleCfg ruleCfg)
     {
         // Only public fields are reflected, so properties and private members are never set.
-        FieldInfo[] vs = typeof(ItemMainCfg).GetFields();
+        FieldInfo[] fields = typeof(ItemMainCfg).GetFields();
         ItemMainCfg newcfg = new ItemMainCfg();
-        for (int i = 0; i < vs.Length; ++i)
+        for (int i = 0; i < fields.Length; ++i)
         {
-            FieldInfo item = vs[i];
-            string propValue = ruleCfg.GetProp(item.Name);
+            FieldInfo field = fields[i];
+            string propValue = ruleCfg.GetProp(field.Name);
             // A missing or empty prop leaves the field at its default value.
             if (string.IsNullOrEmpty(propValue))
             {
@@ -52,10 +52,10 @@ public class ItemMainCfgLoader : ConfigLoaderBase
             }
             else
             {
-                System.Type type = item.FieldType;
+                System.Type type = field.FieldType;
                 if (type == typeof(string))
                 {
-                    item.SetValue(newcfg, propValue);
+                    field.SetValue(newcfg, propValue);
                 }
                 else if (type == typeof(int))
                 {
@@ -63,44 +63,44 @@ public class ItemMainCfgLoader : ConfigLoaderBase
                     // A value that fails to parse stores 0, and the same holds for the other
                     // numeric types below.
                     int.TryParse(propValue, out temp_int);
-                    item.SetValue(newcfg, temp_int);
+                    field.SetValue(newcfg, temp_int);
                 }
                 else if (type == typeof(long))
                 {
                     long temp_long = 0;
                     long.TryParse(propValue, out temp_long);
-                    item.SetValue(newcfg, temp_long);
+                    field.SetValue(newcfg, temp_long);
                 }
                 else if (type == typeof(float))
                 {
                     float temp_float = 0;
                     float.TryParse(propValue, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_float);
-                    item.SetValue(newcfg, temp_float);
+                    field.SetValue(newcfg, temp_float);
                 }
                 else if (type == typeof(double))
                 {
                     double temp_double = 0;
                     double.TryParse(propValue, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_double);
-                    item.SetValue(newcfg, temp_double);
+                    field.SetValue(newcfg, temp_double);
                 }
                 else if (type == typeof(uint))
                 {
                     uint temp_uint = 0;
                     uint.TryParse(propValue, out temp_uint);
-                    item.SetValue(newcfg, temp_uint);
+                    field.SetValue(newcfg, temp_uint);
                 }
                 else if (type == typeof(ulong))
                 {
                     ulong temp_ulong = 0;
                     ulong.TryParse(propValue, out temp_ulong);
-                    item.SetValue(newcfg, temp_ulong);
+                    field.SetValue(newcfg, temp_ulong);
                 }
                 else if (type == typeof(bool))
                 {
                     // bool.TryParse accepts only "true" or "false" in any case; "1" gives false.
                     bool temp_bool = false;
                     bool.TryParse(propValue, out temp_bool);
-                    item.SetValue(newcfg, temp_bool);
+                    field.SetValue(newcfg, temp_bool);
                 }
                 else
                 {
