@@ -50,11 +50,11 @@ public class DragonMainCfg
         {
             // Only exactly two fields are taken. For example, "2001,5" gives itemId 2001 and
             // needNum 5; any other count leaves both at 0.
-            string[] str1 = OpenNeedItem.Split(',');   //道具激活
-            if (str1.Length == 2)
+            string[] parts = OpenNeedItem.Split(',');   //道具激活
+            if (parts.Length == 2)
             {
-                itemId = GameConvert.IntConvert(str1[0]);
-                needNum = GameConvert.IntConvert(str1[1]);
+                itemId = GameConvert.IntConvert(parts[0]);
+                needNum = GameConvert.IntConvert(parts[1]);
             }
         }
         //激活条件
@@ -62,16 +62,16 @@ public class DragonMainCfg
         {
             // Every field goes into openCondition, and the second field is also kept as raw text
             // in openCondition2. For example, "3,5" gives [3,5] and "5".
-            string[] t = OpenCondition.Split(',');
+            string[] parts = OpenCondition.Split(',');
             List<int> tempList = new List<int>();
-            for (int i = 0; i < t.Length; i++)
+            for (int i = 0; i < parts.Length; i++)
             {
-                int tindex = GameConvert.IntConvert(t[i]);
+                int value = GameConvert.IntConvert(parts[i]);
                 if (i == 1)
                 {
-                    openCondition2 = t[i];// 需求VIP等级
+                    openCondition2 = parts[i];// 需求VIP等级
                 }
-                tempList.Add(tindex);
+                tempList.Add(value);
             }
             openCondition = tempList.ToArray();
         }
@@ -80,14 +80,13 @@ public class DragonMainCfg
         if (!string.IsNullOrEmpty(BaseProp))
         {
             // Parsed as long. For example, "100,200" gives [100,200].
-            string[] t = BaseProp.Split(',');
-            List<long> tempInt = new List<long>();
-            for (int i = 0; i < t.Length; i++)
+            string[] parts = BaseProp.Split(',');
+            List<long> values = new List<long>();
+            for (int i = 0; i < parts.Length; i++)
             {
-                long tindex = GameConvert.LongConvert(t[i]);
-                tempInt.Add(tindex);
+                values.Add(GameConvert.LongConvert(parts[i]));
             }
-            baseProP = tempInt.ToArray();
+            baseProP = values.ToArray();
         }
 
         //# 激活技能
@@ -96,11 +95,11 @@ public class DragonMainCfg
             // Entries are split on ';' and each "a,b" becomes int[]{a,b}. Each entry needs at
             // least two comma fields, or arr[1] throws. strSkillLength counts every entry, and
             // skillList is appended to, never cleared.
-            string[] t = DeblockingSkill.Split(';');
-            strSkillLength = t.Length;
-            for (int i = 0; i < t.Length; i++)
+            string[] entries = DeblockingSkill.Split(';');
+            strSkillLength = entries.Length;
+            for (int i = 0; i < entries.Length; i++)
             {
-                string[] arr = t[i].Split(',');
+                string[] arr = entries[i].Split(',');
                 int itemId = GameConvert.IntConvert(arr[0]);
                 int num = GameConvert.IntConvert(arr[1]);
                 int[] itemArray = new int[2] { itemId, num };  // 激活技能的需求技能
