@@ -17,10 +17,10 @@ public class AdvertCfgLoader : ConfigLoaderBase
         m_data.Clear();
     }
 
-    private void OnReadRow(AdvertCfg obj)
+    private void OnReadRow(AdvertCfg cfg)
     {
         // A later row with the same ID replaces the earlier one.
-        m_data[obj.ID] = obj;
+        m_data[cfg.ID] = cfg;
     }
 
     public List<AdvertCfg> GetAdvertList()

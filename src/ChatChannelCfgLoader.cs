@@ -8,9 +8,9 @@ public class ChatChannelCfgLoader : ConfigLoaderBase
         ReadBinary<ChatChannelCfg>("chat_channel_cfg", OnReadRow);
     }
 
-    private void OnReadRow(ChatChannelCfg obj)
+    private void OnReadRow(ChatChannelCfg cfg)
     {
-        m_data[obj.ID] = obj;
+        m_data[cfg.ID] = cfg;
     }
 
     protected override void OnUnload()

@@ -29,12 +29,12 @@ public class FullScreenCfgLoader:ConfigLoaderBase
     /// <summary>
     /// 判断当前要打开的界面是否是全屏界面
     /// </summary>
-    /// <param name="names">面板名称</param>
+    /// <param name="name">面板名称</param>
     /// <returns></returns>
-    public bool OpenPanelIsFullScreen(string names)
+    public bool OpenPanelIsFullScreen(string name)
     {
         // Exact, case-sensitive match; the lookup is linear in the number of names.
-        if (FullScreenNameS.Contains(names))
+        if (FullScreenNameS.Contains(name))
             return true;
         return false;
     }
