@@ -12,11 +12,11 @@ public class EquipRec {
 	/// <summary>
 	/// Reads the row once, so later changes on the server are not seen; index must be a valid row.
 	/// </summary>
-	public EquipRec(NetObject m_player, int index)
+	public EquipRec(NetObject player, int index)
 	{
-		ID = m_player.GetRecordValue("StoreRec", index, 0).GetInt();
-		TotalBuyNum = m_player.GetRecordValue("StoreRec", index, 1).GetInt();
-		DayBuyNum = m_player.GetRecordValue("StoreRec", index, 2).GetInt();
+		ID = player.GetRecordValue("StoreRec", index, 0).GetInt();
+		TotalBuyNum = player.GetRecordValue("StoreRec", index, 1).GetInt();
+		DayBuyNum = player.GetRecordValue("StoreRec", index, 2).GetInt();
     }
 }
 
@@ -28,11 +28,11 @@ public class SkinRec
     /// Read as an int from column 2, not a bool.
     /// </summary>
     public int IsUse;
-    public SkinRec(NetObject m_player, int index)
+    public SkinRec(NetObject player, int index)
     {
-        ID = m_player.GetRecordValue("SkinRec", index, 0).GetInt();
-        TotalBuyNum = m_player.GetRecordValue("SkinRec", index, 1).GetInt();
-        IsUse = m_player.GetRecordValue("SkinRec", index, 2).GetInt();
+        ID = player.GetRecordValue("SkinRec", index, 0).GetInt();
+        TotalBuyNum = player.GetRecordValue("SkinRec", index, 1).GetInt();
+        IsUse = player.GetRecordValue("SkinRec", index, 2).GetInt();
     }
 }
 
@@ -44,10 +44,10 @@ public class ColorRec
     public int ID;
     public int TotalBuyNum;
     public int IsUse;
-    public ColorRec(NetObject m_player, int index)
+    public ColorRec(NetObject player, int index)
     {
-        ID = m_player.GetRecordValue("NameColorRec", index, 0).GetInt();
-        TotalBuyNum = m_player.GetRecordValue("NameColorRec", index, 1).GetInt();
-        IsUse = m_player.GetRecordValue("NameColorRec", index, 2).GetInt();
+        ID = player.GetRecordValue("NameColorRec", index, 0).GetInt();
+        TotalBuyNum = player.GetRecordValue("NameColorRec", index, 1).GetInt();
+        IsUse = player.GetRecordValue("NameColorRec", index, 2).GetInt();
     }
 }
