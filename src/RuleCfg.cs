@@ -427,22 +427,22 @@ public class RuleCfg
     /// <summary>
     /// 寻找子节点
     /// </summary>
-    /// <param name="Name"></param>
+    /// <param name="executeName"></param>
     /// <returns></returns>
     public List<RuleCfg> FindChildByExecute(string executeName)
     {
-        List<RuleCfg> node = new List<RuleCfg>();
+        List<RuleCfg> nodes = new List<RuleCfg>();
         
         for (int i = 0; i < childs.Count; i++)
         {
             RuleCfg cfg = childs[i];
             if (cfg.NodeName.Equals(executeName))
             {
-                node.Add(cfg);
+                nodes.Add(cfg);
             }
         }
 
-        return node;
+        return nodes;
     }
 
     /// <summary>
@@ -486,7 +486,7 @@ public class RuleCfg
     /// <summary>
     /// 递归寻找执行节点
     /// </summary>
-    /// <param name="name"></param>
+    /// <param name="executeID"></param>
     /// <returns></returns>
     public RuleCfg RecursiveFindChildByExecute(int executeID)
     {
@@ -516,23 +516,23 @@ public class RuleCfg
     //递归寻找子节点
     public List<RuleCfg> RecursiveFindChildByExecute(string executeName)
     {
-        List<RuleCfg> node = new List<RuleCfg>();
+        List<RuleCfg> nodes = new List<RuleCfg>();
 
         for (int i = 0; i < childs.Count; i++)
         {
             RuleCfg cfg = childs[i];
             if (cfg.NodeName.Equals(executeName))
             {
-                node.Add(cfg);
+                nodes.Add(cfg);
             }
 
             if (cfg.GetChildCount() > 0)
             {
-                node.AddRange(cfg.RecursiveFindChildByExecute(executeName));
+                nodes.AddRange(cfg.RecursiveFindChildByExecute(executeName));
             }
         }
 
-        return node;
+        return nodes;
     }
 
     /// <summary>
@@ -617,7 +617,7 @@ public class RuleCfg
     /// <summary>
     /// 取出临时变量
     /// </summary>
-    /// <param name="context"></param>
+    /// <param name="args"></param>
     /// <param name="key"></param>
     /// <returns></returns>
     protected object GetTempArgs(Dictionary<string, object> args, string key)
