@@ -420,7 +420,6 @@ public class RuleCfg
 
     public bool RankTime()
     {
-        var currentTime = ServerTimeManager.ConvertLongToDateTime(ServerTimeManager.GetServerTime());
         return true;
     }
 
