@@ -26,9 +26,9 @@ public class ConmandHelpCfgLoader : ConfigLoaderBase
         }
         else
         {
-            List<ConmandHelpCfg> tempconfig = new List<ConmandHelpCfg>();
-            tempconfig.Add(row);
-            m_data.Add(row.PanelName, tempconfig);
+            List<ConmandHelpCfg> rows = new List<ConmandHelpCfg>();
+            rows.Add(row);
+            m_data.Add(row.PanelName, rows);
         }
     }
     protected override void OnUnload()
@@ -48,13 +48,13 @@ public class ConmandHelpCfgLoader : ConfigLoaderBase
         ConmandHelpCfg config = new ConmandHelpCfg();
         if (m_data.ContainsKey(panelName))
         {
-            List<ConmandHelpCfg> templist = m_data[panelName];
-            for(int i=0;i<templist.Count;i++)
+            List<ConmandHelpCfg> rows = m_data[panelName];
+            for(int i=0;i<rows.Count;i++)
             {
-                ConmandHelpCfg temp = templist[i];
-                if(temp.ButtonName == buttonName)
+                ConmandHelpCfg row = rows[i];
+                if(row.ButtonName == buttonName)
                 {
-                    config = temp;
+                    config = row;
                     break;
                 }
             }
