@@ -36,9 +36,9 @@ public class EquipBoxLoader : ConfigLoaderBase
     /// </summary>
     public string GetEquipTypeString(int pos)
     {
-        string str = "";
-        typePosDic.TryGetValue(pos,out str);
-        return str;
+        string equipType = "";
+        typePosDic.TryGetValue(pos,out equipType);
+        return equipType;
     }
 
 

@@ -48,10 +48,10 @@ public class HeadHeightCfgLoader : ConfigLoaderBase
     /// <summary>
     /// Expects "x,y". For example, "0.5,2.1" gives (0.5, 2.1).
     /// </summary>
-    private Vector2 Split(string msg)
+    private Vector2 Split(string text)
     {
-        string[] strs = msg.Split(',');
-        return new Vector2(float.Parse(strs[0], CultureInfo.InvariantCulture), float.Parse(strs[1], CultureInfo.InvariantCulture));
+        string[] parts = text.Split(',');
+        return new Vector2(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture));
     }
 
     private Dictionary<int, HeadHeightCfg> headDic = new Dictionary<int, HeadHeightCfg>();
