@@ -261,25 +261,25 @@ public class RuleReader
 	/// One tag selects which parts follow, always in the order orientation byte, then x and z, then
 	/// y. Parts that are not sent stay at the DranenorPoint defaults.
 	/// </summary>
-	private DranenorPoint ReadPointInner(MSG_NUMBER_TYPE test)
+	private DranenorPoint ReadPointInner(MSG_NUMBER_TYPE tag)
 	{
 		DranenorPoint out_p = new DranenorPoint();
 	
 		bool isread = false;
 	
-		if (test == MSG_NUMBER_TYPE.MSG_NUMBER_ORIENT ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XZO ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_ORIENT ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XZO ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
 		{
 			byte o = m_reader.ReadByte();
 			out_p.o = TypeConvert.BYTE_TO_FLOAT(o);
 			isread = true;
 		}
 	
-		if (test == MSG_NUMBER_TYPE.MSG_NUMBER_XZ ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XZO ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_XZ ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XZO ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
 		{
 			ushort x = m_reader.ReadUInt16();
 			out_p.x = TypeConvert.WORD_TO_FLOAT(x);
@@ -288,8 +288,8 @@ public class RuleReader
 			isread = true;
 		}
 	
-		if (test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
 		{
 			ushort y = m_reader.ReadUInt16();
 			out_p.y = TypeConvert.WORD_TO_FLOAT(y);
@@ -299,7 +299,7 @@ public class RuleReader
 		// Any tag outside the five point codes reads nothing and throws.
 		if (!isread)
 		{
-			throw new System.Exception("ReadPoint error:"+test);
+			throw new System.Exception("ReadPoint error:"+tag);
 		}
 	
 		return out_p;
