@@ -41,7 +41,7 @@ public class RuleReader
 		MSG_NUMBER_TYPE type = (MSG_NUMBER_TYPE)m_reader.PeekByte();
 		if ((int)type <= 31)
 		{
-			if ((int)type >= 3 && (int)type <= 11)
+			if (type >= MSG_NUMBER_TYPE.MSG_NUMBER_INT_0 && type <= MSG_NUMBER_TYPE.MSG_NUMBER_UINT32)
 			{
 				return VARIANT_TYPE.VTYPE_INT;
 			}
@@ -49,11 +49,11 @@ public class RuleReader
 			{
 				return VARIANT_TYPE.VTYPE_INT64;
 			}
-			else if ((int)type >= 14 && (int)type <= 17)
+			else if (type >= MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT_0 && type <= MSG_NUMBER_TYPE.MSG_NUMBER_FLOAT)
 			{
 				return VARIANT_TYPE.VTYPE_FLOAT;
 			}
-			else if ((int)type >= 18 && (int)type <= 21)
+			else if (type >= MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE_0 && type <= MSG_NUMBER_TYPE.MSG_NUMBER_DOUBLE)
 			{
 				return VARIANT_TYPE.VTYPE_DOUBLE;
 			}
@@ -66,7 +66,7 @@ public class RuleReader
 		{
 			// A tag above 31 with both top bits clear, for example 32 to 63, falls through to
 			// VTYPE_UNKNOWN.
-			int type_byte = (int)type&(int)MSG_BASE_USE_VALUE;
+			int type_byte = (int)type&MSG_BASE_USE_VALUE;
 			if (MSG_BASE_OBJ_VALUE == type_byte)
 			{
 				return VARIANT_TYPE.VTYPE_OBJECT;
@@ -131,7 +131,7 @@ public class RuleReader
 		}
 		else if (_t == MSG_NUMBER_TYPE.MSG_NUMBER_INT32)
 		{
-			return (int)m_reader.ReadInt32();
+			return m_reader.ReadInt32();
 		}
 		else if (_t == MSG_NUMBER_TYPE.MSG_NUMBER_UINT8)
 		{
@@ -261,25 +261,25 @@ public class RuleReader
 	/// One tag selects which parts follow, always in the order orientation byte, then x and z, then
 	/// y. Parts that are not sent stay at the DranenorPoint defaults.
 	/// </summary>
-	private DranenorPoint ReadPointInner(MSG_NUMBER_TYPE test)
+	private DranenorPoint ReadPointInner(MSG_NUMBER_TYPE tag)
 	{
 		DranenorPoint out_p = new DranenorPoint();
 	
 		bool isread = false;
 	
-		if (test == MSG_NUMBER_TYPE.MSG_NUMBER_ORIENT ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XZO ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_ORIENT ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XZO ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
 		{
 			byte o = m_reader.ReadByte();
 			out_p.o = TypeConvert.BYTE_TO_FLOAT(o);
 			isread = true;
 		}
 	
-		if (test == MSG_NUMBER_TYPE.MSG_NUMBER_XZ ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XZO ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_XZ ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XZO ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
 		{
 			ushort x = m_reader.ReadUInt16();
 			out_p.x = TypeConvert.WORD_TO_FLOAT(x);
@@ -288,8 +288,8 @@ public class RuleReader
 			isread = true;
 		}
 	
-		if (test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ ||
-				test == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
+		if (tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZ ||
+				tag == MSG_NUMBER_TYPE.MSG_NUMBER_XYZO)
 		{
 			ushort y = m_reader.ReadUInt16();
 			out_p.y = TypeConvert.WORD_TO_FLOAT(y);
@@ -299,7 +299,7 @@ public class RuleReader
 		// Any tag outside the five point codes reads nothing and throws.
 		if (!isread)
 		{
-			throw new System.Exception("ReadPoint error:"+test);
+			throw new System.Exception("ReadPoint error:"+tag);
 		}
 	
 		return out_p;
@@ -310,13 +310,13 @@ public class RuleReader
 	{
 		int b = (int)m_reader.ReadByte();
 		//check type & 0b11000000 == 0b01000000
-		int type = (int)(b&MSG_BASE_USE_VALUE);
+		int type = b&MSG_BASE_USE_VALUE;
 		if (MSG_BASE_OBJ_VALUE != type)
 		{
 			throw new System.Exception("read not object value: "+b);
 		}
 		
-		int i_type = (int)(b&0x0c);
+		int i_type = b&0x0c;
 		long ident = 0;
 		if (4 == i_type)
 		{
@@ -331,7 +331,7 @@ public class RuleReader
 			ident = (long)m_reader.ReadUInt32();
 		}
 		
-		i_type = (int)(b&0x03);
+		i_type = b&0x03;
 		long serial = 0;
 		if (1 == i_type)
 		{
@@ -389,8 +389,8 @@ public class RuleReader
 		}
 	
 		byte type = m_reader.ReadByte();
-		int type_byte = (int)(type&MSG_BASE_USE_VALUE);
-		int value_type = (int)(type&31);
+		int type_byte = type&MSG_BASE_USE_VALUE;
+		int value_type = type&31;
 		
 		if (0 != type_byte)
 		{
@@ -423,7 +423,7 @@ public class RuleReader
 		}
 		case MSG_NUMBER_TYPE.MSG_NUMBER_INT32:
 		{
-			return (int)m_reader.ReadInt32();
+			return m_reader.ReadInt32();
 		}
 		
 		case MSG_NUMBER_TYPE.MSG_NUMBER_UINT8:
@@ -451,12 +451,12 @@ public class RuleReader
 		while (m_reader.Position < m_reader.Length)
 		{
 			byte type = m_reader.ReadByte();
-			int type_byte = (int)(type&MSG_BASE_USE_VALUE);
+			int type_byte = type&MSG_BASE_USE_VALUE;
 			// The sequence flag shares bit 0x20 with the 5-bit value field, so only numeric codes
 			// below 32 are unaffected. For strings and records, a length of 32 or more also sets
 			// this flag.
 			bool isSeq = ((type&0x20) > 0);
-			int value_type = (int)(type&31);
+			int value_type = type&31;
 			
 			if (0 == type_byte)
 			{
@@ -496,7 +496,7 @@ public class RuleReader
 				}
 				case MSG_NUMBER_TYPE.MSG_NUMBER_INT32:
 				{
-					varlist.AddInt32((int)m_reader.ReadInt32());
+					varlist.AddInt32(m_reader.ReadInt32());
 					break;
 				}
 				
@@ -584,7 +584,7 @@ public class RuleReader
 			else if (MSG_BASE_OBJ_VALUE == type_byte)
 			{
 				// Unlike ReadObject, an ident or serial width of 0 throws here.
-				int ident_type = (int)(type&0x0c);
+				int ident_type = type&0x0c;
 				long ident = 0;
 				if (4 == ident_type)
 				{
@@ -603,7 +603,7 @@ public class RuleReader
 					throw new System.Exception("read object ident type error");
 				}
 				
-				int serial_type = (int)(type&0x03);
+				int serial_type = type&0x03;
 				long serial = 0;
 				if (1 == serial_type)
 				{
@@ -672,7 +672,7 @@ public class RuleReader
 
 				// Bits of idx_type: 128 = proto, 64 = objects, 32 = nested varlist, and the low 4
 				// bits give a message count of 0-15.
-				bool hasVar = ((idx_type&(16*2)) > 0);
+				bool hasVar = ((idx_type&32) > 0);
 				int msg_idx = (idx_type&0x0F);
 
 				varlist.AddBool(isProto);
@@ -693,7 +693,7 @@ public class RuleReader
 					ReadMsgInfo(varlist, msg_idx);
 				}
 				
-				//obiects
+				//objects
 				if (m_reader.Position >= end_pos)
 				{
 					goto check_seq;
@@ -729,7 +729,7 @@ public class RuleReader
 					var call_type = ReadUInt8Direct();
 					bool call_str_have = ((call_type&MSG_BASE_STR_VALUE) > 0);
 					bool call_obj_have = ((call_type&MSG_BASE_OBJ_VALUE) > 0);
-					bool call_args_have = ((call_type&(16*2)) > 0);
+					bool call_args_have = ((call_type&32) > 0);
 					// Bits of call_type: 128 str, 64 obj, 32 args, 16 value, 8 rank, and the low 3
 					// bits give the damage encoding.
 					bool call_value_have = ((call_type&16) > 0);
