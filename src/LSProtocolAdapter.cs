@@ -152,7 +152,7 @@ public class LSProtocolAdapter
 			byte cur = bytes[i];
 			// The first 0xEE of the terminator is already in the buffer. PushReceiverNet trims it
 			// off.
-			if (m_lastByte == 0xEE && cur == 0xEE)
+			if (m_lastByte == LSNetDefine.MESSAGE_END && cur == LSNetDefine.MESSAGE_END)
 			{
 				try
 				{
@@ -168,7 +168,7 @@ public class LSProtocolAdapter
 			else
 			{
 				//不丢弃数据
-				if (!(m_lastByte == 0xEE && cur == 0x00))
+				if (!(m_lastByte == LSNetDefine.MESSAGE_ESCAPE && cur == LSNetDefine.MESSAGE_ESCAPE_ESCAPE))
 				{
 					try
 					{
