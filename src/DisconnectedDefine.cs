@@ -69,7 +69,7 @@ public class LoginDisconnected : IDisconnected
     {
         IState state = StateControllerManager.CurrentState();
         // True only when the current state is a LoginState.
-        return state as LoginState != null && state is LoginState;
+        return state is LoginState;
     }
     public override void Entry()
     {
@@ -91,7 +91,7 @@ public class VersionDisconnected : IDisconnected
     public override bool Check()
     {
         IState state = StateControllerManager.CurrentState();
-        return state as CheckVersionState != null && state is CheckVersionState;
+        return state is CheckVersionState;
     }
     public override void Entry()
     {
