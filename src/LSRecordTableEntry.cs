@@ -20,9 +20,9 @@ public sealed class LSRecordTableEntry
         // later edits to either entry's column types don't reach the other.
         if (other.ColumnTypes != null)
         {
-            int s0 = other.ColumnTypes.Length;
-            ColumnTypes = new byte[s0];
-            for (int i = 0; i < s0; i++)
+            int length = other.ColumnTypes.Length;
+            ColumnTypes = new byte[length];
+            for (int i = 0; i < length; i++)
             {
                 ColumnTypes[i] = other.ColumnTypes[i];
             }
