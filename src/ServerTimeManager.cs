@@ -106,9 +106,9 @@ public class ServerTimeManager : ManagerTemplate<ServerTimeManager>
 
     public static long GetClientTime()
     {
-        DateTime d1 = new DateTime(1970, 1, 1, 0, 0, 0);
+        DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0);
         // There are 10,000 ticks per millisecond, so this is UTC milliseconds since 1970.
-        return (DateTime.UtcNow.Ticks - d1.Ticks) / 10000;
+        return (DateTime.UtcNow.Ticks - epoch.Ticks) / 10000;
     }
 
 
