@@ -44,8 +44,8 @@ public class GameUpdater : MonoBehaviour {
     void Awake()
     {  
         gameLauncherScript = gameLauncher.GetComponent<GameLauncher>();
-        TextAsset clientConfig = Resources.Load<TextAsset>("GameUpdaterConfig");
-        m_logConfig = JsonMapper.ToObject<Dictionary<string, string>>(clientConfig.text);
+        TextAsset updaterConfig = Resources.Load<TextAsset>("GameUpdaterConfig");
+        m_logConfig = JsonMapper.ToObject<Dictionary<string, string>>(updaterConfig.text);
         MonoBehaviourSingleton<GameEventManager>.CreateInstance();
         GameInfoManager.Init();
 
