@@ -209,13 +209,13 @@ public class GameUpdater : MonoBehaviour {
                 }
                 else
                 {
-                    XmlNodeList rows1 = xn.SelectNodes("cpsid");
-                    for (int j = 0; j < rows1.Count; j++)
+                    XmlNodeList cpsRows = xn.SelectNodes("cpsid");
+                    for (int j = 0; j < cpsRows.Count; j++)
                     {
-                        XmlElement xe1 = (XmlElement)rows1[j];
-                        if (xe1.GetAttribute("id").Equals(cpsid) )
+                        XmlElement cpsElement = (XmlElement)cpsRows[j];
+                        if (cpsElement.GetAttribute("id").Equals(cpsid) )
                         {
-                            appurl = xe1.GetAttribute("appurl");
+                            appurl = cpsElement.GetAttribute("appurl");
                             return appurl;
                         }
                     }
