@@ -56,7 +56,7 @@ public class HTTPDownloadManager : ManagerTemplate<HTTPDownloadManager>
             WWW www = new WWW(_Url);
             // The try only covers creating the request. Download errors are seen later, inside the
             // coroutine.
-            StartCoroutine(DownloadMD5File(www, _fileName));
+            StartCoroutine(DownloadFile(www, _fileName));
         }
         catch (Exception e)
         {
@@ -64,7 +64,7 @@ public class HTTPDownloadManager : ManagerTemplate<HTTPDownloadManager>
         }
     }
 
-    IEnumerator DownloadMD5File(WWW _www, string _fileName)
+    IEnumerator DownloadFile(WWW _www, string _fileName)
     {
         yield return _www;
         // A failed download writes nothing; the other downloads go on.
