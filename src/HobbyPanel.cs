@@ -21,10 +21,10 @@ public class HobbyPanel : UIBase
     [UIComponentManifest(typeof(HobbyPanelManifest))]
     public string paneldata = null;
     HobbyPanelManifest manifest = null;
-    NetObject m_plaeyr;
+    NetObject m_player;
     VideoAdCfgLoader VideoAdCfgLoader;
     int lastDiamondCount;             //上一次钻石数量
-    int currentDiamondCount;           //现在钻石数量
+    int diamondGain;           //钻石增加数量
 
     /// <summary>
     /// Filled from "RGuid" in OnStart; 0 until then.
@@ -38,7 +38,7 @@ public class HobbyPanel : UIBase
         // Every button fires on PointerDown, not on release.
         VideoAdCfgLoader = ConfigManager.Get<VideoAdCfgLoader>();
         manifest = ReadManifest<HobbyPanelManifest>(paneldata);
-        m_plaeyr = NetObjectManager.MainPlayer;
+        m_player = NetObjectManager.MainPlayer;
         SetButton(manifest.startBtn.transform, EventTriggerType.PointerDown, StartMathchPlayer);
         SetButton(manifest.joinBtn.transform, EventTriggerType.PointerDown, JoinTeam);
         SetButton(manifest.creatBtn.transform, EventTriggerType.PointerDown, CreatTeam);
@@ -56,16 +56,16 @@ public class HobbyPanel : UIBase
     protected override void OnStart()
     {
         //金币
-        int _goldcount = m_plaeyr.GetPropInt("GoldCoin", 0);
+        int _goldcount = m_player.GetPropInt("GoldCoin", 0);
         manifest.gold.text = _goldcount.ToString();
         //钻石
-        int diamondCount = m_plaeyr.GetPropInt("Diamonds", 0);
+        int diamondCount = m_player.GetPropInt("Diamonds", 0);
         // Baseline for the diamond delta, so the first change reports only the difference.
         lastDiamondCount = diamondCount;
         manifest.diamond.text = diamondCount.ToString();
 
-        roleName = m_plaeyr.GetPropString("Name", "");
-        guid = m_plaeyr.GetPropLong("RGuid", 0);
+        roleName = m_player.GetPropString("Name", "");
+        guid = m_player.GetPropLong("RGuid", 0);
         // Gift never ends by itself; it stops only when Unity stops this object's coroutines, e.g.
         // on deactivation or destruction.
         StartCoroutine(Gift());
@@ -75,7 +75,7 @@ public class HobbyPanel : UIBase
     protected override void Register()
     {
         base.Register();
-        m_plaeyr.RegisterPropertyChange(PropertyChange);
+        m_player.RegisterPropertyChange(PropertyChange);
         NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CREATE_ROOM_RESULT, CreatRoomCallback);
         NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_WORLD_MATCH_BEGIN, MatchBeginCallback);
         NetworkManager.RegisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SEND_RECHARGE_BILL, GetOrderNo);
@@ -84,7 +84,7 @@ public class HobbyPanel : UIBase
     protected override void UnRegister()
     {
         base.UnRegister();
-        m_plaeyr.UnregisterPropertyChange(PropertyChange);
+        m_player.UnregisterPropertyChange(PropertyChange);
         NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_CREATE_ROOM_RESULT, CreatRoomCallback);
         NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_WORLD_MATCH_BEGIN, MatchBeginCallback);
         NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SEND_RECHARGE_BILL, GetOrderNo);
@@ -132,17 +132,17 @@ public class HobbyPanel : UIBase
         // Properties are matched by name; every other property change is ignored.
         if (propName == "GoldCoin")
         {
-            int gold = m_plaeyr.GetPropInt("GoldCoin", 0);
+            int gold = m_player.GetPropInt("GoldCoin", 0);
             manifest.gold.text = gold.ToString();
         }
         else if (propName == "Diamonds")
         {
-            int diamondCount = m_plaeyr.GetPropInt("Diamonds", 0);
+            int diamondCount = m_player.GetPropInt("Diamonds", 0);
             // Delta is taken before the baseline moves: 100 to 150 gives 50. PrizePanel opens for a
             // gain only; a drop (diamonds spent) shows no prize.
-            currentDiamondCount = diamondCount - lastDiamondCount;
-            if (currentDiamondCount > 0)
-                PanelManager.OpenPanel("PrizePanel", UILAYER.HIGH, currentDiamondCount);
+            diamondGain = diamondCount - lastDiamondCount;
+            if (diamondGain > 0)
+                PanelManager.OpenPanel("PrizePanel", UILAYER.HIGH, diamondGain);
             lastDiamondCount = diamondCount;
             manifest.diamond.text = diamondCount.ToString();
             ShakeFont();
@@ -153,7 +153,7 @@ public class HobbyPanel : UIBase
     //展示玩家模型
     void ShowPlayer()
     {
-        RenderObject renderObject = RenderTextureManager.RenderPlayerEntity(m_plaeyr);
+        RenderObject renderObject = RenderTextureManager.RenderPlayerEntity(m_player);
         manifest.renderrotation.SetRenderObject(renderObject);
     }
 
@@ -296,10 +296,9 @@ public class HobbyPanel : UIBase
     }
 
     //透传参数
-    public static void ExtrasParams(string _productId)
+    public static void ExtrasParams(string productId)
     {
         string serverId = User.server.sid;
-        string productId = _productId;
 
         // Key,value pairs joined by ";" with a trailing ";", e.g. server 3, guid 1001, name Hero,
         // product p1 gives "server_id,3;role_id,1001;role_name,Hero;product_id,p1;".
