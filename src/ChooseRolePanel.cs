@@ -16,7 +16,7 @@ public class ChooseRolePanel : UIBase
     private IList<RoleInfo> m_roles;
     private RoleInfo m_selectRole;
     private BaseEntity m_entity;
-    private int m_curFlag;
+    private int m_curIndex;
     private const int roleCount = 4;
     private RotationComponent m_rotationcomp;
     private LoginDebutController m_debutController;
@@ -34,7 +34,7 @@ public class ChooseRolePanel : UIBase
         }
         m_rotationcomp = transform.Find(@"rotation").GetComponent<RotationComponent>();
         // The last chosen slot is remembered across sessions in PlayerPrefs.
-        m_curFlag = PlayerPrefs.GetInt(lastRoleKey, 0);
+        m_curIndex = PlayerPrefs.GetInt(lastRoleKey, 0);
     }
 
     protected override void OnStart()
@@ -63,15 +63,15 @@ public class ChooseRolePanel : UIBase
     {
         int index = m_roleIndexs[child.name];
         // Clicking the already selected slot does nothing.
-        if (m_curFlag == index) return;
+        if (m_curIndex == index) return;
         if (m_entity != null)
         {
             m_entity.SetOrient(Vector3.forward, false);
             m_entity.AvatarRoot.gameObject.SetActive(false);
         }
 
-        m_curFlag = index;
-        PlayerPrefs.SetInt(lastRoleKey, m_curFlag);
+        m_curIndex = index;
+        PlayerPrefs.SetInt(lastRoleKey, m_curIndex);
         string[] list = new string[m_roles.Count];
 
 
@@ -117,7 +117,7 @@ public class ChooseRolePanel : UIBase
     {
         NetworkManager.DeleteRole(m_selectRole.RoleName);
         // Resets the remembered slot to the first role after deletion.
-        m_curFlag = 0;
+        m_curIndex = 0;
     }
 
     private void CreateRole(int roleindex)
@@ -130,11 +130,11 @@ public class ChooseRolePanel : UIBase
     {
         int hascount = m_roles.Count;
         // A stored slot past the current role count is clamped to the last role and saved again.
-        if (m_curFlag >= hascount)
+        if (m_curIndex >= hascount)
         {
-            m_curFlag = hascount - 1;
-            Debug.Log(lastRoleKey + m_curFlag);
-            PlayerPrefs.SetInt(lastRoleKey, m_curFlag);
+            m_curIndex = hascount - 1;
+            Debug.Log(lastRoleKey + m_curIndex);
+            PlayerPrefs.SetInt(lastRoleKey, m_curIndex);
         }
         int maxLv = 0;
         for (int i = 0; i < hascount; i++ )
@@ -171,7 +171,7 @@ public class ChooseRolePanel : UIBase
 			SetObjectActive(m_role_trans[i], @"have", false);
         }
         // Needs at least one role; an empty list makes this index -1.
-        ShowRole(m_roles[m_curFlag], m_curFlag);
+        ShowRole(m_roles[m_curIndex], m_curIndex);
     }
 
     private string GetPhoto(RoleInfo info)
