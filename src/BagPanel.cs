@@ -104,7 +104,7 @@ public class BagPanel : UIBase
     /// Keeps the counter and the grid in step with bag adds and removes. View slots start at 1, so
     /// slot 3 maps to grid cell 2.
     /// </summary>
-    private void viewChanged(NetView view, NetViewChangeTypes changeType, int index0, int index1, NetObject value)
+    private void BagViewChanged(NetView view, NetViewChangeTypes changeType, int index0, int index1, NetObject value)
     {
         switch (changeType)
         {
@@ -157,11 +157,11 @@ public class BagPanel : UIBase
     {
         if (this.equipView != null)
         {
-            this.equipView.RegisterViewChange(NetViewChanged);
+            this.equipView.RegisterViewChange(EquipViewChanged);
         }
         if (this.bagView != null)
         {
-            this.bagView.RegisterViewChange(viewChanged);
+            this.bagView.RegisterViewChange(BagViewChanged);
         }
     }
 
@@ -169,19 +169,19 @@ public class BagPanel : UIBase
     {
         if (this.equipView != null)
         {
-            this.equipView.UnregisterViewChange(NetViewChanged);
+            this.equipView.UnregisterViewChange(EquipViewChanged);
         }
 
         if (this.bagView != null)
         {
-            this.bagView.UnregisterViewChange(viewChanged);
+            this.bagView.UnregisterViewChange(BagViewChanged);
         }
     }
 
     /// <summary>
     /// Adds read the new object from the view; removes use the value passed with the event.
     /// </summary>
-    private void NetViewChanged(NetView view, NetViewChangeTypes changeType, int index0, int index1, NetObject value)
+    private void EquipViewChanged(NetView view, NetViewChangeTypes changeType, int index0, int index1, NetObject value)
     {
         switch (changeType)
         {
@@ -244,13 +244,13 @@ public class BagPanel : UIBase
         if (config == null) return;
         var pos = config.Pos;
         // Pos is 1-based; Pos 0 or above 7 throws out of range.
-        var localpath = EquipList[pos - 1];
+        var slot = EquipList[pos - 1];
 
-        if (localpath == null)
+        if (slot == null)
         {
             return;
         }
-        cell.transform.SetParent(localpath);
+        cell.transform.SetParent(slot);
         cell.transform.localPosition = Vector3.one;
         cell.transform.GetChild(0).localPosition = Vector3.one;
         cell.transform.localScale = Vector3.one;
@@ -268,13 +268,13 @@ public class BagPanel : UIBase
         var config = this.boxLoader.GetConfigInfo(type);
         if (config == null) return;
         var pos = config.Pos;
-        var localpath = this.EquipList[pos - 1];
-        if (localpath == null)
+        var slot = this.EquipList[pos - 1];
+        if (slot == null)
         {
             return;
         }
         // Only the first gear cell found under the holder is returned to the pool.
-        var cell = localpath.GetComponentInChildren<NewRoleBackPackCell>();
+        var cell = slot.GetComponentInChildren<NewRoleBackPackCell>();
         this.manifest.pool.PutItem<LoopViewPoolCell>(cell.gameObject);
         this.equipnum--;
         this.SetEquipNum();
