@@ -53,7 +53,7 @@ public class SingInPanel : UIBase
     {
         foreach (SignInInfo signinfo in signList)
         {
-            if (signinfo.state == 0)
+            if (signinfo.state == (int)SignState.CanSign)
             {
                 return true;
             }
@@ -71,7 +71,7 @@ public class SingInPanel : UIBase
         {
             return false;
         }
-        if (signList[day].state == 0)
+        if (signList[day].state == (int)SignState.CanSign)
         {
             return true;
         }
@@ -80,8 +80,8 @@ public class SingInPanel : UIBase
 
     private void InitBtnState()
     {
-        bool b = CanGet();
-        SetActive(manifest.get.gameObject, b);
+        bool canGet = CanGet();
+        SetActive(manifest.get.gameObject, canGet);
         // This checks activeInHierarchy rather than the flag just set. While the panel itself is
         // inactive, the double button stays hidden even when a claim is possible.
         if (manifest.get.gameObject.activeInHierarchy )
@@ -99,7 +99,7 @@ public class SingInPanel : UIBase
             Debug.Log("不显示双倍按钮");
         }
         // The claimed marker is shown exactly when the get button is hidden.
-        SetActive(manifest.geted.transform.gameObject, !b);
+        SetActive(manifest.geted.transform.gameObject, !canGet);
     }
 
     protected override void OnStart()
@@ -134,7 +134,7 @@ public class SingInPanel : UIBase
         // whatever value was written.
         if (changeType == NetObjectRecordChangeTypes.SetValue && column == 1 && row < signList.Count)
         {
-            signList[row].state = 1;
+            signList[row].state = (int)SignState.Sign;
             InitBtnState();
             Debug.Log("刷新签到状态");
         }
@@ -143,7 +143,7 @@ public class SingInPanel : UIBase
     int m_curIndex = 0;
     private void ItemShow(LoopViewPoolCell cell, int index)
     {
-        SingInPanelCell rect = cell as SingInPanelCell;
+        SingInPanelCell signCell = cell as SingInPanelCell;
         // Cells beyond seven days, or beyond the rows actually loaded, stay as reset.
         if (index > DayNum - 1 || index > signList.Count - 1)
         {
@@ -156,7 +156,7 @@ public class SingInPanel : UIBase
             return;
         }
         string day = string.Format(GetLanguageText("signday"), signCfg.Day);
-        rect.SetInfo(day, signCfg.Photo, signCfg.Num);
+        signCell.SetInfo(day, signCfg.Photo, signCfg.Num);
         SignInInfo info = signList[index];
         if (info.state != (int)SignState.Sign)
         {
@@ -168,14 +168,14 @@ public class SingInPanel : UIBase
                 Debug.Log(m_curIndex + "!!!!!");
             }
         }
-        rect.SetSignState(info.state);
+        signCell.SetSignState(info.state);
     }
 
     public void GetClick(EventTriggerType type, GameObject go)
     {
         RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
-        SingInPanelCell rect = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
-        if (rect == null)
+        SingInPanelCell signCell = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
+        if (signCell == null)
         {
             return;
         }
@@ -186,7 +186,7 @@ public class SingInPanel : UIBase
         }
         // The cell shows as claimed before the server answers. signList changes only when the
         // record callback arrives.
-        rect.SetSignState((int)(SignState.Sign));
+        signCell.SetSignState((int)(SignState.Sign));
         NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_SIGN_IN, signList[m_curIndex].day);
     }
 
@@ -204,8 +204,8 @@ public class SingInPanel : UIBase
         SingInPanel.day = signList[m_curIndex].day;
         ADManager.VideoAD(true);
         RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
-        SingInPanelCell rect = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
-        if (rect == null)
+        SingInPanelCell signCell = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
+        if (signCell == null)
         {
             return;
         }
@@ -228,13 +228,13 @@ public class SingInPanel : UIBase
     public void DoubleSing()
     {
         RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
-        SingInPanelCell rect = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
-        if (rect == null)
+        SingInPanelCell signCell = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
+        if (signCell == null)
         {
             return;
         }
 
-        rect.SetSignState((int)(SignState.Sign));
+        signCell.SetSignState((int)(SignState.Sign));
     }
 
     public void CloseClick(EventTriggerType type, GameObject go)
