@@ -129,12 +129,12 @@ public class FightGamePanel : UIBase
     {
         ChatContentCell item = cell as ChatContentCell;
 
-        FightGamePanelCell panel = item.GetComponentInChildren<FightGamePanelCell>();
-        if (panel == null)
+        FightGamePanelCell roleCell = item.GetComponentInChildren<FightGamePanelCell>();
+        if (roleCell == null)
         {
-            panel = item.GetChild<FightGamePanelCell>(0);
+            roleCell = item.GetChild<FightGamePanelCell>(0);
         }
-        panel.Reset();
+        roleCell.Reset();
 
         // The view can ask for more cells than roles; such cells stay blank.
         if (index > roleList.Count - 1)
@@ -160,15 +160,15 @@ public class FightGamePanel : UIBase
                     format = languageLoader.GetJapanese(format);
                     break;
             }
-            panel.SetFormat(format);
+            roleCell.SetFormat(format);
         }
         else
         {
-            SetLangUageText(panel.Manifest.state, "state_" + fightrole.state);
+            SetLangUageText(roleCell.Manifest.state, "state_" + fightrole.state);
         }
-        panel.SetState(fightrole.state);
+        roleCell.SetState(fightrole.state);
 
-        panel.SetInfo(fightrole.name, fightrole.hp);
+        roleCell.SetInfo(fightrole.name, fightrole.hp);
         item.LayoutRebuild();
     }
     protected override void Register()
@@ -380,7 +380,7 @@ public class FightGamePanel : UIBase
                     // Members skip the end ad; non-members load it after a two-second delay.
                     if (state == 1)//会员
                         break;
-                    StartCoroutine(enumerator());
+                    StartCoroutine(LoadEndAD());
                 }
                 break;
             case SceneTips.SceneTips_Prepare: //开始匹配进入相应场景
@@ -398,7 +398,7 @@ public class FightGamePanel : UIBase
                 break;
         }
     }
-    IEnumerator enumerator()
+    IEnumerator LoadEndAD()
     {
         yield return new WaitForSeconds(2.0f);
         Debug.Log("加载终点广告");
@@ -582,9 +582,9 @@ public class FightGamePanel : UIBase
 
         SetText(manifest.time, m_time);
 
-        var cfg = NetObjectManager.Scene.ConfigID;
+        var configId = NetObjectManager.Scene.ConfigID;
         
-          var fuben = sceneLoader.GetConfig(cfg);
+          var fuben = sceneLoader.GetConfig(configId);
         if (fuben != null)
         {
             SetLangUageText(manifest.fubenname, fuben.Name);
