@@ -196,7 +196,7 @@ public class GameItemUtil
 			{
 				continue;
 			}
-			if(int.Parse(array[0]) == 3)
+			if(int.Parse(array[0]) == (int)CreateRoleRule.RoleKey)
 			{
 				key = int.Parse(array[1]);
 				break;
@@ -592,19 +592,19 @@ public class GameItemUtil
 		return true;
 	}
 
-    public static string GetHourSecondStrBySeconds(int seconds)
+    public static string GetHourMinuteStrBySeconds(int seconds)
     {
         string strTime = "";
         // Leftover seconds are dropped and minutes are always shown, e.g. 3725 gives 1 hour 2
         // minutes.
-        int num1 = seconds / 60 / 60;
-        int num2 = seconds / 60 % 60;
+        int hours = seconds / 60 / 60;
+        int minutes = seconds / 60 % 60;
         System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-        if (num1 > 0)
+        if (hours > 0)
         {
-            stringBuilder.Append(num1).Append(GetLanguage("text_ui_hour"));
+            stringBuilder.Append(hours).Append(GetLanguage("text_ui_hour"));
         }
-        stringBuilder.Append(num2).Append(GetLanguage("text_ui_minute"));
+        stringBuilder.Append(minutes).Append(GetLanguage("text_ui_minute"));
         strTime = stringBuilder.ToString();
         return strTime;
     }
