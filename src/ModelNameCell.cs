@@ -49,7 +49,7 @@ public class ModelNameCell : LoopViewPoolCell
         get { return target; }
     }
 
-    public BaseEntity EntityCell
+    public BaseEntity Entity
     {
         get { return m_entity; }
     }
@@ -103,7 +103,7 @@ public class ModelNameCell : LoopViewPoolCell
         m_maxhp = maxhp;
         for(int i = 0;i<maxhp;++i)
         {
-            GameObject instance = GameObject.Instantiate(manifest.heartclone.gameObject) as GameObject;
+            GameObject instance = GameObject.Instantiate(manifest.heartclone.gameObject);
             instance.SetActive(true);
             instance.transform.GetChild(0).gameObject.SetActive(false);
             instance.transform.SetParent(manifest.heart, false);

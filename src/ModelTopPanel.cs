@@ -214,7 +214,7 @@ public class ModelTopPanel : UIBase
         }
         else if(propName == "RoleKey")
         {
-            ChangeHeight(cell.EntityCell, cell.Target);
+            ChangeHeight(cell.Entity, cell.Target);
         }
         else if(propName == "NameColor")
         {
@@ -263,7 +263,7 @@ public class ModelTopPanel : UIBase
             SceneListCfg sceneconfig = sceneLoader.GetConfig(NetObjectManager.Scene.ConfigID);
             if(sceneconfig!=null)
             {
-                if(sceneconfig.SceneType == 2)
+                if(sceneconfig.SceneType == (int)SceneType.SCENE_LOGIC_TYPE_SNOW)
                 {
                     height += 0.5f;
                 }
@@ -308,7 +308,7 @@ public class ModelTopPanel : UIBase
             SceneListCfg sceneconfig = sceneLoader.GetConfig(NetObjectManager.Scene.ConfigID);
             if (sceneconfig != null)
             {
-                if (sceneconfig.SceneType == 2)
+                if (sceneconfig.SceneType == (int)SceneType.SCENE_LOGIC_TYPE_SNOW)
                 {
                     height += 0.5f;
                 }
