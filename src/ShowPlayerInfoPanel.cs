@@ -43,15 +43,14 @@ public class ShowPlayerInfoPanel : UIBase {
 		float DodgeProbAdd = m_player.GetPropFloat("DodgeProbAdd", 0f);
 		float DodgeProb = m_player.GetPropFloat("DodgeProb", 0f);
 		// Base and bonus dodge are added before scaling: 0.1 plus 0.05 gives 15%.
-		string DodgeProb2 = ((DodgeProb+DodgeProbAdd)*100).ToString()+"%";
-		manifest.dodge.text = DodgeProb2;
+		manifest.dodge.text = ((DodgeProb+DodgeProbAdd)*100).ToString()+"%";
 		long LoginTime = m_player.GetPropLong("LoginTime", 0L);
 		// Server time minus login time is in milliseconds; dividing by 1000 gives whole seconds,
 		// so 125400 shows 125.
-		long CurrentTime = ServerTimeManager.GetServerTime() - LoginTime;
-		CurrentTime /=1000;
-		manifest.time.text = CurrentTime.ToString()+" Second";
-		Debug.Log(CurrentTime);
+		long OnlineTime = ServerTimeManager.GetServerTime() - LoginTime;
+		OnlineTime /=1000;
+		manifest.time.text = OnlineTime.ToString()+" Second";
+		Debug.Log(OnlineTime);
 		SetText (manifest.id, id);
 		RoleKeyCfg roleCfg = loader.GetConfig (m_player.GetPropInt ("RoleKey", 0));
 		if (roleCfg != null) {
