@@ -24,9 +24,9 @@ public class ADManager : ManagerTemplate<ADManager>
         PanelManager.OpenPanel("LoadAdPanel", UILAYER.HIGH);
     }
     //播放视频
-    public static void VideoAD(bool or)
+    public static void VideoAD(bool doubleReward)
     {
-        isDouble = or;
+        isDouble = doubleReward;
         VidoeAD.LoadVideo();
         PanelManager.OpenPanel("LoadAdPanel", UILAYER.HIGH);
 
@@ -46,8 +46,8 @@ public class ADManager : ManagerTemplate<ADManager>
     }
 
     /// <summary>
-    /// Codes come from the ad listeners: 11 video loaded, 12 video finished, 21 banner loaded. Code
-    /// 31 has no sender here, and 13, 14 and 22 have no branch.
+    /// Codes come from the ad listeners: 11 video loaded, 12 video finished, 21 banner loaded, 31
+    /// interstitial loaded. Codes 13, 14 and 22 have no branch.
     /// </summary>
     public static void MessageListener(int _code)
     {
