@@ -135,8 +135,7 @@ public class BuyDiamondPanel : UIBase
     {
         // The name must end in a digit or int.Parse throws. "tab1" gives 1 (coins), "tab2" gives 2
         // (gems), and any other digit changes nothing.
-        var index_str = go.name.Substring(go.name.Length-1);
-        var index = int.Parse(index_str);
+        var index = int.Parse(go.name.Substring(go.name.Length-1));
         if (index == 1)
         {
             this.m_type = BuyType.GoldCoin;
