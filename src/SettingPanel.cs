@@ -177,23 +177,23 @@ public class SettingPanel : UIBase {
 	/// <param name="cell">Cell.</param>
 	/// <param name="index">Index.</param>
 	void ItemShow(LoopViewPoolCell cell,int index){
-		SettingPanelCell s_cell = cell as SettingPanelCell;
-		s_cell.Reset ();
+		SettingPanelCell languageCell = cell as SettingPanelCell;
+		languageCell.Reset ();
 		// The cell is reset before the range check so a reused cell never keeps an old selection
 		// mark.
 		if (index > languageIcon.Length - 1) {
 			return;
 		}
-		s_cell.SetInfo (languageIcon [index], index);
+		languageCell.SetInfo (languageIcon [index], index);
 		// With no saved language, index 0 is marked, matching the default used in OnStart.
 		if (PlayerPrefs.HasKey (languageKey)) {
 			int type = PlayerPrefs.GetInt (languageKey);
 			if (index == type) {
-				s_cell.SetSelect ();
+				languageCell.SetSelect ();
 			}
 		} else {
 			if (index == 0) {
-				s_cell.SetSelect ();
+				languageCell.SetSelect ();
 			}
 		}
 	}
@@ -280,14 +280,14 @@ public class SettingPanel : UIBase {
 		if (cell == null) {
 			return;
 		}
-		int type1 = cell.Type;
-		PlayerPrefs.SetInt (languageKey, type1);
+		int language = cell.Type;
+		PlayerPrefs.SetInt (languageKey, language);
 		// Refresh redraws every cell so the selection mark moves to the new language.
 		manifest.scrollView.Refresh ();
 		QuickVarList varlist = QuickVarList.Get();
-		varlist.AddInt (type1);
+		varlist.AddInt (language);
 		GameEventManager.RaiseEvent (GameEventTypes.ChangeLanguage,varlist);
-		SetBtnInfo (type1);
+		SetBtnInfo (language);
 	}
 
 	public void Logout(){
