@@ -20,11 +20,11 @@ public class TeamPlayerInfo
     public int rolekey;
     public int level;
     public int posttype;
-    public TeamPlayerInfo(long g , string name , int role , int level , int type)
+    public TeamPlayerInfo(long guid , string name , int rolekey , int level , int type)
     {
-        this.guid = g;
+        this.guid = guid;
         this.name = name;
-        this.rolekey = role;
+        this.rolekey = rolekey;
         this.level = level;
         this.posttype = type;
     }
