@@ -90,21 +90,21 @@ public class ModelTopPanel : UIBase
     void DoDGECallBack(SERVER_CUSTOM_MESSAGE_ENUM type, QuickVarList varlist)
     {
         long id = varlist.GetLong(1);
-        NetObject p = null;
+        NetObject player = null;
         // The dodge message carries an id in slot 1, so the dictionary is scanned for the object
         // with that ID.
         foreach(NetObject netObj in modelNameDic.Keys)
         {
             if(netObj.ID == id)
             {
-                p = netObj;
+                player = netObj;
                 break;
             }
         }
-        if (p != null)
+        if (player != null)
         {
             ModelNameCell cell = null;
-            modelNameDic.TryGetValue(p, out cell);
+            modelNameDic.TryGetValue(player, out cell);
             if (cell != null)
             {
                 cell.SetDoDge();
@@ -164,15 +164,15 @@ public class ModelTopPanel : UIBase
         SetActive(cell.gameObject, true);
         int level = entity.NetObject.GetPropInt("Level", 0);
         string name = entity.NetObject.GetPropString("Name", "");
-        string temp = "LV." + level.ToString() + " " + name;
+        string label = "LV." + level.ToString() + " " + name;
 
-        cell.SetName(temp);
+        cell.SetName(label);
         int color = entity.NetObject.GetPropInt("NameColor", 0);
         ShopColorCfg cfg = colorLoader.GetCfgByColor(color.ToString());
         if(cfg!=null)
         {
             // When a colour config exists the name is rewritten wrapped in a rich text color tag.
-            cell.SetColor(temp, cfg.ColorValue);
+            cell.SetColor(label, cfg.ColorValue);
         }
 
         //血量
@@ -222,8 +222,8 @@ public class ModelTopPanel : UIBase
             ShopColorCfg cfg = colorLoader.GetCfgByColor(color.ToString());
             if(cfg!=null)
             {
-                string temp = "LV." + netObj.GetPropInt("Level", 0).ToString() + " " + netObj.GetPropString("Name", "");
-                cell.SetColor(temp, cfg.ColorValue);
+                string label = "LV." + netObj.GetPropInt("Level", 0).ToString() + " " + netObj.GetPropString("Name", "");
+                cell.SetColor(label, cfg.ColorValue);
             }
         }
     }
