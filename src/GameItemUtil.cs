@@ -216,10 +216,10 @@ public class GameItemUtil
 		if (itemColor == null) return itemName;
 		
 		string color = EntityDefaultPropManager.GetDefaultProperty(configId, "Color").ToString();
-		string colorId = GameItemUtil.GetLanguage(string.Format("color_{0}", color));
+		string colorText = GameItemUtil.GetLanguage(string.Format("color_{0}", color));
         
 	    m_builder.Clear();
-		m_builder.AppendFormat("<color={0}>{1}</color>", colorId, itemName); 
+		m_builder.AppendFormat("<color={0}>{1}</color>", colorText, itemName); 
 		return m_builder.ToString();
 	}
 
@@ -261,7 +261,7 @@ public class GameItemUtil
         return pValue;
     }
 
-	public static bool SerializeItemString(string itemString, out int itemID, out int itemCount)
+	public static bool ParseItemString(string itemString, out int itemID, out int itemCount)
 	{
         itemID = 0;
         itemCount = 0;
@@ -337,7 +337,7 @@ public class GameItemUtil
     #region 颜色相关
 
     // 取色值
-    public static Color SetNameColor(int colorId)
+    public static Color GetNameColor(int colorId)
     {
         Color colorType = Color.white;
         switch (colorId)
