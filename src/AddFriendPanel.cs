@@ -52,8 +52,8 @@ public class AddFriendPanel : UIBase {
 
     public void SendMessageClick(EventTriggerType type, GameObject go)
     {
-        bool bo = !manifest.inputtra.gameObject.activeSelf;
-        SetActive(manifest.inputtra.gameObject, bo);
+        bool show = !manifest.inputtra.gameObject.activeSelf;
+        SetActive(manifest.inputtra.gameObject, show);
     }
 
     public void Send(EventTriggerType type, GameObject go)
