@@ -196,7 +196,7 @@ public class GameItemUtil
 			{
 				continue;
 			}
-			if(int.Parse(array[0]) == 3)
+			if(int.Parse(array[0]) == (int)CreateRoleRule.RoleKey)
 			{
 				key = int.Parse(array[1]);
 				break;
@@ -216,10 +216,10 @@ public class GameItemUtil
 		if (itemColor == null) return itemName;
 		
 		string color = EntityDefaultPropManager.GetDefaultProperty(configId, "Color").ToString();
-		string colorId = GameItemUtil.GetLanguage(string.Format("color_{0}", color));
+		string colorText = GameItemUtil.GetLanguage(string.Format("color_{0}", color));
         
 	    m_builder.Clear();
-		m_builder.AppendFormat("<color={0}>{1}</color>", colorId, itemName); 
+		m_builder.AppendFormat("<color={0}>{1}</color>", colorText, itemName); 
 		return m_builder.ToString();
 	}
 
@@ -261,7 +261,7 @@ public class GameItemUtil
         return pValue;
     }
 
-	public static bool SerializeItemString(string itemString, out int itemID, out int itemCount)
+	public static bool ParseItemString(string itemString, out int itemID, out int itemCount)
 	{
         itemID = 0;
         itemCount = 0;
@@ -337,7 +337,7 @@ public class GameItemUtil
     #region 颜色相关
 
     // 取色值
-    public static Color SetNameColor(int colorId)
+    public static Color GetNameColor(int colorId)
     {
         Color colorType = Color.white;
         switch (colorId)
@@ -592,19 +592,19 @@ public class GameItemUtil
 		return true;
 	}
 
-    public static string GetHourSecondStrBySeconds(int seconds)
+    public static string GetHourMinuteStrBySeconds(int seconds)
     {
         string strTime = "";
         // Leftover seconds are dropped and minutes are always shown, e.g. 3725 gives 1 hour 2
         // minutes.
-        int num1 = seconds / 60 / 60;
-        int num2 = seconds / 60 % 60;
+        int hours = seconds / 60 / 60;
+        int minutes = seconds / 60 % 60;
         System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-        if (num1 > 0)
+        if (hours > 0)
         {
-            stringBuilder.Append(num1).Append(GetLanguage("text_ui_hour"));
+            stringBuilder.Append(hours).Append(GetLanguage("text_ui_hour"));
         }
-        stringBuilder.Append(num2).Append(GetLanguage("text_ui_minute"));
+        stringBuilder.Append(minutes).Append(GetLanguage("text_ui_minute"));
         strTime = stringBuilder.ToString();
         return strTime;
     }
