@@ -77,7 +77,7 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
 
         using (QuickVarList varlist = QuickVarList.Get())
         {
-            varlist.AddInt32(6);
+            varlist.AddInt32((int)CHAT_CHANNEL.Gang);
             varlist.AddInt32(2);
             string[] joinarr = joinstr.Split(',');
             if (joinarr.Length != 2)
@@ -122,10 +122,10 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
         data.channel = (CHAT_CHANNEL)channel;
         if (data.channel == CHAT_CHANNEL.Paid)
         {
-            string player_xxx_name = varList.ReadString(2);
+            string playerName = varList.ReadString(2);
             string content = varList.ReadString(3);
             PaidChat chat;
-            chat.player_name = player_xxx_name;
+            chat.player_name = playerName;
             chat.content = content;
             m_paidChatList.Add(chat);
         }
@@ -143,7 +143,7 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
             }
 
             string sysFormat = GameItemUtil.GetLanguage(sysID);
-            int count = GameConvert.IntConvert(varList.ReadInt32(3));
+            int count = varList.ReadInt32(3);
             string[] sysparams = new string[count];
             for (int i = 0; i < count; i++)
             {
@@ -230,7 +230,7 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
             else
             {
                 AddChatData((int)CHAT_CHANNEL.Total, data);
-                AddChatData((int)channel, data);
+                AddChatData(channel, data);
             }
             using (QuickVarList varlist = QuickVarList.Get())
             {
@@ -248,8 +248,8 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
 
     void OnServerChatGuild(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
-        int index = 9;
-        for (int i = 1; i < varList.Length; i += index)
+        int rowSize = 9;
+        for (int i = 1; i < varList.Length; i += rowSize)
         {
             ChatData data = new ChatData();
             //读取
@@ -281,8 +281,8 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
 
     void OnServerChatWorld(SERVER_CUSTOM_MESSAGE_ENUM msgType, QuickVarList varList)
     {
-        int index = 6;
-        for (int i = 1; i < varList.Length; i += index)
+        int rowSize = 6;
+        for (int i = 1; i < varList.Length; i += rowSize)
         {
             ChatData data = new ChatData();
             //读取
@@ -372,8 +372,8 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
         MatchCollection matchresult = Regex.Matches(content, @"\¥(.*?)\¥");
         for (int i = 0, imax = matchresult.Count; i < imax; ++i)
         {
-            string temp = matchresult[i].Value;
-            string[] datas = temp.Trim('¥').Split('_');
+            string token = matchresult[i].Value;
+            string[] datas = token.Trim('¥').Split('_');
             if (datas.Length == 2 && datas[0].Equals("cit") )
             {
                 int id = GameConvert.IntConvert(datas[1],0);
@@ -384,7 +384,7 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
                 }
                 string color = GameItemUtil.GetLanguage("color_" + tinycolor);
                 string name = GameItemUtil.GetLanguage("name_"+id);
-                content = content.Replace(temp, string.Format(chatItemFormat, color.Substring(1) + "FF", id, color, name));
+                content = content.Replace(token, string.Format(chatItemFormat, color.Substring(1) + "FF", id, color, name));
             }
             else if (datas.Length == 6 && datas[0].Equals("psi"))
             {
@@ -394,7 +394,7 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
                 string posy = datas[4];
                 string posz = datas[5];
                 string scenename = GameItemUtil.GetLanguage($"minmap_name_{sceneid}");
-                content = content.Replace(temp, string.Format(positionFormat, sceneid, sceneType, posx + "_" + posy + "_" + posz, scenename + "(" + posx + "," + posz + ")"));
+                content = content.Replace(token, string.Format(positionFormat, sceneid, sceneType, posx + "_" + posy + "_" + posz, scenename + "(" + posx + "," + posz + ")"));
             }
         }
         return content;
@@ -410,7 +410,7 @@ public class ChatModuleManager : ManagerTemplate<ChatModuleManager>
         //11 0 content
         using (QuickVarList varlist = QuickVarList.Get())
         {
-            varlist.AddInt32(11);
+            varlist.AddInt32((int)CHAT_CHANNEL.Paid);
             varlist.AddInt32(0);
             varlist.AddString(content);
             NetworkManager.SendCustom(CLIENT_CUSTOM_MESSAGE_ENUM.CLIENT_CUSTOMMSG_CHAT, varlist);
