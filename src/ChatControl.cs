@@ -98,13 +98,13 @@ public class ChatControl : MonoBehaviour, IBeginDragHandler, IEndDragHandler, ID
     public void Add()
     {
         //先判断是否拉动到底部,如果是底部的话，刷新时就显示在最后一条
-        bool ifEndFlag = scrollRect.verticalNormalizedPosition - 0.01f <= 0f ? true : false;
+        bool atEnd = scrollRect.verticalNormalizedPosition - 0.01f <= 0f;
         totalCount ++;
         NewItemAtEnd();
         // Layout must be rebuilt before the scroll position is set, or the new cell's height is
         // not yet in the content size.
         LayoutRebuilder.ForceRebuildLayoutImmediate( cacheContentRectTransform );
-        if(imtoend || ifEndFlag) 
+        if(imtoend || atEnd) 
         {
             scrollRect.verticalNormalizedPosition = 0;
         }
