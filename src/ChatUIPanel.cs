@@ -79,7 +79,7 @@ public class ChatUIPanel : UIBase
     private List<string> selfChatNameList = new List<string> ();
     private string m_curSelfChatName = string.Empty;
     private string m_selectName = string.Empty;
-    private bool is_flag;
+    private bool paidChatShown;
     protected override void Init()
     {
         manifest = this.ReadManifest<ChatUIPanleManifest>(paneldata);
@@ -175,7 +175,7 @@ public class ChatUIPanel : UIBase
             OnEmoticonClick(EventTriggerType.PointerClick, null);
         }
     }
-    public void OnEmoticonClick  (EventTriggerType arg0, GameObject arg1)
+    public void OnEmoticonClick  (EventTriggerType type, GameObject go)
     {
         SetObjectActive(manifest.faceTrans.gameObject, true);
     }
@@ -206,13 +206,13 @@ public class ChatUIPanel : UIBase
     /// Refuses to send while the SilentTm mute time is in the future; otherwise sends channel, a 0,
     /// trimmed text and, for private chat, the partner name, then clears input.
     /// </summary>
-    public void OnSendServerCustom  (EventTriggerType arg0, GameObject arg1)
+    public void OnSendServerCustom  (EventTriggerType type, GameObject go)
     {
         bool isSecretChat = _chatType == CHAT_CHANNEL.Secret;
         
-        long lv = mainPlayer.GetPropLong( "SilentTm", 0 );
+        long silentTm = mainPlayer.GetPropLong( "SilentTm", 0 );
         DateTime currentTime = ServerTimeManager.GetCurrDateTime();
-        DateTime benTime = ServerTimeManager.ConvertLongToDateTime(lv);
+        DateTime benTime = ServerTimeManager.ConvertLongToDateTime(silentTm);
         if ( benTime > currentTime )
         {
             GameItemUtil.ShowSystemMessageByLanguage( "system_92002089",new string[]{ benTime.ToString("yyyy-MM-dd HH:mm:ss") } );
@@ -273,10 +273,10 @@ public class ChatUIPanel : UIBase
         
         bool isSecretChat = channel == CHAT_CHANNEL.Secret;
         // System, TeamInfo and Paid are read-only: input hides and a prompt shows instead.
-        bool isFixText = channel == CHAT_CHANNEL.System || channel == CHAT_CHANNEL.TeamInfo || channel == CHAT_CHANNEL.Paid; ;
+        bool isFixText = channel == CHAT_CHANNEL.System || channel == CHAT_CHANNEL.TeamInfo || channel == CHAT_CHANNEL.Paid;
         if(isFixText)
         {
-            manifest.Promit.GetComponent<Text>().text = GameItemUtil.GetLanguage("system_ui_00");;
+            manifest.Promit.GetComponent<Text>().text = GameItemUtil.GetLanguage("system_ui_00");
         }
         
         manifest.InputObj.gameObject.SetActive(!isFixText);
@@ -345,7 +345,7 @@ public class ChatUIPanel : UIBase
         string head = varList.ReadString(1);
         string giftname = varList.ReadString(3);
         manifest.richText.text = GameItemUtil.GetLanguageThenFormat("text_paidchat_1", new string[] { head, giftname });
-        is_flag = true;
+        paidChatShown = true;
     }
 
     /// <summary>
@@ -380,17 +380,17 @@ public class ChatUIPanel : UIBase
     /// Truncates over-long input to wordLimit and returns; the assignment fires this handler again
     /// with the shortened text, which then renders.
     /// </summary>
-    private void OnValueChanged(string arg0)
+    private void OnValueChanged(string text)
     {
-        if(arg0.Length > wordLimit)
+        if(text.Length > wordLimit)
         {
-            manifest.chatInput.text = arg0.Substring(0,wordLimit);
+            manifest.chatInput.text = text.Substring(0,wordLimit);
             GameItemUtil.ShowSystemMessageByLanguage("system_92002121", new string[0]);
             return;
         } 
-        manifest.chatInput.caretPosition = arg0.Length;
+        manifest.chatInput.caretPosition = text.Length;
 
-        manifest.inputText.text = MonoBehaviourSingleton<ChatModuleManager>.Instance.FormatSpecial(arg0);
+        manifest.inputText.text = MonoBehaviourSingleton<ChatModuleManager>.Instance.FormatSpecial(text);
     }
     private void OnChatData(GameEventTypes type, QuickVarList varlist)
     {
