@@ -122,10 +122,10 @@ public class CityChatUIPanel : UIBase
         // Friend channel messages are never shown in this strip.
         if(chanel == (int)CHAT_CHANNEL.Friend)
             return;
-        string content = args.ReadString(1);
+        string speaker = args.ReadString(1);
         // The list is refreshed only when the check returns true, and it refreshes the selected
         // channel.
-        if (ChatModuleManager.CheckChatData(chanel, content))
+        if (ChatModuleManager.CheckChatData(chanel, speaker))
         {
             integrated = ChatModuleManager.GetChatData((int)m_selectChannel);
             manifest.chatcontrol.Resume(integrated.Count);
@@ -173,7 +173,7 @@ public class CityChatUIPanel : UIBase
         switch (m_selectChannel)
         {
             default:
-                    PanelManager.OpenPanel("NewChatUIPanel", UILAYER.NORMAL, 7);
+                    PanelManager.OpenPanel("NewChatUIPanel", UILAYER.NORMAL, (int)CHAT_CHANNEL.World);
                     break;
         }
     }
