@@ -71,11 +71,11 @@ public class WorldChatUIPanel : UIBase
         }
 
 
-        // Layout: int 2, int 0, trimmed text; 2 is the value OnChatData accepts. The list is
+        // Layout: channel Scene (the one OnChatData accepts), int 0, trimmed text. The list is
         // disposed at the end of the block, so it must not be kept past this call.
         using (QuickVarList qVarlist = QuickVarList.Get())
         {
-            qVarlist.AddInt32(2);
+            qVarlist.AddInt32((int)CHAT_CHANNEL.Scene);
             qVarlist.AddInt32(0);
             qVarlist.AddString(manifest.inputField.text.Trim());
             ChatModuleManager.SendToServerChat(qVarlist);
@@ -102,13 +102,12 @@ public class WorldChatUIPanel : UIBase
 
     void OnChatData(GameEventTypes eventType, QuickVarList args)
     {
-        // Events whose first value is not 2 are ignored. Accepted ones re-read the list from
+        // Events whose channel is not Scene are ignored. Accepted ones re-read the list from
         // ChatModuleManager and add one row.
-        if (args.GetInt(0) != 2)
+        if (args.GetInt(0) != (int)CHAT_CHANNEL.Scene)
         {
             return;
         }
-        var msg = args.GetString(1);
         integrated = ChatModuleManager.GetSceneChatData();
 
         this.manifest.chatcontrol.Add();
