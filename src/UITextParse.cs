@@ -49,7 +49,7 @@ public class UITextParse : MonoBehaviour
         string conversionText = string.Empty;
         switch (type)
         {
-            case 0://中文
+            case (int)LanguageType.Chinese:
                 editorText = loader.GetChinese(language);
                 // When no translation exists, the key itself is shown.
                 if (editorText == string.Empty)
@@ -70,7 +70,7 @@ public class UITextParse : MonoBehaviour
                     }
                 }
                 break;
-            case 1://英文
+            case (int)LanguageType.English:
                 editorText = loader.GetEnglish(language);
                 if (editorText == string.Empty)
                 {
@@ -88,7 +88,7 @@ public class UITextParse : MonoBehaviour
                     }
                 }
                 break;
-            case 2://日语
+            case (int)LanguageType.Japanese:
                 editorText = loader.GetJapanese(language);
                 if (editorText == string.Empty)
                 {
@@ -185,7 +185,7 @@ public class UITextParse : MonoBehaviour
         language = msg;
         if (!PlayerPrefs.HasKey(languageKey))
         {
-            Parse(0);
+            Parse((int)LanguageType.Chinese);
             return;
         }
         Parse(PlayerPrefs.GetInt(languageKey));
