@@ -103,8 +103,7 @@ public class AnnounceUIPanel : UIBase
                 yield break;
             }
 
-            var desc = www.text;
-            AnalyMsg(desc);
+            AnalyMsg(www.text);
         }
     }
 
@@ -126,8 +125,8 @@ public class AnnounceUIPanel : UIBase
             var element = (XmlElement)xmlList[i];
             var cfg = new AnnounceCfg();
             cfg.smalltitle = element.GetAttribute("smalltitle");
-            cfg.bigtitle = element.GetAttribute("bigtitle").ToString();
-            cfg.content = element.GetAttribute("content").ToString();
+            cfg.bigtitle = element.GetAttribute("bigtitle");
+            cfg.content = element.GetAttribute("content");
             announceList.Add(cfg);
         }
 
