@@ -260,9 +260,9 @@ public class MessagePanel : UIBase
     /// Parses an appendix of the form &lt;mail&gt;&lt;obj cfg=".." amount=".."/&gt;&lt;/mail&gt;
     /// into itemList.
     /// </summary>
-    void AnalysisMail(string format)
+    void AnalysisMail(string appendix)
     {
-        if (string.IsNullOrEmpty(format))
+        if (string.IsNullOrEmpty(appendix))
         {
             manifest.horizontalScrollView.Resume(itemList.Count, 0);
             return;
@@ -271,7 +271,7 @@ public class MessagePanel : UIBase
         // With no resolver, external entities and DTDs referenced by the appendix text are not
         // fetched.
         xml.XmlResolver = null;
-        xml.LoadXml(format);
+        xml.LoadXml(appendix);
         XmlNode node = xml.SelectSingleNode("mail");
         if(node == null)
         {
