@@ -60,9 +60,9 @@ public class GetItemPanel : UIBase {
         if (index > itemlist.Count-1)
             return;
 
-        Item component = itemlist[index];
-        int ID = component.id;
-        int num = component.num;
+        Item entry = itemlist[index];
+        int ID = entry.id;
+        int num = entry.num;
         var cfg = itemLoader.GetValue(ID);
         // An id is looked up as an item first and as equipment only if no item matches.
         var equipcfg = equipLoader.GetValue(ID);
