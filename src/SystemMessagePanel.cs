@@ -71,7 +71,7 @@ public class SystemMessagePanel : UIBase
         NetworkManager.UnregisterServerCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SYSINFO, ShowSysMessage);
     }
 
-    private void OnServerChat(PaidChat chat)
+    private void EnqueuePaidChat(PaidChat chat)
     {
         waitQueue.Enqueue(chat);
     }
@@ -223,7 +223,7 @@ public class SystemMessagePanel : UIBase
         PaidChat paidChat;
         if (ChatModuleManager.TryGetPaidChat(0, out paidChat))
         {
-            OnServerChat(paidChat);
+            EnqueuePaidChat(paidChat);
         }
     }
 
