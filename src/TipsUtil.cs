@@ -10,11 +10,11 @@ public class TipsUtil
     public static void ShowTipsByOneCallback(int ID, BUTTON_CONTENT name, TipsCallBack callback, string args)
     {
         System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
-        string name1 = GameItemUtil.GetLanguage(string.Format("Button_tips_{0}", (int)name));
+        string buttonText = GameItemUtil.GetLanguage(string.Format("Button_tips_{0}", (int)name));
         // A missing button text gives no button name instead of an empty one.
-        if (!string.IsNullOrEmpty(name1))
+        if (!string.IsNullOrEmpty(buttonText))
         {
-            names.Add(name1);
+            names.Add(buttonText);
         }
         System.Collections.Generic.List<TipsCallBack> call_list = new System.Collections.Generic.List<TipsCallBack>();
         // With a null callback the list stays empty, so the panel gets no callback to run.
