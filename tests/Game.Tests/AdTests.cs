@@ -2,7 +2,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J14 ads: the SDK starts with the game, a free gem's video ends in the server's reward; banner and interstitial.</summary>
+/// <summary>Ads: the SDK starts with the game, a free gem's video ends in the server's reward; banner and interstitial.</summary>
 public class AdTests : IClassFixture<ServerFixture>
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J20: the notice board, which no code in src opens, opened by its name in-process.</summary>
+/// <summary>The notice board, which no code in src opens, opened by its name in-process.</summary>
 public class AnnounceTests
 {
     static GameObject Find(string path)

@@ -3,7 +3,7 @@ using Xunit;
 
 public class AudioTests
 {
-    /// <summary>J9: the manager is made on the first sound with the saved volumes; a sound plays its audio_cfg row on the effect source.</summary>
+    /// <summary>The manager is made on the first sound with the saved volumes; a sound plays its audio_cfg row on the effect source.</summary>
     [Fact]
     public void ASoundPlaysItsRowOnTheEffectSourceAtTheSavedVolume()
     {
@@ -21,7 +21,7 @@ public class AudioTests
         Assert.Equal(0.75f, GameObject.Find("AudioManager/EnvirSource").GetComponent<AudioSource>().volume);
     }
 
-    /// <summary>J9: muting a muted source again keeps the volume that unmuting gives back.</summary>
+    /// <summary>Muting a muted source again keeps the volume that unmuting gives back.</summary>
     [Fact]
     public void UnmutingAfterTwoMutesRestoresTheVolume()
     {

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The chat window and the GM console (J15, J16) against the server stand-in; each test plays a new role of its own account.</summary>
+/// <summary>The chat window and the GM console against the server stand-in; each test plays a new role of its own account.</summary>
 public class ChatTests : IClassFixture<ServerFixture>
 {
     const string City = "UIRoot/NORMAL/CityChatUIPanel/";
@@ -37,7 +37,7 @@ public class ChatTests : IClassFixture<ServerFixture>
         Assert.Contains("content [Text \"<color=red>failed</color>\"]", output);
     }
 
-    /// <summary>J16: the debug key 1 sends its GM command (pause_all_ai) without the console, and the server's done line shows.</summary>
+    /// <summary>The debug key 1 sends its GM command (pause_all_ai) without the console, and the server's done line shows.</summary>
     [Fact]
     public void DebugKeyOneSendsItsGmCommand()
     {
@@ -121,7 +121,7 @@ public class ChatFormatTests
     }
 }
 
-/// <summary>J15 in-process: a pooled chat row used again for another speaker.</summary>
+/// <summary>In-process: a pooled chat row used again for another speaker.</summary>
 [Collection("InGame")]
 public class ChatRowTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Sign-in, mail and system messages (J17-J19) from the start, each test with its own new role in the lobby.</summary>
+/// <summary>Sign-in, mail and system messages from the start, each test with its own new role in the lobby.</summary>
 public class DailyTests : IClassFixture<ServerFixture>
 {
     const string Sign = "UIRoot/NORMAL/SingInPanel/";
@@ -71,7 +71,7 @@ public class DailyTests : IClassFixture<ServerFixture>
     }
 }
 
-/// <summary>J18 in-process: the mailbox follows letters that come and go while one is opened, and while it is closed.</summary>
+/// <summary>In-process: the mailbox follows letters that come and go while one is opened, and while it is closed.</summary>
 [Collection("InGame")]
 public class MailTests
 {

@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game in this process, for jobs that need the game's own classes while it runs (no Player
+/// The game in this process, for tests that need the game's own classes while it runs (no Player
 /// command raises StartSmart or holds the joystick): started once from the first scene, logged in
 /// with a new role against the LoggedServer; its tests share it.
 /// </summary>

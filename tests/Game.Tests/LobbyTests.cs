@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The lobby and its screens (J7, J8, J10, J11), each test with its own account that creates a role and enters (the help list's move runs in this process).</summary>
+/// <summary>The lobby and its screens, each test with its own account that creates a role and enters (the help list's move runs in this process).</summary>
 public class LobbyTests : IClassFixture<ServerFixture>
 {
     const string Create = "UIRoot/NORMAL/CreateRolePanel/";

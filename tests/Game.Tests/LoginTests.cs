@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using Xunit;
 
-/// <summary>Login, role screens and the lobby (J3-J5) against the server stand-in; each test logs in with its own account.</summary>
+/// <summary>Login, role screens and the lobby against the server stand-in; each test logs in with its own account.</summary>
 public class LoginTests : IClassFixture<ServerFixture>
 {
     const string Choose = "UIRoot/NORMAL/ChooseRolePanel/";
@@ -59,7 +59,7 @@ public class LoginTests : IClassFixture<ServerFixture>
     }
 }
 
-/// <summary>The login and disconnect rules without a server (J3, J6).</summary>
+/// <summary>The login and disconnect rules without a server.</summary>
 public class NoServerTests
 {
     /// <summary>A compressed frame too big to unpack is dropped, and the frame after it arrives whole.</summary>

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J27 against the server stand-in, on a narrow screen; a cutscene in this process.</summary>
+/// <summary>The player's model against the server stand-in, on a narrow screen; a cutscene in this process.</summary>
 public class ModelTests : IClassFixture<ServerFixture>
 {
     [Fact]

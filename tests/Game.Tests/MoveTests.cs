@@ -7,7 +7,7 @@ using Xunit;
 [Collection("InGame")]
 public class MoveTests
 {
-    /// <summary>J24: in a match, another player's move goes through the server and runs its entity there.</summary>
+    /// <summary>In a match, another player's move goes through the server and runs its entity there.</summary>
     [Fact]
     public void AnotherPlayersMoveIsRelayedAndRunsItsEntity()
     {
@@ -25,7 +25,7 @@ public class MoveTests
         }
     }
 
-    /// <summary>J25: the joystick's axes move the main player along the camera while they are held, on the ground.</summary>
+    /// <summary>The joystick's axes move the main player along the camera while they are held, on the ground.</summary>
     [Fact]
     public void TheJoystickAxisMovesTheMainPlayer()
     {
@@ -44,7 +44,7 @@ public class MoveTests
         Assert.Equal(stopped, me.Position);
     }
 
-    /// <summary>J25: two fingers drag on the touch image; each counts from its own start, so the first one moved right moves the player right.</summary>
+    /// <summary>Two fingers drag on the touch image; each counts from its own start, so the first one moved right moves the player right.</summary>
     [Fact]
     public void EachFingersDragCountsFromItsOwnStart()
     {
@@ -62,7 +62,7 @@ public class MoveTests
         Assert.True(Vector3.Dot(me.Position - start, SceneManager.mainCamera.transform.right) > 1f);
     }
 
-    /// <summary>J24: with 100 more entities than the player the frames run without an exception (the culling slots grow).</summary>
+    /// <summary>With 100 more entities than the player the frames run without an exception (the culling slots grow).</summary>
     [Fact]
     public void AHundredMoreEntitiesRunWithoutErrors()
     {
@@ -81,7 +81,7 @@ public class MoveTests
         Assert.Equal(0, errors);
     }
 
-    /// <summary>J24: the horse mount's seat is its model's z_zuo bind point.</summary>
+    /// <summary>The horse mount's seat is its model's z_zuo bind point.</summary>
     [Fact]
     public void AMountsSeatIsItsModelsBindPoint()
     {
@@ -92,7 +92,7 @@ public class MoveTests
         horse.Remove(true);
     }
 
-    /// <summary>J24: box tests count the collider's center: a box raised by it holds the box above; the foot point is its bottom's middle.</summary>
+    /// <summary>Box tests count the collider's center: a box raised by it holds the box above; the foot point is its bottom's middle.</summary>
     [Fact]
     public void BoxCollidersCountTheirCenter()
     {
@@ -111,7 +111,7 @@ public class MoveTests
     }
 
     /// <summary>
-    /// J24: in the match (scene_list_cfg 1002, drop height 10) the main player's drop ends just past 10 below
+    /// In the match (scene_list_cfg 1002, drop height 10) the main player's drop ends just past 10 below
     /// its start, back in Run, and its one fall-dead costs one heart on the server: dead, then revived with 2 of 3
     /// and put back at its start.
     /// </summary>
@@ -137,7 +137,7 @@ public class MoveTests
     }
 
     /// <summary>
-    /// Issue 11: a move names its mode first and switches the entity to it: another player's jump move puts
+    /// A move names its mode first and switches the entity to it: another player's jump move puts
     /// its entity in Jump, the jump arcs to the point and ends by its time (1.5 s) back in Run.
     /// </summary>
     [Fact]

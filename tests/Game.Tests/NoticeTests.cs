@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J20, the panels that no code in src opens: each opens by its name, in-process.</summary>
+/// <summary>The panels that no code in src opens: each opens by its name, in-process.</summary>
 public class NoticeTests
 {
     static GameObject Find(string path)

@@ -27,7 +27,7 @@ public class RewardTests
         return Program.Dump("UIRoot/NORMAL/" + panel);
     }
 
-    /// <summary>J12: GetItemPanel shows each id/count pair's icon (item table first, then equipment) and count.</summary>
+    /// <summary>GetItemPanel shows each id/count pair's icon (item table first, then equipment) and count.</summary>
     [Fact]
     public void GetItemPanelShowsTheRewardIconsAndCounts()
     {
@@ -42,7 +42,7 @@ public class RewardTests
         Assert.Matches("icon \\[Image icon_ruby\\]\\s+num \\[Text \"1\"\\]\\s+name \\[Text \"Ruby\"\\]", dump);
     }
 
-    /// <summary>J12: TipsUtil opens TipsPanel with the item's name, icon and description and the button, whose click runs the callback and closes.</summary>
+    /// <summary>TipsUtil opens TipsPanel with the item's name, icon and description and the button, whose click runs the callback and closes.</summary>
     [Fact]
     public void TipShowsTheItemAndItsButtonRunsTheCallback()
     {
@@ -59,7 +59,7 @@ public class RewardTests
         Assert.Null(GameObject.Find("UIRoot/NORMAL/TipsPanel"));
     }
 
-    /// <summary>J12: an icon whose name changes releases its old sprite or texture to the icon pool, which hands it back for that name.</summary>
+    /// <summary>An icon whose name changes releases its old sprite or texture to the icon pool, which hands it back for that name.</summary>
     [Fact]
     public void AnIconReleasesItsOldAssetWhenItsNameChanges()
     {
@@ -76,7 +76,7 @@ public class RewardTests
         Assert.True(IconManager.GetSprite<TextureObject>("face_3").Expired);
     }
 
-    /// <summary>J12: icons that expire while the icon pool is full join it in place of the oldest.</summary>
+    /// <summary>Icons that expire while the icon pool is full join it in place of the oldest.</summary>
     [Fact]
     public void ExpiredIconsJoinAFullPool()
     {

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// A Player run command by command, for the jobs where several clients and the server's clock
+/// A Player run command by command, for the tests where several clients and the server's clock
 /// take turns: each new role of its own account starts in the lobby.
 /// </summary>
 sealed class LivePlayer : IDisposable
@@ -56,7 +56,7 @@ sealed class LivePlayer : IDisposable
     }
 }
 
-/// <summary>Rooms (J21): create, join by code, kick, quit.</summary>
+/// <summary>Rooms: create, join by code, kick, quit.</summary>
 public class RoomTests : IClassFixture<ServerFixture>
 {
     const string Team = LivePlayer.Normal + "TeamPanel/";
@@ -118,7 +118,7 @@ public class RoomTests : IClassFixture<ServerFixture>
     }
 }
 
-/// <summary>The world match (J22): the count and countdown from the server, cancel, the match.</summary>
+/// <summary>The world match: the count and countdown from the server, cancel, the match.</summary>
 public class MatchTests : IClassFixture<ServerFixture>
 {
     const string Match = LivePlayer.Normal + "MatchPanel/";
@@ -148,7 +148,7 @@ public class MatchTests : IClassFixture<ServerFixture>
     }
 }
 
-/// <summary>The match HUD (J23): a room of three starts, the HUD and name labels, the stage tips, the rewards, the result and back to the lobby.</summary>
+/// <summary>The match HUD: a room of three starts, the HUD and name labels, the stage tips, the rewards, the result and back to the lobby.</summary>
 public class HudTests : IClassFixture<ServerFixture>
 {
     const string Fight = LivePlayer.Normal + "FightGamePanel/";

@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J13 shop: the coin tab's rows, remove-ads, the coin exchange; a paid gem stays unpaid.</summary>
+/// <summary>The shop: the coin tab's rows, remove-ads, the coin exchange; a paid gem stays unpaid.</summary>
 public class ShopTests : IClassFixture<ServerFixture>
 {
     /// <summary>From the start into the lobby: a new account creates its role, which enters.</summary>
@@ -43,9 +43,9 @@ public class ShopTests : IClassFixture<ServerFixture>
 
     /// <summary>
     /// One game run in this process (the game's managers live for the whole process, so there is one such run): the bag
-    /// follows its views' adds and removes (J11: grid, count, slots); the gem tab sizes the free row's icon and hides a paid
+    /// follows its views' adds and removes (grid, count, slots); the gem tab sizes the free row's icon and hides a paid
     /// row (test stage); the request a paid row sends, made here by the test, gets the server's bill and ends there: no
-    /// diamonds come (J13).
+    /// diamonds come.
     /// </summary>
     [Fact]
     public void BagFollowsViewChangesAndAPaidGemStaysUnpaid()

@@ -11,7 +11,7 @@ public class SmartTests
     public SmartTests(LoggedServer server) { m_server = server; }
 
     /// <summary>
-    /// J26: StartSmart runs the shipped tree for the main player: state 0's condition holds on the
+    /// StartSmart runs the shipped tree for the main player: state 0's condition holds on the
     /// gold, its loop buys twice, the fsm goes on to the item use and the sell, then waits for the
     /// joystick, which stops auto-play.
     /// </summary>
@@ -35,7 +35,7 @@ public class SmartTests
     }
 
     /// <summary>
-    /// J26: a click on the round or the rectangle spotlight reaches its target button once; the
+    /// A click on the round or the rectangle spotlight reaches its target button once; the
     /// rectangle's opening eases to the size of a target stretched over its 300x200 canvas.
     /// </summary>
     [Fact]
@@ -78,7 +78,7 @@ public class SmartTests
         return node.OnExecute(new SmartArgs { Owner = InGame.Lobby() });
     }
 
-    /// <summary>J26: NotEqual holds for differing float, double and long values; same-scene holds for equal ids (no SceneID on either: 0).</summary>
+    /// <summary>NotEqual holds for differing float, double and long values; same-scene holds for equal ids (no SceneID on either: 0).</summary>
     [Fact]
     public void ConditionsHoldForDifferingValuesOfEveryTypeAndForTheSameScene()
     {
@@ -88,7 +88,7 @@ public class SmartTests
         Assert.True(Execute("<SmartConditionSameScene prop=\"SceneID\"/>"));
     }
 
-    /// <summary>J26: item_type picks by use type: the bag holds use types 1 and 0, so type 2 finds nothing to use.</summary>
+    /// <summary>SmartActionUseItem's item_type picks by use type: the bag holds use types 1 and 0, so type 2 finds nothing to use.</summary>
     [Fact]
     public void UsingAnItemTypeTheBagLacksUsesNothing()
     {

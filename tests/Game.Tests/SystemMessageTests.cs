@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J19 rules: GameItemUtil's language texts and the scrolling tip of SystemMessagePanel, in-process.</summary>
+/// <summary>The system messages' rules: GameItemUtil's language texts and the scrolling tip of SystemMessagePanel, in-process.</summary>
 public class SystemMessageTests
 {
     static Transform Panel { get { return GameObject.Find("UIRoot").transform.Find("HIGH/SystemMessagePanel"); } }

@@ -3,7 +3,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J2: the hot update from the sample remote files on this machine (file:// addresses set in the saved client config).</summary>
+/// <summary>The hot update from the sample remote files on this machine (file:// addresses set in the saved client config).</summary>
 public class UpdateTests
 {
     static string Remote(string file)
@@ -54,7 +54,7 @@ public class UpdateTests
     }
 
     /// <summary>
-    /// J2's version check: the manager, made as GameLauncher makes it, compares the local version with the
+    /// The version check: the manager, made as GameLauncher makes it, compares the local version with the
     /// remote file in the persistent folder, part by part; an equal one leaves the client as is, a newer one
     /// opens UpdataClientPanel (no view) and marks the client for update.
     /// </summary>
