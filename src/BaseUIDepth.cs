@@ -122,7 +122,7 @@ public class BaseUIDepth
             if (mStackList.Count > 0)
             {
                 UIUtil.SetActive(mStackList[mStackList.Count - 1].uiPrefab, true);
-                last = mStackList[mStackList.Count - 1] as ItfBase;
+                last = mStackList[mStackList.Count - 1];
             }
            else
             {

@@ -26,7 +26,7 @@ static public class GameObjectExt
     /// </summary>
     static public T GetOrAddComponent<T>(this GameObject go) where T : Behaviour
     {
-        var t = go.GetComponent<T>() as T;
+        var t = go.GetComponent<T>();
         // Unity's null check, so a destroyed component or the editor's stand-in for a missing one
         // counts as none.
         if (t == null)
