@@ -115,7 +115,7 @@ public class IconManager : ManagerTemplate<IconManager>
         LinkedListNode<IconObject> iterator = pool.First;
 
         // Takes the first pooled object with a matching name out of the pool.
-        for (int i = pool.Count, iMax = 0; iMax < i; ++iMax)
+        for (int i = 0, count = pool.Count; i < count; ++i)
         {
             LinkedListNode<IconObject> iteratorNext = iterator.Next;
 
