@@ -67,9 +67,9 @@ public class UIModel : MonoBehaviour, IDragHandler
     /// </summary>
     public static void DestroyAllRenderTextures()
     {
-        foreach (RenderTexture m_renderTexture in m_renderTextures)
+        foreach (RenderTexture texture in m_renderTextures)
         {
-            Destroy(m_renderTexture);
+            Destroy(texture);
         }
         m_renderTextures.Clear();
     }
@@ -526,24 +526,24 @@ public class UIModel : MonoBehaviour, IDragHandler
     IEnumerator PlayAnim(int index)
     {
         yield return new WaitForSecondsRealtime(0.1f);
-        Animator m_animator = null;
+        Animator animator = null;
         // Waits until the avatar model exists and has an Animator; if the entity goes away first,
         // it ends.
         while (entity != null)
         {
             if (entity.AvatarModel != null)
             {
-                m_animator = entity.AvatarModel.GetComponent<Animator>();
-                if (m_animator != null)
+                animator = entity.AvatarModel.GetComponent<Animator>();
+                if (animator != null)
                 {
                     break;
                 }
             }
             yield return new WaitForEndOfFrame();
         }
-        while (m_animator != null)
+        while (animator != null)
         {
-            if (m_animator.isInitialized == true)
+            if (animator.isInitialized == true)
             {
                 for (int i = 0; i < m_animInfo[index].member.Length; i++)
                 {
@@ -557,12 +557,12 @@ public class UIModel : MonoBehaviour, IDragHandler
                     {
                         // Attack always plays the fixed skill state on layer 1; other states reset
                         // layer 1 to Idle and play on the base layer.
-                        m_animator.CrossFade("Skill_0.Action_0", 0.1f, 1);
+                        animator.CrossFade("Skill_0.Action_0", 0.1f, 1);
                     }
                     else
                     {
-                        m_animator.CrossFade("Idle", 0.1f, 1);
-                        m_animator.CrossFade(member.stateName, 0.1f);
+                        animator.CrossFade("Idle", 0.1f, 1);
+                        animator.CrossFade(member.stateName, 0.1f);
                     }
                     //播放特效
                     if (member.effectID > 0)
@@ -573,16 +573,16 @@ public class UIModel : MonoBehaviour, IDragHandler
                     if (member.timeofDuration == 0.0f)
                     {
                         yield return new WaitForSecondsRealtime(0.2f);
-                        if (m_animator.GetCurrentAnimatorStateInfo(1).IsName("Idle"))
+                        if (animator.GetCurrentAnimatorStateInfo(1).IsName("Idle"))
                         {
                             // Waits out what is left of the clip, less the 0.2 s already waited.
                             // normalizedTime is a fraction, but it is subtracted here from a
                             // length in seconds.
-                            yield return new WaitForSecondsRealtime(m_animator.GetCurrentAnimatorStateInfo(0).length - m_animator.GetCurrentAnimatorStateInfo(0).normalizedTime - 0.2f);
+                            yield return new WaitForSecondsRealtime(animator.GetCurrentAnimatorStateInfo(0).length - animator.GetCurrentAnimatorStateInfo(0).normalizedTime - 0.2f);
                         }
                         else
                         {
-                            yield return new WaitForSecondsRealtime(m_animator.GetCurrentAnimatorStateInfo(1).length - m_animator.GetCurrentAnimatorStateInfo(1).normalizedTime - 0.2f);
+                            yield return new WaitForSecondsRealtime(animator.GetCurrentAnimatorStateInfo(1).length - animator.GetCurrentAnimatorStateInfo(1).normalizedTime - 0.2f);
                         }
                     }
                     else
