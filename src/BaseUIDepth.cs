@@ -175,8 +175,8 @@ public class BaseUIDepth
             EngineDebug.LogWarning(" UIDepth null");
             return 0;
         }
-        Canvas eq = go.GetOrAddComponent<Canvas>();
-        eq.sortingOrder = go.GetOrAddComponent<BaseUIScript>().m_BasicSortOrder;
+        Canvas canvas = go.GetOrAddComponent<Canvas>();
+        canvas.sortingOrder = go.GetOrAddComponent<BaseUIScript>().m_BasicSortOrder;
         go.GetOrAddComponent<GraphicRaycaster>();
         go.GetOrAddComponent<CanvasScaler>();
         if (UIUtil.IsActive(go))

@@ -318,8 +318,7 @@ public class SimpleNavmeshExporter :MonoBehaviour{
         }
         else
         {
-            float raycastHeight= RaycastHeight();
-            bw.Write(raycastHeight);
+            bw.Write(RaycastHeight());
         }
        
         bw.Write(xnum);
