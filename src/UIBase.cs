@@ -181,7 +181,7 @@ public abstract class UIBase : MonoBehaviour
     {
         LanguageChangeCfgLoader labels = ConfigManager.Get<LanguageChangeCfgLoader>();
         int language = PlayerPrefs.GetInt(UITextParse.languageKey);
-        string value = key == null ? "" : language == 1 ? labels.GetEnglish(key) : language == 2 ? labels.GetJapanese(key) : labels.GetChinese(key);
+        string value = key == null ? "" : language == (int)LanguageType.English ? labels.GetEnglish(key) : language == (int)LanguageType.Japanese ? labels.GetJapanese(key) : labels.GetChinese(key);
         if (value == "")
         {
             value = GetLanguageText(key);
