@@ -37,9 +37,9 @@ partial class Session
             SetRecordValue("RecvLetterRec", row, 7, 1);
             string appendix = (string)m_role.Records["RecvLetterRec"][row][8];
             MatchCollection items = Regex.Matches(appendix, "cfg=\"(\\d+)\"");
-            foreach (System.Text.RegularExpressions.Match obj in items)
+            foreach (System.Text.RegularExpressions.Match item in items)
             {
-                AddToolItem(int.Parse(obj.Groups[1].Value));
+                AddToolItem(int.Parse(item.Groups[1].Value));
             }
             SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SYSINFO, 1, "name_" + items[0].Groups[1].Value);
         }

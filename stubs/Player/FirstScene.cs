@@ -9,7 +9,7 @@ public static class FirstScene
         var launcher = new GameObject("GameLauncher");
         launcher.SetActive(false);
         launcher.AddComponent<GameLauncher>();
-        var panels = (GameObject)Object.Instantiate(Resources.Load<GameObject>("UpdaterPanels"));
+        var panels = Object.Instantiate(Resources.Load<GameObject>("UpdaterPanels"));
         panels.name = "UpdaterPanels";
         var updaterObject = new GameObject("GameUpdater");
         updaterObject.SetActive(false);
