@@ -9,10 +9,10 @@ partial class Session
     void OnSignIn(List<object> args)
     {
         int day = GameConvert.IntConvert(args[1]);
-        int row = FindRow("SignInRec", r => (int)r[0] == day && (int)r[1] == 0);
+        int row = FindRow("SignInRec", r => (int)r[0] == day && (int)r[1] == (int)SignState.CanSign);
         if (row >= 0)
         {
-            SetRecordValue("SignInRec", row, 1, 1);
+            SetRecordValue("SignInRec", row, 1, (int)SignState.Sign);
             SendCustom(SERVER_CUSTOM_MESSAGE_ENUM.SERVER_CUSTOMMSG_SYSINFO, 2, "signday", day.ToString());
         }
     }

@@ -28,7 +28,7 @@ partial class Session
     static readonly string[] RecordNames = { "SignInRec", "RecvLetterRec", "RoleStateRec" };
     static readonly SC_DATA_TYPE_ENUM[][] RecordColumns =
     {
-        // day, state (0 claimable, 1 claimed, 2 not yet)
+        // day, SignState
         new[] { SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD },
         // id, sender, (3 unused), title, content, has appendix, appendix, OLE date, read flag
         new[] { SC_DATA_TYPE_ENUM.SC_TYPE_QWORD, SC_DATA_TYPE_ENUM.SC_TYPE_STRING, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD, SC_DATA_TYPE_ENUM.SC_TYPE_DWORD,
@@ -166,7 +166,7 @@ partial class Session
         List<object[]> sign = new List<object[]>();
         for (int day = 1; day <= SignDays; day++)
         {
-            sign.Add(new object[] { day, day == 1 ? 0 : 2 });
+            sign.Add(new object[] { day, (int)(day == 1 ? SignState.CanSign : SignState.NotSavailable) });
         }
         role.Records["SignInRec"] = sign;
         role.Records["RecvLetterRec"] = new List<object[]>
