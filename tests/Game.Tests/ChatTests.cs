@@ -22,7 +22,7 @@ public class ChatTests : IClassFixture<ServerFixture>
     [Fact]
     public void SentLineComesBackFilteredInTheWorldListWithTheEmoticonCode()
     {
-        string output = Play("chat15", "click " + City + "open; wait 1; type " + Chat + "input/inputtext hello damn; click " + Chat + "input/face; click "
+        string output = Play("chatline", "click " + City + "open; wait 1; type " + Chat + "input/inputtext hello damn; click " + Chat + "input/face; click "
             + Chat + "chatframe/faces/list/FaceCell(Clone); click " + Chat + "input/send; wait 1; dump " + Chat + "chat/list; dump " + City + "chat/list");
         Assert.Matches("role\\(Clone\\)\\n\\s+head\\n\\s+frame\\n\\s+icon\\n\\s+name \\[Text \"Alice\"\\]\\n\\s+content \\[Text \"hello \\*\\*\\*\\*#01\"\\]", output);
         Assert.Contains("name [Text \"Alice:\"]\n    content [Text \"hello ****#01\"]", output);
@@ -31,7 +31,7 @@ public class ChatTests : IClassFixture<ServerFixture>
     [Fact]
     public void ReturnOpensTheConsoleAndTheServerAnswersTheCommand()
     {
-        string output = Play("chat16", "key Return; frames 2; type " + Gm + "input make gold; key Return; wait 1; dump " + Gm + "; click " + City + "system; dump " + City + "chat/list");
+        string output = Play("chatgm", "key Return; frames 2; type " + Gm + "input make gold; key Return; wait 1; dump " + Gm + "; click " + City + "system; dump " + City + "chat/list");
         Assert.Contains("input [InputField \"\"]", output);
         Assert.Contains("content [Text \"GM command done\"]", output);
         Assert.Contains("content [Text \"<color=red>failed</color>\"]", output);
@@ -65,7 +65,7 @@ public class ChatTests : IClassFixture<ServerFixture>
     [Fact]
     public void TheSystemTabStaysOnSystemLinesWhenAWorldLineArrives()
     {
-        string output = Play("chat6", "click " + City + "system; click " + City + "open; wait 1; type " + Chat + "input/inputtext hi all; click " + Chat + "input/send; wait 1; dump " + City);
+        string output = Play("chatsystem", "click " + City + "system; click " + City + "open; wait 1; type " + Chat + "input/inputtext hi all; click " + Chat + "input/send; wait 1; dump " + City);
         string city = output.Substring(output.LastIndexOf("> dump"));
         Assert.Contains("system\n    select\n", city);
         Assert.DoesNotContain("hi all", city);

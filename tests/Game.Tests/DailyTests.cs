@@ -23,7 +23,7 @@ public class DailyTests : IClassFixture<ServerFixture>
     [Fact]
     public void SignInShowsSevenDaysAndAClaimTurnsTheDayClaimed()
     {
-        string output = PlayInLobby("daily17", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; dump " + Sign + "days/content; click " + Sign + "get; wait 1; dump " + Sign + "; dump UIRoot/HIGH/SystemMessagePanel/system");
+        string output = PlayInLobby("signin", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; dump " + Sign + "days/content; click " + Sign + "get; wait 1; dump " + Sign + "; dump UIRoot/HIGH/SystemMessagePanel/system");
         Assert.Contains("day [Text \"Day 1\"]\n    icon [Image icon_gold]\n    num [Text \"100\"]\n    sign (inactive)\n    get\n", output);
         Assert.Contains("day [Text \"Day 7\"]\n    icon [Image icon_diamond]\n    num [Text \"50\"]", output);
         Assert.Contains("day [Text \"Day 1\"]\n        icon [Image icon_gold]\n        num [Text \"100\"]\n        sign\n        get (inactive)\n", output);
@@ -34,7 +34,7 @@ public class DailyTests : IClassFixture<ServerFixture>
     [Fact]
     public void DoubleSignInPlaysTheVideoThenSendsTheDoubledSignIn()
     {
-        string output = PlayInLobby("daily17d", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; click " + Sign + "double; wait 1; dump " + Sign);
+        string output = PlayInLobby("signdouble", "click UIRoot/NORMAL/HobbyPanel/sign; frames 2; click " + Sign + "double; wait 1; dump " + Sign);
         Assert.Matches("showAd[\\s\\S]*广告播放结束[\\s\\S]*请求双倍奖励[\\s\\S]*签到状态改变", output);
         Assert.Contains("  get (inactive)\n  geted\n  double (inactive)\n", output);
     }
@@ -42,7 +42,7 @@ public class DailyTests : IClassFixture<ServerFixture>
     [Fact]
     public void MailListsNewestFirstShowsALetterTakesItsAttachmentAndDeletesIt()
     {
-        string output = PlayInLobby("daily18", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; dump " + Mail + "letters/content; click " + Letter + "look; wait 1; dump "
+        string output = PlayInLobby("mail", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; dump " + Mail + "letters/content; click " + Letter + "look; wait 1; dump "
             + Mail + "show; click " + Mail + "show/take; wait 1; click UIRoot/NORMAL/HobbyPanel/bag; frames 2; dump UIRoot/NORMAL/BagPanel/itemnum; click " + Letter + "delete; wait 1; dump " + Mail + "letters/content");
         Assert.Contains("content\n  MessageItemCell(Clone)\n    name [Text \"System\"]\n    title [Text \"Gift\"]\n    look\n    get (inactive)\n    delete (inactive)\n  MessageItemCell(Clone)\n    name [Text \"System\"]\n    title [Text \"Welcome\"]", output);
         Assert.Contains("title\n      Text [Text \"Gift\"]\n    content\n      Text [Text \"A gift for you.\"]", output);
@@ -56,7 +56,7 @@ public class DailyTests : IClassFixture<ServerFixture>
     [Fact]
     public void AnEmptyMailboxShowsItsHint()
     {
-        string output = PlayInLobby("daily18e", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "look; wait 1; click " + Mail + "show/take; wait 1; click "
+        string output = PlayInLobby("mailempty", "click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "look; wait 1; click " + Mail + "show/take; wait 1; click "
             + Letter + "delete; wait 1; click " + Letter + "look; wait 1; click " + Mail + "close; frames 2; click UIRoot/NORMAL/HobbyPanel/mail; frames 2; click " + Letter + "delete; wait 1; dump " + Mail + "hint");
         Assert.Contains("> dump " + Mail + "hint\nhint\n", output);
     }
@@ -64,7 +64,7 @@ public class DailyTests : IClassFixture<ServerFixture>
     [Fact]
     public void ServerSystemMessageShowsANoticeThatHidesAfterTwoSeconds()
     {
-        string output = PlayInLobby("daily19", "click UIRoot/NORMAL/CityChatUIPanel/open; wait 1; type UIRoot/NORMAL/NewChatUIPanel/content/input/inputtext " + new string('x', 41)
+        string output = PlayInLobby("notice", "click UIRoot/NORMAL/CityChatUIPanel/open; wait 1; type UIRoot/NORMAL/NewChatUIPanel/content/input/inputtext " + new string('x', 41)
             + "; click UIRoot/NORMAL/HobbyPanel/sign; frames 2; click " + Sign + "get; wait 1; dump UIRoot/HIGH/SystemMessagePanel/system; wait 2; dump UIRoot/HIGH/SystemMessagePanel/system");
         Assert.Contains("  system3\n    Text [Text \"Too many characters\"]\n  system2\n    Text [Text \"Day 1\"]\n", output);
         Assert.Contains("  system3 (inactive)\n    Text [Text \"Too many characters\"]\n  system2 (inactive)\n    Text [Text \"Day 1\"]\n", output);

@@ -22,7 +22,7 @@ public class LobbyTests : IClassFixture<ServerFixture>
     [Fact]
     public void LobbyButtonsOpenTheirPanelsAndADiamondChangeShows()
     {
-        string output = InLobby("j7", "click " + Hobby + "help; click " + Hobby + "setting; click " + Hobby + "bag; click " + Hobby + "mail; "
+        string output = InLobby("buttons", "click " + Hobby + "help; click " + Hobby + "setting; click " + Hobby + "bag; click " + Hobby + "mail; "
             + "click " + Hobby + "sign; click " + Hobby + "joinbtn; click " + Hobby + "cup; click " + Hobby + "creatbtn; wait 1; click " + Hobby + "startbtn; "
             + "click " + Hobby + "free; wait 3; dump UIRoot/NORMAL");
         foreach (string panel in new[] { "HelpPanel", "SettingPanel", "BagPanel", "MessagePanel", "SingInPanel", "JoinRoomPanel", "TeamPanel", "MatchPanel" })
@@ -35,7 +35,7 @@ public class LobbyTests : IClassFixture<ServerFixture>
     public void SettingsSaveVolumesQualityAndLanguageThenLogOutAndQuit()
     {
         string dir = GameProcess.NewPersistentFolder();
-        string output = InLobby("j8", "click " + Hobby + "help; click " + Hobby + "setting; type " + Setting + "hobby/music 0.3; "
+        string output = InLobby("settings", "click " + Hobby + "help; click " + Hobby + "setting; type " + Setting + "hobby/music 0.3; "
             + "type " + Setting + "hobby/voice 0.6; click " + Setting + "hobby/quality/high; click " + Setting + "hobby/lang; "
             + "click " + Setting + "language/list/content/cell(Clone)[1]/icon; dump " + Setting + "hobby; dump UIRoot/NORMAL/HelpPanel/scroll/content; "
             + "click " + Setting + "hobby/logout; wait 2; dump UIRoot/NORMAL", dir);
@@ -43,7 +43,7 @@ public class LobbyTests : IClassFixture<ServerFixture>
         Assert.Matches("high\n\\s+select\n", output);
         Assert.Contains("text [Text \"English\"]", output);
         Assert.Contains("name [Text \"Jumping\"]", output);
-        Assert.Contains("rolename [Text \"j8\"]", output);
+        Assert.Contains("rolename [Text \"settings\"]", output);
         Assert.DoesNotContain("\n  SettingPanel\n", output);
         string prefs = File.ReadAllText(Path.Combine(dir, "PlayerPrefs.txt"));
         Assert.Contains("MusicVolume=0.3", prefs);
@@ -59,7 +59,7 @@ public class LobbyTests : IClassFixture<ServerFixture>
     [Fact]
     public void HelpListsTheHelpRows()
     {
-        string output = InLobby("j10", "click " + Hobby + "help; dump UIRoot/NORMAL/HelpPanel/scroll/content");
+        string output = InLobby("help", "click " + Hobby + "help; dump UIRoot/NORMAL/HelpPanel/scroll/content");
         Assert.Contains("icon [Image help_0]\n    name [Text \"跳跃\"]\n    desc [Text \"按住跳跃键蓄力\"]", output);
         Assert.Contains("icon [Image help_1]\n    name [Text \"淘汰\"]\n    desc [Text \"掉落太远会被淘汰\"]", output);
     }
@@ -81,8 +81,8 @@ public class LobbyTests : IClassFixture<ServerFixture>
     [Fact]
     public void BagShowsThePlayerTheWornItemsInTheirSlotsAndTheBagGrid()
     {
-        string output = InLobby("j11", "click " + Hobby + "bag; dump UIRoot/NORMAL/BagPanel");
-        Assert.Matches("name \\[Text \"j11\"\\]\n  level \\[Text \"LV.1\"\\]\n  gameid \\[Text \"\\d+\"\\]\n  itemnum \\[Text \"3/20\"\\]", output);
+        string output = InLobby("bag", "click " + Hobby + "bag; dump UIRoot/NORMAL/BagPanel");
+        Assert.Matches("name \\[Text \"bag\"\\]\n  level \\[Text \"LV.1\"\\]\n  gameid \\[Text \"\\d+\"\\]\n  itemnum \\[Text \"3/20\"\\]", output);
         Assert.Contains("hat\n      cell(Clone)\n        icon [Image icon_equip]\n    golve\n", output);
         Assert.Contains("ruby\n      cell(Clone)\n        icon [Image icon_ruby]", output);
         Assert.Matches("content\n      cell\\(Clone\\)\n        icon \\[Image icon_item\\]\n      cell\\(Clone\\)\n        icon \\[Image icon_diamond\\]\n"

@@ -20,14 +20,14 @@ public class LoginTests : IClassFixture<ServerFixture>
     [Fact]
     public void NewAccountGetsAnEmptyRoleListAndCreatesWithARandomName()
     {
-        string output = GameProcess.Play("wait 2; dump UIRoot/NORMAL", Account("j3"));
+        string output = GameProcess.Play("wait 2; dump UIRoot/NORMAL", Account("newcomer"));
         Assert.Matches("CreateRolePanel\\s+inputRoleName \\[InputField \"\\w+\"\\]", output);
     }
 
     [Fact]
     public void CreatedRoleEntersTheLobbyWithTheServersGoldAndDiamonds()
     {
-        string output = GameProcess.Play("wait 2; type " + Create + "inputRoleName Alice; click " + Create + "girl; click " + Create + "enterGame; wait 1; dump UIRoot/NORMAL", Account("j5"));
+        string output = GameProcess.Play("wait 2; type " + Create + "inputRoleName Alice; click " + Create + "girl; click " + Create + "enterGame; wait 1; dump UIRoot/NORMAL", Account("creator"));
         Assert.Contains("HobbyPanel", output);
         Assert.Contains("gold [Text \"1000\"]", output);
         Assert.Contains("diamond [Text \"100\"]", output);
@@ -36,7 +36,7 @@ public class LoginTests : IClassFixture<ServerFixture>
     [Fact]
     public void EmptyNameWithOrWithoutASexChosenIsRefused()
     {
-        string dir = Account("j5empty");
+        string dir = Account("noname");
         string output = GameProcess.Play("wait 2; type " + Create + "inputRoleName ; click " + Create + "enterGame; wait 1; click " + Create + "boy; click " + Create + "enterGame; wait 1; dump UIRoot/NORMAL", dir);
         Assert.Contains("CreateRolePanel", output);
         Assert.DoesNotContain("HobbyPanel", output);
@@ -48,7 +48,7 @@ public class LoginTests : IClassFixture<ServerFixture>
     [Fact]
     public void ChooseRoleShowsTheRolesDeletesOneAndEnters()
     {
-        string dir = Account("j4");
+        string dir = Account("chooser");
         GameProcess.Play("wait 2; type " + Create + "inputRoleName Alice; click " + Create + "girl; click " + Create + "enterGame; wait 1", dir);
         string refused = GameProcess.Play("wait 2; click " + Choose + "role_1; type " + Create + "inputRoleName Alice; click " + Create + "girl; click " + Create + "enterGame; wait 1; dump UIRoot/NORMAL; type " + Create + "inputRoleName Bob; click " + Create + "boy; click " + Create + "enterGame; wait 1", dir);
         string output = GameProcess.Play("wait 2; dump " + Choose + "role_1/have; click " + Choose + "delectRole; wait 1; dump " + Choose + "role_1; click " + Choose + "enterGame; wait 1; dump UIRoot/NORMAL", dir);

@@ -73,12 +73,12 @@ public class RoomTests : IClassFixture<ServerFixture>
     [Fact]
     public void CreatedRoomIsJoinedByItsCodeAndTheLeaderKicksThenQuits()
     {
-        using (var leader = new LivePlayer("room21a"))
-        using (var member = new LivePlayer("room21b"))
+        using (var leader = new LivePlayer("roomlead"))
+        using (var member = new LivePlayer("roomjoin"))
         {
             string room = leader.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; dump " + Team);
             string code = Regex.Match(room, "roomid \\[Text \"(\\d+)\"\\]").Groups[1].Value;
-            Assert.Contains("slot1\n      icon [Image role_1]\n      level [Text \"Lv.1\"]\n      name [Text \"room21a\"]\n      kickout (inactive)\n      leader\n", room);
+            Assert.Contains("slot1\n      icon [Image role_1]\n      level [Text \"Lv.1\"]\n      name [Text \"roomlead\"]\n      kickout (inactive)\n      leader\n", room);
             Assert.Contains("startbtn\n", room);
 
             // An unknown code opens nothing; the keypad takes four digits and steps back one.
@@ -92,19 +92,19 @@ public class RoomTests : IClassFixture<ServerFixture>
                 + Type(code) + "; dump " + LivePlayer.Normal);
             Assert.DoesNotContain("JoinRoomPanel", joined);
             Assert.Contains("roomid [Text \"" + code + "\"]", joined);
-            Assert.Contains("name [Text \"room21a\"]\n        kickout (inactive)\n        leader\n", joined);
-            Assert.Contains("name [Text \"room21b\"]\n        kickout (inactive)\n        leader (inactive)\n", joined);
+            Assert.Contains("name [Text \"roomlead\"]\n        kickout (inactive)\n        leader\n", joined);
+            Assert.Contains("name [Text \"roomjoin\"]\n        kickout (inactive)\n        leader (inactive)\n", joined);
             Assert.Contains("startbtn (inactive)", joined);
 
-            string seen = leader.WaitFor(Team + "roomlist/slot2", "room21b");
-            Assert.Contains("name [Text \"room21b\"]\n  kickout\n  leader (inactive)", seen);
+            string seen = leader.WaitFor(Team + "roomlist/slot2", "roomjoin");
+            Assert.Contains("name [Text \"roomjoin\"]\n  kickout\n  leader (inactive)", seen);
 
             // A kick empties its slot at once and the next member moves up, before the server's refresh: a second kick takes the member its slot then shows.
-            using (var third = new LivePlayer("room21c"))
+            using (var third = new LivePlayer("roomthird"))
             {
                 third.Run("click " + LivePlayer.Normal + "HobbyPanel/joinbtn; frames 2; " + Type(code));
-                leader.WaitFor(Team + "roomlist/slot3", "room21c");
-                Assert.Contains("slot2\n  icon [Image role_1]\n  level [Text \"Lv.1\"]\n  name [Text \"room21c\"]\n  kickout\n", leader.Run("click " + Team + "roomlist/slot2/kickout; dump " + Team + "roomlist/slot2"));
+                leader.WaitFor(Team + "roomlist/slot3", "roomthird");
+                Assert.Contains("slot2\n  icon [Image role_1]\n  level [Text \"Lv.1\"]\n  name [Text \"roomthird\"]\n  kickout\n", leader.Run("click " + Team + "roomlist/slot2/kickout; dump " + Team + "roomlist/slot2"));
                 leader.Run("click " + Team + "roomlist/slot2/kickout");
                 leader.WaitFor(Team + "roomlist/slot2", "name [Text \"\"]");
                 Assert.Contains("TeamPanel (inactive)", member.WaitFor(LivePlayer.Normal, "TeamPanel (inactive)"));
@@ -126,8 +126,8 @@ public class MatchTests : IClassFixture<ServerFixture>
     [Fact]
     public void WorldMatchShowsCountAndCountdownCancelsAndStartsAlone()
     {
-        using (var first = new LivePlayer("match22a"))
-        using (var second = new LivePlayer("match22b"))
+        using (var first = new LivePlayer("matchfirst"))
+        using (var second = new LivePlayer("matchsecond"))
         {
             string begin = first.Run("click " + LivePlayer.Normal + "HobbyPanel/startbtn; wait 0.5; dump " + Match);
             Assert.Contains("count [Text \"1/4\"]", begin);
@@ -156,23 +156,23 @@ public class HudTests : IClassFixture<ServerFixture>
     [Fact]
     public void StartedRoomShowsTheHudThenTheResultAndLeavesAfterTwentySeconds()
     {
-        using (var second = new LivePlayer("hud23b"))
-        using (var third = new LivePlayer("hud23c"))
-        using (var player = new LivePlayer("hud23"))
+        using (var second = new LivePlayer("hudsecond"))
+        using (var third = new LivePlayer("hudthird"))
+        using (var player = new LivePlayer("hudhost"))
         {
             string code = Regex.Match(player.Run("click " + LivePlayer.Normal + "HobbyPanel/creatbtn; wait 0.5; dump " + LivePlayer.Normal + "TeamPanel/roomid"), "roomid \\[Text \"(\\d+)\"\\]").Groups[1].Value;
             second.Run("click " + LivePlayer.Normal + "HobbyPanel/joinbtn; frames 2; " + RoomTests.Type(code));
             third.Run("click " + LivePlayer.Normal + "HobbyPanel/joinbtn; frames 2; " + RoomTests.Type(code));
-            player.WaitFor(LivePlayer.Normal + "TeamPanel/roomlist/slot3", "hud23c");
+            player.WaitFor(LivePlayer.Normal + "TeamPanel/roomlist/slot3", "hudthird");
             player.Run("click " + LivePlayer.Normal + "TeamPanel/startbtn");
-            string hud = player.WaitFor(LivePlayer.Normal, "LV.1 hud23</color>");
+            string hud = player.WaitFor(LivePlayer.Normal, "LV.1 hudhost</color>");
             Assert.DoesNotContain("TeamPanel", hud);
             Assert.DoesNotContain("HobbyPanel", hud);
             Assert.Matches("time \\[Text \"(89|90)\"\\]", hud);
             Assert.Matches("diamond\\s+count \\[Text \"100\"\\]", hud);
             Assert.Matches("skill1\\s+bg \\[Image skill_1\\]\\s+des \\[Text \"Speed up\"\\]\\s+Image \\[Image icon_diamond\\]\\s+Text \\[Text \"10\"\\]", hud);
-            Assert.Matches("role\\(Clone\\)\\s+name \\[Text \"hud23\"\\]\\s+state \\[Text \"存活\"\\]\\s+hp \\[Text \"3\"\\]", hud);
-            Assert.Matches("name \\[Text \"<color=#ffffff>LV.1 hud23</color>\"\\]\\s+heart(\\s+heartclone\\(Clone\\)\\s+lost \\(inactive\\)){3}\\s+heartclone \\(inactive\\)", hud);
+            Assert.Matches("role\\(Clone\\)\\s+name \\[Text \"hudhost\"\\]\\s+state \\[Text \"存活\"\\]\\s+hp \\[Text \"3\"\\]", hud);
+            Assert.Matches("name \\[Text \"<color=#ffffff>LV.1 hudhost</color>\"\\]\\s+heart(\\s+heartclone\\(Clone\\)\\s+lost \\(inactive\\)){3}\\s+heartclone \\(inactive\\)", hud);
             Assert.Contains("timer [Text \"Next stage in", hud);
 
             string result = player.WaitFor(LivePlayer.Normal + "SettlePanel", "Leaving in");
