@@ -12,7 +12,7 @@ public class SImage : MonoBehaviour
     private Image image;
     private SpriteObject spriteObject;
     private string assetName;
-    private bool isVoluation = false;
+    private bool isAssigned = false;
     private Sprite baseSprite;
     public bool maskScale = false;
 
@@ -32,7 +32,7 @@ public class SImage : MonoBehaviour
     {
         // The loaded sprite is assigned once; only SetSpriteName clears the flag and allows
         // another assignment.
-        if (isVoluation)
+        if (isAssigned)
         {
             return;
         }
@@ -41,7 +41,7 @@ public class SImage : MonoBehaviour
         {
             image.enabled = true;
             image.sprite  = spriteObject.sprite;
-            isVoluation = true;
+            isAssigned = true;
 
             MaskScale();
         }
@@ -64,7 +64,7 @@ public class SImage : MonoBehaviour
         }
 
         this.assetName = assetName;
-        isVoluation = false;
+        isAssigned = false;
         Initial();
     }
     

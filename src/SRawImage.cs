@@ -11,7 +11,7 @@ public class SRawImage : MonoBehaviour
     private RawImage      image;
     private TextureObject textureObject;
     private string        assetName;
-    private bool          isVoluation  = false;
+    private bool          isAssigned   = false;
     private Texture       baseTexture;
 
     private void Awake()
@@ -29,7 +29,7 @@ public class SRawImage : MonoBehaviour
     private void Update()
     {
         // The loaded texture is assigned once per SetSpriteName call.
-        if (isVoluation)
+        if (isAssigned)
         {
             return;
         }
@@ -38,7 +38,7 @@ public class SRawImage : MonoBehaviour
         {
             image.enabled = true;
             image.texture = textureObject.texture;
-            isVoluation = true;
+            isAssigned = true;
         }
     }
 
@@ -54,7 +54,7 @@ public class SRawImage : MonoBehaviour
     {
         // Unlike SImage, there is no same-name check, so repeating a name starts another load.
         this.assetName = assetName;
-        isVoluation = false;
+        isAssigned = false;
         Initial();
     }
     
