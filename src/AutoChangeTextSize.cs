@@ -34,7 +34,7 @@ public class AutoChangeTextSize : MonoBehaviour
             sum += 1;
         }
 
-        float width = ((float)fontSize) * sum;
+        float width = fontSize * sum;
         float height = m_text.GetComponent<RectTransform>().rect.height;
         m_text.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
     }
