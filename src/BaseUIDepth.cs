@@ -122,7 +122,7 @@ public class BaseUIDepth
             if (mStackList.Count > 0)
             {
                 UIUtil.SetActive(mStackList[mStackList.Count - 1].uiPrefab, true);
-                last = mStackList[mStackList.Count - 1] as ItfBase;
+                last = mStackList[mStackList.Count - 1];
             }
            else
             {
@@ -175,8 +175,8 @@ public class BaseUIDepth
             EngineDebug.LogWarning(" UIDepth null");
             return 0;
         }
-        Canvas eq = go.GetOrAddComponent<Canvas>();
-        eq.sortingOrder = go.GetOrAddComponent<BaseUIScript>().m_BasicSortOrder;
+        Canvas canvas = go.GetOrAddComponent<Canvas>();
+        canvas.sortingOrder = go.GetOrAddComponent<BaseUIScript>().m_BasicSortOrder;
         go.GetOrAddComponent<GraphicRaycaster>();
         go.GetOrAddComponent<CanvasScaler>();
         if (UIUtil.IsActive(go))
