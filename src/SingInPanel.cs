@@ -173,8 +173,7 @@ public class SingInPanel : UIBase
 
     public void GetClick(EventTriggerType type, GameObject go)
     {
-        RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
-        SingInPanelCell signCell = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
+        SingInPanelCell signCell = GetCurCell();
         if (signCell == null)
         {
             return;
@@ -203,8 +202,7 @@ public class SingInPanel : UIBase
         // The day is kept in a static field for use once the video ad finishes.
         SingInPanel.day = signList[m_curIndex].day;
         ADManager.VideoAD(true);
-        RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
-        SingInPanelCell signCell = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
+        SingInPanelCell signCell = GetCurCell();
         if (signCell == null)
         {
             return;
@@ -227,14 +225,22 @@ public class SingInPanel : UIBase
 
     public void DoubleSing()
     {
-        RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
-        SingInPanelCell signCell = cell != null ? cell.GetComponent<SingInPanelCell>() : null;
+        SingInPanelCell signCell = GetCurCell();
         if (signCell == null)
         {
             return;
         }
 
         signCell.SetSignState((int)(SignState.Sign));
+    }
+
+    /// <summary>
+    /// The cell of m_curIndex, or null while that row is not shown.
+    /// </summary>
+    private SingInPanelCell GetCurCell()
+    {
+        RectTransform cell = manifest.scrollView.GetRect(m_curIndex);
+        return cell != null ? cell.GetComponent<SingInPanelCell>() : null;
     }
 
     public void CloseClick(EventTriggerType type, GameObject go)

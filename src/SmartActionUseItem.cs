@@ -78,9 +78,10 @@ public class SmartActionUseItem : SmartActionBase
                     for (int j = 0; j < view.Capacity; j++)
                     {
                         NetObject net = view.GetViewObject(j);
+                        ItemMainCfg cfg = net != null ? loader.GetValue(net.ConfigID) : null;
                         // Uses the first occupied slot whose item_main_cfg entry has this
                         // type as its use type.
-                        if (net != null && loader.GetValue(net.ConfigID) != null && loader.GetValue(net.ConfigID).UseType == itemType)
+                        if (cfg != null && cfg.UseType == itemType)
                         {
                             UseItem(viewIDList[i], j);
                             return true;
